@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game
+{
+    public class AsyncLoader : MonoBehaviour
+    {
+    }
+
+}

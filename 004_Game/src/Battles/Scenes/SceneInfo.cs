@@ -1,0 +1,16 @@
+using UnityEngine;
+namespace Game.Battles.Scenes
+{
+	public class SceneInfo : MonoBehaviour
+	{
+		private void Awake()
+		{
+			
+		}
+
+		public void Init()
+		{
+			
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Game
+{
+    public class ChackGameMain : MonoBehaviour
+    {
+
+
+        public void Awake()
+        {
+          
+        }
+    }
+}

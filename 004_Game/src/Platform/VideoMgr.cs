@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game.Platform
+{
+    public class VideoMgr : Game.Singleton<VideoMgr>
+    {
+
+    }
+}

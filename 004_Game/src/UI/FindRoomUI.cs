@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.UI
+{
+    public class FindRoomUI : View
+    {
+        public Text name_txt;
+        public Text code_txt;
+        public InputField name_input;
+        public InputField pwd_input;
+
+        void Start()
+        {
+
+        }
+        void Update()
+        {
+
+        }
+
+        public void RoomNumEnd()
+        {
+            pwd_input.ActivateInputField();
+        }
+
+        protected override void CreateImp(object val)
+        {
+            name_input.ActivateInputField();
+        }
+
+        public void OnConfirmClick()
+        {
+            int id;
+            if (int.TryParse(name_txt.text, out id) == false)
+            {
+                MessageBoxMgr.singleton.ShowSimpleMsgbox(6, false);
+                return;
+            }
+            Player.Me.SendR("JoinRoom", id, code_txt.text);
+
+        }
+
+        public void OnCancelClick()
+        {
+            UIMgr.singleton.Close(window);
+        }
+    }
+}
