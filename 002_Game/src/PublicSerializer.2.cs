@@ -86,19 +86,19 @@ namespace Game
 			}
 			PlayerBattleState state = data.state;
 			// The default state is skipped; the three named states go out as varints 1, 2 and 3,
-			// so Playing becomes field 9 with value 2.
+			// so Offline_State becomes field 9 with value 2.
 			if (state != default(PlayerBattleState))
 			{
 				ProtoWriter.WriteFieldHeader(9, WireType.Variant, writer);
 				switch (state)
 				{
-					case PlayerBattleState.Preparing:
+					case PlayerBattleState.Game_State:
 						ProtoWriter.WriteInt32(1, writer);
 						break;
-					case PlayerBattleState.Playing:
+					case PlayerBattleState.Offline_State:
 						ProtoWriter.WriteInt32(2, writer);
 						break;
-					case PlayerBattleState.Gameover:
+					case PlayerBattleState.Leave_State:
 						ProtoWriter.WriteInt32(3, writer);
 						break;
 					default:
@@ -235,20 +235,20 @@ namespace Game
 						ProtoReader.NoteObject(created, reader);
 						data = created;
 					}
-					// Maps wire codes back to states: 3 gives Gameover. Any code other than 1, 2
+					// Maps wire codes back to states: 3 gives Leave_State. Any code other than 1, 2
 					// or 3, including 0, makes the read throw instead of storing an unknown state.
 					PlayerBattleState state = default(PlayerBattleState);
 					int value = reader.ReadInt32();
 					switch (value)
 					{
 						case 1:
-							state = PlayerBattleState.Preparing;
+							state = PlayerBattleState.Game_State;
 							break;
 						case 2:
-							state = PlayerBattleState.Playing;
+							state = PlayerBattleState.Offline_State;
 							break;
 						case 3:
-							state = PlayerBattleState.Gameover;
+							state = PlayerBattleState.Leave_State;
 							break;
 						default:
 							reader.ThrowEnumException(typeof(PlayerBattleState), value);

@@ -261,22 +261,22 @@ namespace Game {
             }
             {
                 var h = a.anType;
-                // Default is treated as unset and skipped. Other members are translated to fixed
-                // wire numbers rather than their in-memory values: Critical becomes 1 and Update
+                // None is treated as unset and skipped. Other members are translated to fixed
+                // wire numbers rather than their in-memory values: General becomes 1 and Wonderful
                 // becomes 2, after header 48 from (6 << 3) | 0.
-                if (h == global::Game.Data.AnnouncementType.Default) {
+                if (h == global::Game.Data.AnnouncementType.None) {
                 }
                 else {
                     global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, wireType: global::ProtoBuf.WireType.Variant, writer: b);
                     var  i = h;
                     var  j = i;
-                    if (j == global::Game.Data.AnnouncementType.Default) {
+                    if (j == global::Game.Data.AnnouncementType.None) {
                         global::ProtoBuf.ProtoWriter.WriteInt32(0, b);
                     } 
-                    else if (j == global::Game.Data.AnnouncementType.Critical) {
+                    else if (j == global::Game.Data.AnnouncementType.General) {
                         global::ProtoBuf.ProtoWriter.WriteInt32(1, b);
                     } 
-                    else if (j == global::Game.Data.AnnouncementType.Update) {
+                    else if (j == global::Game.Data.AnnouncementType.Wonderful) {
                         global::ProtoBuf.ProtoWriter.WriteInt32(2, b);
                     } 
                     else {
@@ -362,18 +362,18 @@ namespace Game {
                                         }
                                         var  i = a;
                                         // The wire integer is mapped back explicitly: 0, 1 and 2
-                                        // become Default, Critical and Update. For example, 2
-                                        // yields Update whatever the enum's numeric values are in
+                                        // become None, General and Wonderful. For example, 2
+                                        // yields Wonderful whatever the enum's numeric values are in
                                         // memory.
                                         var  j = b.ReadInt32();
                                         if (j == 0) {
-                                            d = global::Game.Data.AnnouncementType.Default;
+                                            d = global::Game.Data.AnnouncementType.None;
                                         }
                                         else if (j == 1) {
-                                            d = global::Game.Data.AnnouncementType.Critical;
+                                            d = global::Game.Data.AnnouncementType.General;
                                         }
                                         else if (j == 2) {
-                                            d = global::Game.Data.AnnouncementType.Update;
+                                            d = global::Game.Data.AnnouncementType.Wonderful;
                                         }
                                         else {
                                             // Any other number, such as 5, throws here and anType
@@ -473,18 +473,18 @@ namespace Game {
 
         /// <summary>
         /// Writes an AnnouncementType on its own as a single field 1. Unlike the member writer
-        /// above, Default is written as 0 rather than left out, so the field is always present.
+        /// above, None is written as 0 rather than left out, so the field is always present.
         /// </summary>
         private static void Write(global::Game.Data.AnnouncementType a, global::ProtoBuf.ProtoWriter b) {
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, wireType: global::ProtoBuf.WireType.Variant, writer: b);
             var  c = a;
-            if (c == global::Game.Data.AnnouncementType.Default) {
+            if (c == global::Game.Data.AnnouncementType.None) {
                 global::ProtoBuf.ProtoWriter.WriteInt32(0, b);
             } 
-            else if (c == global::Game.Data.AnnouncementType.Critical) {
+            else if (c == global::Game.Data.AnnouncementType.General) {
                 global::ProtoBuf.ProtoWriter.WriteInt32(1, b);
             } 
-            else if (c == global::Game.Data.AnnouncementType.Update) {
+            else if (c == global::Game.Data.AnnouncementType.Wonderful) {
                 global::ProtoBuf.ProtoWriter.WriteInt32(2, b);
             } 
             else {
@@ -495,20 +495,20 @@ namespace Game {
 
         /// <summary>
         /// Reads a bare AnnouncementType. The reader must already be positioned on the field,
-        /// because only the integer is read here and no header. 1 gives Critical, and an unmapped
+        /// because only the integer is read here and no header. 1 gives General, and an unmapped
         /// number throws through ThrowEnumException.
         /// </summary>
         private static global::Game.Data.AnnouncementType Read(global::Game.Data.AnnouncementType a, global::ProtoBuf.ProtoReader b) {
             global::Game.Data.AnnouncementType d = default;
             var c = b.ReadInt32();
             if (c == 0) {
-                d = global::Game.Data.AnnouncementType.Default;
+                d = global::Game.Data.AnnouncementType.None;
             }
             else if (c == 1) {
-                d = global::Game.Data.AnnouncementType.Critical;
+                d = global::Game.Data.AnnouncementType.General;
             }
             else if (c == 2) {
-                d = global::Game.Data.AnnouncementType.Update;
+                d = global::Game.Data.AnnouncementType.Wonderful;
             }
             else {
                 b.ThrowEnumException(type: typeof(global::Game.Data.AnnouncementType), value: c);

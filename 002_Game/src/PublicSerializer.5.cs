@@ -33,7 +33,7 @@ namespace Game {
 			}
 			bool isOnline = value.isOnline;
 			if (isOnline) {
-				ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 				ProtoWriter.WriteBoolean(isOnline, writer);
 			}
 			// createTime has no default check and is written every time, including
@@ -53,7 +53,7 @@ namespace Game {
 			}
 			FriendApplyState state = value.state;
 			if (state != FriendApplyState.None) {
-				ProtoWriter.WriteFieldHeader(6, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(6, WireType.Variant, writer);
 				// The None case cannot be reached, because the guard above skips None. Any state
 				// outside the four listed values, such as (FriendApplyState)7, throws instead of
 				// writing an unknown number.
@@ -61,13 +61,13 @@ namespace Game {
 				case FriendApplyState.None:
 					ProtoWriter.WriteInt32(0, writer);
 					break;
-				case FriendApplyState.ApplyYou:
+				case FriendApplyState.SelfApply:
 					ProtoWriter.WriteInt32(1, writer);
 					break;
-				case FriendApplyState.ApplyMe:
+				case FriendApplyState.OtherApply:
 					ProtoWriter.WriteInt32(2, writer);
 					break;
-				case FriendApplyState.alreadyOk:
+				case FriendApplyState.IsFriend:
 					ProtoWriter.WriteInt32(3, writer);
 					break;
 				default:
@@ -86,7 +86,7 @@ namespace Game {
 			// unknown fields.
 			int teamId = value.mTeamID;
 			if (teamId != 0) {
-				ProtoWriter.WriteFieldHeader(9, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(9, WireType.Variant, writer);
 				ProtoWriter.WriteInt32(teamId, writer);
 			}
 		}
@@ -162,13 +162,13 @@ namespace Game {
 							target.state = FriendApplyState.None;
 							break;
 						case 1:
-							target.state = FriendApplyState.ApplyYou;
+							target.state = FriendApplyState.SelfApply;
 							break;
 						case 2:
-							target.state = FriendApplyState.ApplyMe;
+							target.state = FriendApplyState.OtherApply;
 							break;
 						case 3:
-							target.state = FriendApplyState.alreadyOk;
+							target.state = FriendApplyState.IsFriend;
 							break;
 						default:
 							reader.ThrowEnumException(typeof(FriendApplyState), number);
@@ -238,7 +238,7 @@ namespace Game {
 			}
 			bool isSucceed = value.isSucceed;
 			if (isSucceed) {
-				ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 				ProtoWriter.WriteBoolean(isSucceed, writer);
 			}
 		}
@@ -310,7 +310,7 @@ namespace Game {
 			int day = value.day;
 			// A day of 0 is not written, so a reader leaves day unchanged.
 			if (day != 0) {
-				ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 				ProtoWriter.WriteInt32(day, writer);
 			}
 		}
@@ -347,17 +347,17 @@ namespace Game {
 			}
 			int lastGetTime = value.lastGetTime;
 			if (lastGetTime != 0) {
-				ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 				ProtoWriter.WriteInt32(lastGetTime, writer);
 			}
 			int nextGiftPack = value.nextGiftPack;
 			if (nextGiftPack != 0) {
-				ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 				ProtoWriter.WriteInt32(nextGiftPack, writer);
 			}
 			int getDayCount = value.getDayCount;
 			if (getDayCount != 0) {
-				ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
 				ProtoWriter.WriteInt32(getDayCount, writer);
 			}
 		}
@@ -429,15 +429,15 @@ namespace Game {
 			ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
 			BclHelpers.WriteDateTime(giveDateTime, writer);
 			GiveGiftType state = value.state;
-			// A state of 0 is not written. GiveGiftType_Huisuliwu becomes 1 and
-			// GiveGiftType_Songliwu becomes 2, and any other nonzero value, such as 3, throws.
+			// A state of 0 is not written. Give becomes 1 and
+			// GetBackGive becomes 2, and any other nonzero value, such as 3, throws.
 			if (state != 0) {
-				ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
 				switch (state) {
-				case GiveGiftType.GiveGiftType_Huisuliwu:
+				case GiveGiftType.Give:
 					ProtoWriter.WriteInt32(1, writer);
 					break;
-				case GiveGiftType.GiveGiftType_Songliwu:
+				case GiveGiftType.GetBackGive:
 					ProtoWriter.WriteInt32(2, writer);
 					break;
 				default:
@@ -484,10 +484,10 @@ namespace Game {
 						int number = reader.ReadInt32();
 						switch (number) {
 						case 1:
-							target.state = GiveGiftType.GiveGiftType_Huisuliwu;
+							target.state = GiveGiftType.Give;
 							break;
 						case 2:
-							target.state = GiveGiftType.GiveGiftType_Songliwu;
+							target.state = GiveGiftType.GetBackGive;
 							break;
 						default:
 							reader.ThrowEnumException(typeof(GiveGiftType), number);
@@ -523,7 +523,7 @@ namespace Game {
 			}
 			int id = value.id;
 			if (id != 0) {
-				ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 				ProtoWriter.WriteInt32(id, writer);
 			}
 			string name = value.name;

@@ -295,15 +295,15 @@ namespace Game
             if ((state != default(GiveGiftType))) {
                 ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
                 GiveGiftType tmpVal = state;
-                // Enum members are mapped to explicit wire numbers, not cast, so sendToOther is
-                // always written as 1 and receiveFromOther as 2 whatever their underlying values.
+                // Enum members are mapped to explicit wire numbers, not cast, so Give is
+                // always written as 1 and GetBackGive as 2 whatever their underlying values.
                 // Any other value, such as one cast from an int, throws through
                 // ThrowEnumException.
                 switch (tmpVal) {
-                    case GiveGiftType.sendToOther:
+                    case GiveGiftType.Give:
                         ProtoWriter.WriteInt32(1, writer);
                         break;
-                    case GiveGiftType.receiveFromOther:
+                    case GiveGiftType.GetBackGive:
                         ProtoWriter.WriteInt32(2, writer);
                         break;
                     default:
@@ -363,12 +363,12 @@ namespace Game
                             switch (tmpVal) {
                                 case 1:
                                     {
-                                        obj.state = GiveGiftType.sendToOther;
+                                        obj.state = GiveGiftType.Give;
                                         break;
                                     }
                                 case 2:
                                     {
-                                        obj.state = GiveGiftType.receiveFromOther;
+                                        obj.state = GiveGiftType.GetBackGive;
                                         break;
                                     }
                                 default:
@@ -425,10 +425,10 @@ namespace Game
                 // member, both writers and both readers must change together, or that member
                 // throws on write and on read.
                 switch (tmpVal) {
-                    case GiveGiftType.sendToOther:
+                    case GiveGiftType.Give:
                         ProtoWriter.WriteInt32(1, writer);
                         break;
-                    case GiveGiftType.receiveFromOther:
+                    case GiveGiftType.GetBackGive:
                         ProtoWriter.WriteInt32(2, writer);
                         break;
                     default:
@@ -463,12 +463,12 @@ namespace Game
                             switch (tmpVal) {
                                 case 1:
                                     {
-                                        obj.state = GiveGiftType.sendToOther;
+                                        obj.state = GiveGiftType.Give;
                                         break;
                                     }
                                 case 2:
                                     {
-                                        obj.state = GiveGiftType.receiveFromOther;
+                                        obj.state = GiveGiftType.GetBackGive;
                                         break;
                                     }
                                 default:

@@ -718,13 +718,13 @@ namespace Game
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			switch (value)
 			{
-			case PlayerBattleState.eState_Idle:
+			case PlayerBattleState.Game_State:
 				ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 				break;
-			case PlayerBattleState.eState_Matching:
+			case PlayerBattleState.Offline_State:
 				ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 				break;
-			case PlayerBattleState.eState_Battle:
+			case PlayerBattleState.Leave_State:
 				ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 				break;
 			default:
@@ -744,13 +744,13 @@ namespace Game
 			switch (raw)
 			{
 			case 1:
-				result = PlayerBattleState.eState_Idle;
+				result = PlayerBattleState.Game_State;
 				break;
 			case 2:
-				result = PlayerBattleState.eState_Matching;
+				result = PlayerBattleState.Offline_State;
 				break;
 			case 3:
-				result = PlayerBattleState.eState_Battle;
+				result = PlayerBattleState.Leave_State;
 				break;
 			default:
 				reader.ThrowEnumException(typeof(PlayerBattleState), raw);
@@ -969,13 +969,13 @@ namespace Game
 			case FriendApplyState.None:
 				ProtoBuf.ProtoWriter.WriteInt32(0, writer);
 				break;
-			case FriendApplyState.Agree:
+			case FriendApplyState.SelfApply:
 				ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 				break;
-			case FriendApplyState.Refuse:
+			case FriendApplyState.OtherApply:
 				ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 				break;
-			case FriendApplyState.Process:
+			case FriendApplyState.IsFriend:
 				ProtoBuf.ProtoWriter.WriteInt32(3, writer);
 				break;
 			default:
@@ -997,13 +997,13 @@ namespace Game
 				result = FriendApplyState.None;
 				break;
 			case 1:
-				result = FriendApplyState.Agree;
+				result = FriendApplyState.SelfApply;
 				break;
 			case 2:
-				result = FriendApplyState.Refuse;
+				result = FriendApplyState.OtherApply;
 				break;
 			case 3:
-				result = FriendApplyState.Process;
+				result = FriendApplyState.IsFriend;
 				break;
 			default:
 				reader.ThrowEnumException(typeof(FriendApplyState), raw);
@@ -1021,10 +1021,10 @@ namespace Game
 			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
 			switch (value)
 			{
-			case GiveGiftType.Rmb:
+			case GiveGiftType.Give:
 				ProtoBuf.ProtoWriter.WriteInt32(1, writer);
 				break;
-			case GiveGiftType.Ticket:
+			case GiveGiftType.GetBackGive:
 				ProtoBuf.ProtoWriter.WriteInt32(2, writer);
 				break;
 			default:
@@ -1043,10 +1043,10 @@ namespace Game
 			switch (raw)
 			{
 			case 1:
-				result = GiveGiftType.Rmb;
+				result = GiveGiftType.Give;
 				break;
 			case 2:
-				result = GiveGiftType.Ticket;
+				result = GiveGiftType.GetBackGive;
 				break;
 			default:
 				reader.ThrowEnumException(typeof(GiveGiftType), raw);

@@ -51,7 +51,7 @@ namespace Game {
         /// arguments is not found and yields -1, a key that matches no case in Deserialize or
         /// Serialize.
         /// </summary>
-        protected int GetKeyImpl(Type type)
+        protected override int GetKeyImpl(Type type)
         {
             int num;
             if (knownTypes.TryGetValue(type, out num))
@@ -381,7 +381,7 @@ namespace Game {
         /// routed through _N wrappers substitute default(T). An unknown key, including -1, returns
         /// null without touching the reader.
         /// </summary>
-        protected internal object Deserialize(int key, object value, ProtoReader source)
+        protected override object Deserialize(int key, object value, ProtoReader source)
         {
             switch (key)
             {
@@ -582,7 +582,7 @@ namespace Game {
         /// throws InvalidCastException. Unlike the read path, a null value for a value-type key
         /// throws here. An unknown key, including -1, writes nothing and raises no error.
         /// </summary>
-        protected internal void Serialize(int key, object value, ProtoWriter dest)
+        protected override void Serialize(int key, object value, ProtoWriter dest)
         {
             switch (key)
             {
