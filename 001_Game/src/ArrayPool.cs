@@ -4,7 +4,6 @@
  * does not wait. Pop then allocates a new array and Push discards the array. Returned arrays are
  * not cleared here.
  */
-using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading;

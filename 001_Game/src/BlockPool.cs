@@ -5,7 +5,6 @@
  * BlockPoolMgr, whose two stacks are guarded by locks. An object returned on one thread can
  * therefore reach another thread, but only once a full block is handed over.
  */
-using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;

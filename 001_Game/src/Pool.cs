@@ -4,7 +4,6 @@
  * Interlocked.Exchange as a try-lock. On contention, Pop creates a fresh object and Push drops the
  * item instead of waiting.
  */
-using UnityEngine;
 using System;
 using System.Threading;
 

@@ -4,7 +4,6 @@
  * guards the stack with an Interlocked.Exchange try-lock on a cookie object. A caller that finds
  * the cookie already taken does not wait: Pop creates a fresh object, and Push drops the item.
  */
-using UnityEngine;
 using System;
 using System.Threading;
 

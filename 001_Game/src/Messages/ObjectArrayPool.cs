@@ -2,7 +2,6 @@
  * Pools object arrays by exact length for lengths 0 through 31. Each length has its own
  * ArrayPool<object>, and longer arrays bypass pooling.
  */
-using UnityEngine;
 
 namespace Game.Messages
 {
