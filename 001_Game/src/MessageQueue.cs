@@ -348,9 +348,15 @@ namespace Game.NetObject
                 }
                 else
                 {
+                    // A queued result ends the drain when the acknowledgement names its id, so
+                    // later calls keep waiting for their own answers.
                     mAllMsgs.Dequeue();
+                    bool isLast = msg.id == nextReciveMsgID;
                     MessageAlloc.DestroyMessage(msg);
-                    continue;
+                    if (isLast)
+                    {
+                        break;
+                    }
                 }
             }
         }

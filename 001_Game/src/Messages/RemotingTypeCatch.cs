@@ -103,7 +103,7 @@ namespace Game.Messages
             if ( _OutArgs.Length == 0 && _method.ReturnType == typeof(void))
             {
                 _NeedResult = false;
-                var ones = _method.GetCustomAttributes(typeof(System.Runtime.Remoting.Messaging.OneWayAttribute), true);
+                var ones = _method.GetCustomAttributes(typeof(OneWayAttribute), true);
                 _OneWay = ones.Length > 0;
             }
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using SafeLog;
+using static Game.SafeLog;
 using System.Collections;
 
 namespace Game.Net
@@ -220,6 +220,9 @@ namespace Game.Net
 
         private void ProcessAccept(SocketAsyncEventArgs e)
         {
+            // Closing the listening socket in Stop ends the pending accept with an error.
+            if (e.SocketError != SocketError.Success)
+                return;
             SocketAsyncEventArgs readEventArgs = mReadWritePool.Pop();
             (readEventArgs.UserToken as ExchangeClient).Socket = e.AcceptSocket;
             bool willRaiseEvent = e.AcceptSocket.ReceiveAsync(readEventArgs);

@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using System.IO;
 using System.Runtime.Remoting;
 using System.Threading;
-using SafeLog;
+using static Game.SafeLog;
 using Game.IO;
 
 namespace Game.Net
@@ -593,7 +593,7 @@ namespace Game.Net
             int num = this.NetStream.Read(buffer, offset, count);
             if (num <= 0)
             {
-                throw new RemotingException("Remoting_Socket_UnderlyingSocketClosed");
+                throw new IOException("Remoting_Socket_UnderlyingSocketClosed");
             }
             return num;
         }

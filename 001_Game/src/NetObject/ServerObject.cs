@@ -1,5 +1,4 @@
 using System.Net;
-using Game.Period;
 using System;
 using System.Collections.Generic;
 using Game.Net;
