@@ -265,7 +265,7 @@ namespace Game.Period
             m_lastTime = TimeMgr.singleton.curTime;
             // This subscription drives all timer updates. Update is private and is reached only
             // through this event.
-            TimeMgr.singleton.AddEvent(TimeMgr.OnTimeEventType.OnTimeEventType_secondchange,this.Update);
+            TimeMgr.singleton.AddEvent(1, this.Update);
         }
 
         public LoopPeriodTimer CreatePeriodTimer(t_loop_time_point _start, long _KeepTime, long _LoopInterval)
@@ -367,8 +367,10 @@ namespace Game.Period
                 TimerBase timer = null;
                 if (m_Timers.TryGetValue(id, out timer))
                 {
-                    timer.Distroy();
+                    // Removed first, so a timer whose stop queues itself again is not re-added
+                    // to the list being walked.
                     m_Timers.Remove(id);
+                    timer.Distroy();
                 }
             }
             m_WillDistroyTimer.Clear();
