@@ -38,15 +38,39 @@ namespace UnityEngine
             }
         }
 
+        // The asset at the path, typed by its file as Unity types it: a prefab (a .prefab.txt, or no
+        // file but a script class named like the path's last part), a clip, a material, a texture
+        // or a text asset.
+        public static Object Load(string path)
+        {
+            string found = Find(path, false);
+            Type type = found == null ? (Prefab.FindClass(Path.GetFileName(path)) != null ? typeof(GameObject) : null)
+                : found.EndsWith(".prefab.txt") ? typeof(GameObject)
+                : Path.GetExtension(found) switch
+                {
+                    ".wav" or ".mp3" or ".ogg" => typeof(AudioClip),
+                    ".mat" => typeof(Material),
+                    ".png" or ".jpg" => typeof(Texture2D),
+                    _ => typeof(TextAsset),
+                };
+            return type == null ? null : Load(path, type);
+        }
+
+        static string Find(string path, bool textOnly)
+        {
+            string file = Path.Combine(Application.dataPath, "Resources", path);
+            string dir = Path.GetDirectoryName(file), name = Path.GetFileName(file) + ".";
+            return Directory.Exists(dir) ? Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileName(f).StartsWith(name)
+                && !(textOnly && f.EndsWith(".prefab.txt")) && !f.EndsWith(".meta")) : null;
+        }
+
         static Object Read(string path, Type type)
         {
             string file = Path.Combine(Application.dataPath, "Resources", path);
             if (type == typeof(GameObject)) return Prefab.Build(path, file + ".prefab.txt");
             if (type == typeof(TextAsset))
             {
-                string dir = Path.GetDirectoryName(file), name = Path.GetFileName(file) + ".";
-                string found = Directory.Exists(dir) ? Directory.GetFiles(dir).FirstOrDefault(f =>
-                    Path.GetFileName(f).StartsWith(name) && !f.EndsWith(".prefab.txt") && !f.EndsWith(".meta")) : null;
+                string found = Find(path, true);
                 return found == null ? null : new TextAsset(File.ReadAllBytes(found)) { name = Path.GetFileName(path) };
             }
             Object art = (Object)Activator.CreateInstance(type, true);
@@ -89,7 +113,7 @@ namespace UnityEngine
             return go;
         }
 
-        static Type FindClass(string name)
+        internal static Type FindClass(string name)
         {
             lock (sClasses)
             {
