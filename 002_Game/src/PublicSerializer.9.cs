@@ -49,14 +49,16 @@ namespace Game {
         /// <summary>
         /// Looks up the exact runtime type, so a derived class or a KeyValuePair with other type
         /// arguments is not found and yields -1, a key that matches no case in Deserialize or
-        /// Serialize.
+        /// Serialize. A known subtype gives its base's key (TalkData 0 and SeerData 1 give
+        /// BattleStateData's 7, PlayerBattleAsyncData 2 gives ObjectBattleAsyncData's 8), so it is
+        /// written with its ProtoInclude tag and read back as itself where the base is expected.
         /// </summary>
         protected override int GetKeyImpl(Type type)
         {
             int num;
             if (knownTypes.TryGetValue(type, out num))
             {
-                return num;
+                return num < 2 ? 7 : num == 2 ? 8 : num;
             }
             return -1;
         }

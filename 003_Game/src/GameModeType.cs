@@ -16,3 +16,14 @@ namespace Game
         GameMode_Audio = 2,
     }
 }
+
+namespace player
+{
+    /// <summary>
+    /// A player's game_mode under the video code's name: PM_doodle is the video mode.
+    /// </summary>
+    public enum PlyMode
+    {
+        PM_doodle = Game.GameModeType.GameMode_Video,
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * The chat SDK's unread count for one conversation: uid is the friend's account, lastMessage the
+ * latest text. Player keeps them by friend guid and the friend rows show them.
+ */
+using System;
+
+namespace Game.Platform
+{
+    [Serializable]
+    public class UnReadMsg
+    {
+        public string uid;
+        public int count;
+        public string lastMessage;
+    }
+}
