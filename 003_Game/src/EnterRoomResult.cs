@@ -27,5 +27,13 @@ namespace Game
         /// 成功
         /// </summary>
         Succeed,
+        /// <summary>
+        /// 选择角色中
+        /// </summary>
+        ChooseHero,
+        /// <summary>
+        /// 离开不久
+        /// </summary>
+        LeaveTime,
     }
 }

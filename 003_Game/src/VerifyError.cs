@@ -36,5 +36,8 @@ namespace Game
         /// 登陆成功
         /// </summary>
         Succeed,
+        OutDue,
+        NoPackage,
+        VersionError,
     }
 }

@@ -16,7 +16,6 @@ using Game.Battles.Objects;
 using Game.Messages;
 using System.IO;
 using System.Xml.Serialization;
-using SevenZip;
 
 namespace Game
 {
@@ -122,7 +121,7 @@ namespace Game
 
             TimeMgr.singleton.AddFrameUpdate((FrameTimer ft) => invoker.TryUpdate(ft));
 
-            List<TableBaseMgr.TableLoader> lstBeginLoadTable = TableMgr.singleton.CollectClientLoginTables(new List<TableBaseMgr.TableLoader>());
+            IEnumerable<TableBaseMgr.TableLoader> lstBeginLoadTable = TableMgr.singleton.CollectClientLoginTables(new List<TableBaseMgr.TableLoader>());
             TableMgr.singleton.LoadTables(lstBeginLoadTable);
             TableMgr.singleton.InitUnInitTables(TableInitType.Client);
 
@@ -225,7 +224,7 @@ namespace Game
         {
             LoadBundleFileList();
 
-            List<TableBaseMgr.TableLoader> lstAllTableLoaders = TableMgr.singleton.CollectClientTables(new List<TableBaseMgr.TableLoader>());
+            IEnumerable<TableBaseMgr.TableLoader> lstAllTableLoaders = TableMgr.singleton.CollectClientTables(new List<TableBaseMgr.TableLoader>());
             TableMgr.singleton.LoadTables(lstAllTableLoaders);
             TableMgr.singleton.InitUnInitTables(TableInitType.Client);
 
@@ -337,9 +336,9 @@ namespace Game
                 ClientNetMgr.singleton.Update(TimeMgr.singleton.curTime);
             }
 
-            if (Game.Battles.Objects.ClientBattleNet.singleton != null)
+            if (ClientBattleNet.singleton != null)
             {
-                Game.Battles.Objects.ClientBattleNet.singleton.Update(TimeMgr.singleton.curTime);
+                ClientBattleNet.singleton.Update(TimeMgr.singleton.curTime);
             }
 
             taskMgr.Update();
@@ -357,7 +356,7 @@ namespace Game
                     MessgeBoxRequest mq = new MessgeBoxRequest(24,true);
                     mq.MessageBoxEvent += (Game.UI.MessgeBoxRequest.eEvent _event) =>
                     {
-                        if (Game.UI.MessgeBoxRequest.eEvent._cancel == _event)
+                        if (Game.UI.MessgeBoxRequest.eEvent.eEventCancel == _event)
                         {
                             Application.Quit();
                         }
@@ -417,7 +416,7 @@ namespace Game
                     {        //加入返回上报服务器客户端报错遍历是否==null判断
 
                         string sendlog = string.Format("Account:{0},log:{1}\nstack:{2}", ClientNetMgr.GetRegAccount(), condition, stackTrace);
-                        if (ClientNetMgr.singleton.SendClientLog(LogLevel.error, sendlog))
+                        if (ClientNetMgr.singleton.SendClientLog(LogLevel.Error, sendlog))
                         {
                             --maxSendErrorCount;
                         }
@@ -433,7 +432,7 @@ namespace Game
                     {        //加入返回上报服务器客户端报错遍历是否==null判断
 
                         string sendlog = string.Format("Account:{0},log:{1}\nstack:{2}", ClientNetMgr.GetRegAccount(), condition, stackTrace);
-                        if (ClientNetMgr.singleton.SendClientLog(LogLevel.error, sendlog))
+                        if (ClientNetMgr.singleton.SendClientLog(LogLevel.Error, sendlog))
                         {
                             --maxSendErrorCount;
                         }

@@ -9,7 +9,6 @@ using Game.Messages;
 using Game.Platform;
 using Game.UI;
 using Game.Battles.Datas;
-using Game.Battles.Objects;
 using Game.Battles.Scenes;
 using Game.Plugins;
 using Game.Collections;
@@ -193,7 +192,7 @@ public class Player : BasePlayer, IClientPlayer
         {
             MessageBoxMgr.singleton.ShowSimpleMsgbox(MSGTipID.ChooseHero);
         }
-        else if (resu == EnterRoomResult.FullPlayer)
+        else if (resu == EnterRoomResult.HasFull)
         {
             MessageBoxMgr.singleton.ShowSimpleMsgbox(MSGTipID.FullPlayer);
         }
@@ -201,7 +200,7 @@ public class Player : BasePlayer, IClientPlayer
         {
             MessageBoxMgr.singleton.ShowSimpleMsgbox(MSGTipID.JoinRoomTipLeaveTime);
         }
-        else if (resu == EnterRoomResult.PlayingFull)
+        else if (resu == EnterRoomResult.HasStart)
         {
             MessageBoxMgr.singleton.ShowSimpleMsgbox(MSGTipID.JoinRoomTipPlayingFull);
         }
@@ -504,15 +503,15 @@ public class Player : BasePlayer, IClientPlayer
     {
         foreach (var u in dic)
         {
-            if (u.Value.state == FriendApplyState.Accord)
+            if (u.Value.state == FriendApplyState.IsFriend)
             {
                 friendDic[u.Key] = u.Value;
             }
-            else if (u.Value.state == FriendApplyState.Send)
+            else if (u.Value.state == FriendApplyState.SelfApply)
             {
                 friend_Apply[u.Key] = u.Value;
             }
-            else if (u.Value.state == FriendApplyState.Invite)
+            else if (u.Value.state == FriendApplyState.OtherApply)
             {
                 friend_Receive_Apply[u.Key] = u.Value;
             }

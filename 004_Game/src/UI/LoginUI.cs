@@ -1,29 +1,16 @@
 using System;
 using System.Net.Sockets;
-using System.IO.Ports;
 using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
 
-using LuaInterface;
-
-using Config;
-using Config.Net;
 using Game.Commands;
-using Game.DataScales;
 using Game.Data;
-using Game.Json;
 using Game.NetObject;
 using Game.Platform;
-using Game.Table;
-using Game.TOOL;
 
-using PtcC2S;
-using PtcG2C;
-using Table;
 using Game.UI;
-using Game.CMD;
 namespace Game.UI
 {
     public class LoginUI : View
@@ -183,24 +170,24 @@ namespace Game.UI
             int idReason = 0;
             switch (error)
             {
-                case VerifyError.NotStart:
+                case VerifyError.PlatformIdServerNotFind:
                     idReason = 13;
                     break;
-                case VerifyError.ServerClose:
+                case VerifyError.Exit:
                     idReason = 14;
                     break;
                 case VerifyError.OutDue:
                     idReason = 15;
                     break;
-                case VerifyError.OperatorNotFind:
+                case VerifyError.PlatformIdNotFind:
                     idReason = 16;
                     break;
-                case VerifyError.CheckNotFind:
+                case VerifyError.CheckFail:
                     break;
-                case VerifyError.Success:
+                case VerifyError.Succeed:
                     idReason = 18;
                     break;
-                case VerifyError.Refresh:
+                case VerifyError.ReLogin:
                     idReason = 19;
                     break;
                 case VerifyError.NoPackage:
@@ -250,7 +237,7 @@ namespace Game.UI
                 request.MessageBoxEvent +=
                     delegate (MessgeBoxRequest.eEvent _Event)
                     {
-                        if (_Event == MessgeBoxRequest.eEvent.OK)
+                        if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                         {
                             Application.OpenURL(data.exeUrl);
                             MyLog.LogError("CheckDoowload click ok");
@@ -288,7 +275,7 @@ namespace Game.UI
                                 request1.MessageBoxEvent +=
                                     delegate (MessgeBoxRequest.eEvent _Event)
                                     {
-                                        if (_Event == MessgeBoxRequest.eEvent.OK)
+                                        if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                                         {
                                             DownloadResources(version, allFileData, allBundles);
                                         }

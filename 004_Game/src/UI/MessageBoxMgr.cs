@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Game.Battle;
 using Game.Battles.Scenes;
 using System.Collections.Generic;
-using MyLog;
-using Game.Battles.Fsm;
+using static Game.MyLog;
 
 ///界面弹框管理
 namespace Game.UI
@@ -314,7 +312,7 @@ namespace Game.UI
 
         public override void OnResultImp(eEvent _Event)
         {
-            if (_Event == eEvent.eEventOk)
+            if (_Event == eEvent.eEventOK)
             {
                 if (eventClickOk != null)
                     eventClickOk();

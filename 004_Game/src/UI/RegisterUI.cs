@@ -1,6 +1,5 @@
 using UnityEngine;
 using Game.Messages;
-using Game.Events;
 using Game.Platform;
 
 namespace Game.UI{
@@ -142,25 +141,25 @@ namespace Game.UI{
                         {
                         }
                         break;
-                    case eCreatePlayerResult.ErrorNameInvalid:
+                    case eCreatePlayerResult.LengthError:
                         {
                             //错误的名字长度
                             txtTip.text = Game.Singleton<ClientString>.singleton.GetClientString(30001);
                         }
                         break;
-                    case eCreatePlayerResult.SensitiveName:
+                    case eCreatePlayerResult.HaveBlack:
                         {
                             //名字敏感字符
                             txtTip.text = Game.Singleton<ClientString>.singleton.GetClientString(30002);
                         }
                         break;
-                    case eCreatePlayerResult.CharCountLimte:
+                    case eCreatePlayerResult.ServerIDEror:
                         {
                             MyLog.LogError("login server error!to re login");
                             GameMain.singleton.ReLogin();
                         }
                         break;
-                    case eCreatePlayerResult.ErrorDB:
+                    case eCreatePlayerResult.SameName:
                         {
                             txtTip.text = Game.Singleton<ClientString>.singleton.GetClientString(30014);
                         }
