@@ -13,6 +13,7 @@ using Game.Data;
 using Game.NetInterface;
 using Game.NetObject;
 using Game.Messages;
+using Game.Platform;
 using Game.UI;
 
 namespace Game
