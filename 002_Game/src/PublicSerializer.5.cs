@@ -620,8 +620,8 @@ namespace Game {
 		}
 
 		/// <summary>
-		/// Writes the player's offline snapshot as fields 1, 15, 18, 21 and 22. Both dictionaries
-		/// are written as repeated entry sub-items, one per key.
+		/// Writes the player's offline snapshot as fields 1, 15, 18, 21, 22, 23 and 24. Both
+		/// dictionaries are written as repeated entry sub-items, one per key.
 		/// </summary>
 		private static void Write(Game.Data.PlayerAsyncData value, ProtoWriter writer){
 			if ((object)((object)value).GetType() != (object)typeof(Game.Data.PlayerAsyncData)) {
@@ -667,6 +667,14 @@ namespace Game {
 					Write(entry, writer);
 					ProtoWriter.EndSubItem(entryToken, writer);
 				}
+			}
+			if (value.manual) {
+				ProtoWriter.WriteFieldHeader(23, WireType.Variant, writer);
+				ProtoWriter.WriteBoolean(true, writer);
+			}
+			if (value.areaid != 0) {
+				ProtoWriter.WriteFieldHeader(24, WireType.Variant, writer);
+				ProtoWriter.WriteInt32(value.areaid, writer);
 			}
 		}
 
@@ -788,6 +796,18 @@ namespace Game {
 							target.itemsDic = assigned;
 						}
 					}
+					break;
+				case 23:
+				case 24:
+					if ((object)value == null) {
+						Game.Data.PlayerAsyncData created = new Game.Data.PlayerAsyncData();
+						ProtoReader.NoteObject((object)created, reader);
+						value = created;
+					}
+					if (field == 23)
+						value.manual = reader.ReadBoolean();
+					else
+						value.areaid = reader.ReadInt32();
 					break;
 				default:
 					if ((object)value == null) {

@@ -576,8 +576,8 @@ namespace Game {
         }
         /// <summary>
         /// Writes a server entry's scalar fields as varints numbered 1 to 7, the players array as
-        /// repeated field 8, then name and imgpath as strings under 10 and 11. Field number 9 is
-        /// not used by this writer.
+        /// repeated field 8, then name and imgpath as strings under 10 and 11, and the area fields
+        /// under 12 to 16. Field number 9 is not used by this writer.
         /// </summary>
         private static void Write(ServerListSysData value, global::ProtoBuf.ProtoWriter writer) {
           if ((object)((object)value).GetType() != (object)typeof(ServerListSysData)) {
@@ -641,6 +641,18 @@ namespace Game {
           if (imagePath != null) {
             global::ProtoBuf.ProtoWriter.WriteFieldHeader(11, global::ProtoBuf.WireType.String, writer);
             global::ProtoBuf.ProtoWriter.WriteString(imagePath, writer);
+          }
+          // The area fields 12 to 16, by the same rules.
+          if (value.titleName != null) {
+            global::ProtoBuf.ProtoWriter.WriteFieldHeader(12, global::ProtoBuf.WireType.String, writer);
+            global::ProtoBuf.ProtoWriter.WriteString(value.titleName, writer);
+          }
+          int[] areaInts = { value.titleOrder, value.isPrison, value.needLevel, value.defaultLevel };
+          for (int i = 0; i < areaInts.Length; i++) {
+            if (areaInts[i] != 0) {
+              global::ProtoBuf.ProtoWriter.WriteFieldHeader(13 + i, global::ProtoBuf.WireType.Variant, writer);
+              global::ProtoBuf.ProtoWriter.WriteInt32(areaInts[i], writer);
+            }
           }
         }
     #endregion

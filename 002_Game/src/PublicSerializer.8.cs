@@ -177,6 +177,28 @@ namespace Game
 						target.imgpath = text;
 					break;
 				}
+				case 12:
+				case 13:
+				case 14:
+				case 15:
+				case 16:
+					if ((object) obj == null)
+					{
+						ServerListSysData created = new ServerListSysData();
+						ProtoBuf.ProtoReader.NoteObject((object) created, reader);
+						obj = created;
+					}
+					if (fieldNumber == 12)
+						obj.titleName = reader.ReadString();
+					else if (fieldNumber == 13)
+						obj.titleOrder = reader.ReadInt32();
+					else if (fieldNumber == 14)
+						obj.isPrison = reader.ReadInt32();
+					else if (fieldNumber == 15)
+						obj.needLevel = reader.ReadInt32();
+					else
+						obj.defaultLevel = reader.ReadInt32();
+					break;
 				// Unknown field numbers, including 9, are skipped rather than rejected, so newer
 				// senders can add fields without breaking this reader.
 				default:

@@ -378,6 +378,26 @@ namespace Game
 
         Win_12_Game_Times,
 
+        /// <summary>
+        /// The keys the battle data screen (DatasRankingUI) shows: a count each, or for the rate
+        /// keys a count over another count. None has a key of the same meaning above.
+        /// </summary>
+        ShouFaSuDuPaiZhongLv, ShouFaSuDu, ShouFaCiShu, JiaBanHouSuDu,
+        JiaBanHouSuDuZhi, JiaBanZheKou, JiaBanHouDianLiang, JiaBanHouDianLiangZhi,
+        JiaBanDianLiangZheKou, WrDamaPaiZhongLv, WrDamaZhong, WrPaiZhongCiShu,
+        WrDama, CaiJiJin, SouJiSuDu, SouJiCiShu,
+        QiShuQuanFu, QiShuQuanFuPai, QiShuFaQi, JkPaiZhongQuanRate,
+        JkJiXuanZhongPaiJiSu, JkJiXuanCiShu, JkJiXuanDama, RkQuanFuRate,
+        RkQuanFuTuiJin, RkQuanFuFaQi, SdJiaGongRate, SdJiaGong,
+        SdKeJiaGongCiShu, QyGouMaiRate, QyGouMaiChengGong, QyGouMaiCiShu,
+        NkRate, NkNaZhong, NkNaCiShu, JcJiJiaGongRate,
+        JcJiJiaGong, JcJiJia, ByFaSaoRate, ByFaSao,
+        ByFaSaoChengGong, ZhuaJiChengGongRate, KzKouZhuaChengGongcishu, KzkouZHuaCishu,
+        XiaWuYinMiaoRate, KzQianLiangYinmiao, KzJingjiYinmiao, DamaChengGongRate,
+        DamaChenggong, Damacishu, DamaZhongChengRate, DamaZhongCheng,
+        ExtraRate1, ExtraRate1Success, ExtraRate1Count, ExtraRate2,
+        ExtraRate2Success, ExtraRate2Count,
+
 
 
         /// <summary>

@@ -258,6 +258,14 @@ namespace Game
             public GiftPackData giftPack = new GiftPackData(); 
             [ProtoMember(22)]
             public Dictionary<int, Dictionary<int, int>> itemsDic = new Dictionary<int,Dictionary<int,int>>();
+            /// <summary>
+            /// The area the player chose (AreaItem); while manual is false the area follows the
+            /// player's level.
+            /// </summary>
+            [ProtoMember(23)]
+            public bool manual;
+            [ProtoMember(24)]
+            public int areaid;
         }
 
         /// <summary>

@@ -27,5 +27,13 @@ namespace Game
         /// 成功
         /// </summary>
         Succeed,
+        /// <summary>
+        /// Refused with the client's ChooseHero tip
+        /// </summary>
+        ChooseHero,
+        /// <summary>
+        /// Refused with the client's leave-time tip
+        /// </summary>
+        LeaveTime,
     }
 }

@@ -31,7 +31,12 @@ namespace Game
         Ranking_Week_Wolf_Win,
 
         /// <summary>
-        /// RankingType_Count must stay last; it equals the number of ranking types, 5, because the
+        /// The rankings screen's second tab (RankingsUI)
+        /// </summary>
+        NumberRanking,
+
+        /// <summary>
+        /// RankingType_Count must stay last; it equals the number of ranking types, 6, because the
         /// first member is 0.
         /// </summary>
         RankingType_Count,

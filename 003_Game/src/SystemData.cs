@@ -156,6 +156,21 @@ namespace Game
         public string name;
         [ProtoMember(11)]
         public string imgpath;
+        /// <summary>
+        /// The area list's fields (AreaUI, AreaItem): its group's title and order, the complaint
+        /// count from which it is open (-1: not a locked area), the level it needs (-1: none) and
+        /// the level from which it is the player's area by default.
+        /// </summary>
+        [ProtoMember(12)]
+        public string titleName;
+        [ProtoMember(13)]
+        public int titleOrder;
+        [ProtoMember(14)]
+        public int isPrison;
+        [ProtoMember(15)]
+        public int needLevel;
+        [ProtoMember(16)]
+        public int defaultLevel;
     }
 
     [ProtoContract]

@@ -87,10 +87,10 @@ public class AnchorItemUI : View
         {
             MessgeBoxRequest _mbr = new MessgeBoxRequest((int)MessageBoxType.btn_text_42, true);
             
-            // Only the right button sends the request. Any other button event does nothing.
+            // Only the OK button sends the request. Any other button event does nothing.
             _mbr.MessageBoxEvent += (MessgeBoxRequest.eEvent _event) =>
             {
-                if (_event == MessgeBoxRequest.eEvent.right)
+                if (_event == MessgeBoxRequest.eEvent.eEventOK)
                 {
                     Player.Me.Send("SupportAnchor", anchorPlayerID);
                     // After sending, every row in the list switches layout, not just this one.

@@ -90,16 +90,17 @@ public class AreaItem : UIItemWidget
     {
         int id = -1;
         int defaultLevel = -1;
-        foreach(var one in Player.Me.data.serverListData)
+        foreach(var list in Player.Me.data.serverListData.Values)
+        foreach(var one in list)
         {
-            if(one.Value.isPrison != -1 && ncomplain >=one.Value.isPrison)
+            if(one.isPrison != -1 && ncomplain >=one.isPrison)
             {
                 continue;
             }
-            if(defaultLevel <=one.Value.defaultLevel && nLevel >= one.Value.defaultLevel)
+            if(defaultLevel <=one.defaultLevel && nLevel >= one.defaultLevel)
             {
-                defaultLevel = one.Value.defaultLevel;
-                id = one.Value.id;
+                defaultLevel = one.defaultLevel;
+                id = one.id;
             }
         }
         return id;
@@ -107,6 +108,7 @@ public class AreaItem : UIItemWidget
     public void OnClickItem()
     {
         Player.Me.data.areaid= curItem.id;
+        Player.Me.data.manual = true;
         Player.Me.SendR("SetArea",curItem.id);
         UIMgr.singleton.BoradCast("SelectAreaId",curItem.id);
         Window ui = UIMgr.singleton.Find("AreaUI");

@@ -1,8 +1,6 @@
-using Game.CMD;
 using Game.Data;
 using Game.Platform;
 using Game.UI;
-using PtcC2S;
 using UnityEngine;
 using UnityEngine.UI;
 

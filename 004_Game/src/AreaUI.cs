@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.UI;
 using Game;
-using Game.MyLog;
+using static Game.MyLog;
 public class AreaUI : View
 {
 	[SerializeField]
@@ -16,14 +16,15 @@ public class AreaUI : View
 	protected override void CreateImp(object val)
 	{
 		List<ServerListSysData> aa =null;
-		foreach(var one in Player.Me.data.serverListData)
+		foreach(var list in Player.Me.data.serverListData.Values)
+		foreach(var one in list)
 		{
-			if(!sortDic.TryGetValue(one.Value.titleOrder,out aa))
+			if(!sortDic.TryGetValue(one.titleOrder,out aa))
 			{
 				aa = new List<ServerListSysData>();
-				sortDic[one.Value.titleOrder]=aa;
+				sortDic[one.titleOrder]=aa;
 			}
-			aa.Add(one.Value);
+			aa.Add(one);
 		}
 		BingList();
 	}

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using Game.Data;
-using Game.LoadingBar;
 using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;

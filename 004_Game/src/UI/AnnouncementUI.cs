@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Data;
-using MyLog;
+using static Game.MyLog;
 namespace Game.UI
 {
     public class AnnouncementUI: View
@@ -28,7 +28,7 @@ namespace Game.UI
             // empty.
             announcements = val as List<Game.Data.Announcement>;
             ShowWond(false);
-            RefreshView(AnnouncementType.Notice);
+            RefreshView(AnnouncementType.General);
         }
         void ClearParent(Transform parent)
         {
@@ -100,12 +100,12 @@ namespace Game.UI
         public void OnAnnouncementClick()
         {
             ShowWond(false);
-            RefreshView(AnnouncementType.Notice);
+            RefreshView(AnnouncementType.General);
         }
         public void OnWondEventClick()
         {
             ShowWond(true);
-            RefreshView(AnnouncementType.Active);
+            RefreshView(AnnouncementType.Wonderful);
         }
         
         public void OnCloseClick()

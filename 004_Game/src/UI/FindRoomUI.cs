@@ -32,12 +32,12 @@ namespace Game.UI
         public void OnConfirmClick()
         {
             int id;
-            if (int.TryParse(name_txt.text, out id) == false)
+            if (int.TryParse(name_input.text, out id) == false)
             {
                 MessageBoxMgr.singleton.ShowSimpleMsgbox(6, false);
                 return;
             }
-            Player.Me.SendR("JoinRoom", id, code_txt.text);
+            Player.Me.SendR("JoinRoom", id, pwd_input.text);
 
         }
 

@@ -3,16 +3,9 @@ using UnityEngine.UI;
 using Game.UI;
 using Game;
 using Game.Platform;
-using LuaInterface;
 using Game.Commands;
-using PtcG2C;
 using Game.NetObject;
-using Game.CMD;
-using Game.Table;
-using Config.DataScales;
-using Table;
 using Game.Data;
-using Config;
 
 namespace Game.UI
 {

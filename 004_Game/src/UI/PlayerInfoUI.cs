@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.Data;
 using Game.Commands;
-using Game.UI.TencentYun;
 using UnityEngine.UI;
 using System;
 

@@ -103,7 +103,7 @@ namespace Game.UI
             switch ((BtnType)type)
             {
                 case BtnType.BattleWinRanking:
-                    OnSmallBtnClick((int)RankingType.BattleWinsRanking);
+                    OnSmallBtnClick((int)RankingType.Ranking_All_Win);
                     break;
                 case BtnType.NumberRanking:
                     OnSmallBtnClick((int)RankingType.NumberRanking);

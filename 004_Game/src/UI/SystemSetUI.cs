@@ -1,4 +1,3 @@
-using Game.Events;
 using Game.UI;
 using UnityEngine;
 using Game.Platform;
@@ -87,7 +86,7 @@ namespace Game.UI{
 					request.MessageBoxEvent += (MessgeBoxRequest.eEvent _event) => {
 					switch(_event)
 					{
-						case MessgeBoxRequest.eEvent.Ok:
+						case MessgeBoxRequest.eEvent.eEventOK:
 							Player.Me.ChangeModel(1);
 							break;
 						}
@@ -114,7 +113,7 @@ namespace Game.UI{
 					MessgeBoxRequest request = new MessgeBoxRequest (38, true);
 					request.MessageBoxEvent += (MessgeBoxRequest.eEvent _event) => {
 						switch (_event) {
-						case MessgeBoxRequest.eEvent.Ok:
+						case MessgeBoxRequest.eEvent.eEventOK:
 							startCheck = true;
 							PermissionTool.OnOpenPermissSet ();
 							break;	
