@@ -8,9 +8,7 @@ using Game.Commands;
 using PtcG2C;
 using Game.NetObject;
 using Game.CMD;
-using Game.Table;
 using Config.DataScales;
-using Table;
 using Game.Data;
 using Config;
 

@@ -16,12 +16,10 @@ using Game.Data;
 using Game.Json;
 using Game.NetObject;
 using Game.Platform;
-using Game.Table;
 using Game.TOOL;
 
 using PtcC2S;
 using PtcG2C;
-using Table;
 using Game.UI;
 using Game.CMD;
 namespace Game.UI
