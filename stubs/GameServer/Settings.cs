@@ -1,0 +1,59 @@
+/*
+ * Stands in for the game's servers: their settings in one place. Any field can be given on the
+ * command line as "-name value" (a list as "a,b"), e.g. "-gamePort 6001 -exeVersion 1.2".
+ */
+using System;
+using System.Globalization;
+using System.IO;
+using Game;
+
+namespace GameServer
+{
+    public class Settings
+    {
+        // The address the servers listen on, which the login answer leads the client to.
+        public string ip = "127.0.0.1";
+        public int loginPort = 5000, gamePort = 5001, battlePort = 5002;
+
+        // A client whose exeVersion (resVersion) is lower than these gets exeUrl (resUrl) in its
+        // login answer: an update it must take. Empty: no update.
+        public string exeVersion = "", exeUrl = "", resVersion = "", resUrl = "";
+
+        // The client's Resources folder: the servers read the same tables from it.
+        public string resources = FindResources(Directory.GetCurrentDirectory()) ?? FindResources(AppContext.BaseDirectory);
+        public string valueTable = "Table/value", giftPackTable = "Table/giftpacks", packsTable = "Table/packs";
+
+        // Server data: the rooms (for each, the count of each role, PlayerType 1 to 6), the
+        // announcements ("title|content" entries), the accounts whose players are anchors and the
+        // anchors' activity with its dates.
+        public string[] rooms = { "3;3;1;1;1;0", "4;4;1;1;1;1" };
+        public string[] notices = { "Welcome|The village is open: pick an area, find a room and play." };
+        public string[] anchors = { };
+        public string activity = "";
+        public DateTime activityStart, activityEnd;
+
+        public Settings()
+        {
+        }
+
+        public Settings(string[] args)
+        {
+            var given = new ParseParamsHelper("-", args);
+            foreach (var field in GetType().GetFields())
+            {
+                string text = given.ToString(field.Name, null);
+                if (text != null)
+                    field.SetValue(this, field.FieldType == typeof(string[]) ? text.Split(',')
+                        : Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
+            }
+        }
+
+        static string FindResources(string dir)
+        {
+            for (; dir != null; dir = Path.GetDirectoryName(dir))
+                if (Directory.Exists(Path.Combine(dir, "004_Game")))
+                    return Path.Combine(dir, "004_Game", "Resources");
+            return null;
+        }
+    }
+}
