@@ -21,7 +21,7 @@ namespace GameServer
 
         // The client's Resources folder: the servers read the same tables from it.
         public string resources = FindResources(Directory.GetCurrentDirectory()) ?? FindResources(AppContext.BaseDirectory);
-        public string valueTable = "Table/value", giftPackTable = "Table/giftpacks", packsTable = "Table/packs";
+        public string valueTable = "Table/value", giftPackTable = "Table/giftpack", packsTable = "Table/packs";
 
         // Server data: the rooms (for each, the count of each role, PlayerType 1 to 6), the
         // announcements ("title|content" entries), the accounts whose players are anchors and the

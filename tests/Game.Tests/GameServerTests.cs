@@ -274,7 +274,7 @@ namespace Game.Tests
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Table");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "value.txt"), "id\tvalue\n63\t2");
-            File.WriteAllText(Path.Combine(dir, "giftpacks.txt"), "id\ttime\tpackid\n0\t0\t7\n1\t0\t8\n2\t0\t7");
+            File.WriteAllText(Path.Combine(dir, "giftpack.txt"), "id\ttime\tpackid\n0\t0\t7\n1\t0\t8\n2\t0\t7");
             File.WriteAllText(Path.Combine(dir, "packs.txt"), "id\tprops1\ttype1\tnumber1\tprops2\ttype2\tnumber2\n7\t5\t1\t2\t0\t0\t0\n8\t6\t1\t1\t0\t0\t0");
             using (var server = new Server(s => s.resources = Path.GetDirectoryName(dir)))
             {
