@@ -55,6 +55,13 @@ namespace Game
         public string ExeVersion = string.Empty;
 
         /// <summary>
+        /// Storage services: players' uploaded avatars, face-filter packs, anchors' pictures.
+        /// </summary>
+        public string IconStoreUrl = "http://icon.storage.example/";
+        public string FaceUUrl = "http://assets.storage.example/lrs/alpha/lrs_upload/faceu/";
+        public string AnchorIconUrl = "http://cdn.example/lrs/alpha/lrs_upload/anchor/";
+
+        /// <summary>
         /// The nested settings are serialized as a child element of Config.
         /// </summary>
         public DrabeViaConfig drabeViaConfig = new DrabeViaConfig();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.UI;
 using Game.Platform;
-using Game.Events;
 
 public class PermissionUI : View {
 

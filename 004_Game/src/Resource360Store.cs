@@ -20,8 +20,8 @@ namespace Game
         /// get_url is the base for reads: GetPathUrl and the helper's callers append an escaped
         /// relative path to it.
         /// </summary>
-        public const string get_url = "http://icon.storage.example/";
-        public const string put_url = "http://icon.storage.example/";
+        public static string get_url { get { return GameConfig.singleton.config.IconStoreUrl; } }
+        public static string put_url { get { return GameConfig.singleton.config.IconStoreUrl; } }
         /// <summary>
         /// 路径
         /// </summary>
@@ -173,7 +173,7 @@ namespace Game
             var path2 = Uri.EscapeUriString(path) + "?method=insert";
             string contentType = "application/oct-stream";
             string contentSecret = @"YOUR_SECRET_KEY";
-            string url = "http://icon.storage.example/" + path2;
+            string url = put_url + path2;
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             // The date that goes into the signature is the request's IfModifiedSince value,
             // formatted as RFC 1123 by the "R" specifier.

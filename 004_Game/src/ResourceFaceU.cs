@@ -18,7 +18,7 @@ namespace Game
     {
         public readonly static string root_path = Application.persistentDataPath + "/FaceU/";
         public readonly static string temp_path = Application.persistentDataPath + "/FaceU_Temp/";
-        public readonly static string downloadUrl = "http://assets.storage.example/lrs/alpha/lrs_upload/faceu/";
+        public static string downloadUrl { get { return GameConfig.singleton.config.FaceUUrl; } }
         public ResourceFaceU()
         {
         }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Game.UI;
-using SevenZip.Compression.LZMA;
-using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 
 namespace Game
 {

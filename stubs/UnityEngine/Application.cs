@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
-    public enum UserAuthorization { WebCam = 1 }
+    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
 
     public static class Application
     {

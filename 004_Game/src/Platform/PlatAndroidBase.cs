@@ -10,7 +10,7 @@ namespace Game.Platform
 
         }
 
-        public SysType sysType { get { return SysType.andriod; } }
+        public SysType sysType { get { return SysType.Android; } }
 
         public override void SdkInit(Platform_TableItem plat)
         {
@@ -64,6 +64,11 @@ namespace Game.Platform
             {
                 Debug.LogFormat("sdk OnEvent error!e:{0},p1:{1},error!{2}", _e, p1, e);
             }
+        }
+
+        public override bool IsWechatInstalled()
+        {
+            return AndroidMgr.SafeCall<bool>(false, Singleton<AndroidMgr>.singleton.GetUnityPlayer(), "IsWechatInstalled");
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Game.Platform
         {
             get
             {
-                return SysType.kWelnodor;
+                return SysType.Android;
             }
         }
 		public override void ClearFastLogin ()

@@ -40,7 +40,7 @@ namespace Game.Platform
                             break;
                         }
                     case 3: 
-                        platformSdk = new PlatWeChatAndroid();
+                        platformSdk = new PlatAndroidBase();
                         break;
                     default:
                         {

@@ -1,6 +1,6 @@
 using Game.Battles.Scenes;
 using Game.UI;
-using MyLog;
+using static Game.MyLog;
 using UnityEngine;
 
 namespace Game.Platform

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Table;
 namespace Game.UI
 {
     public class ChoseNunberItem : UIItemWidget

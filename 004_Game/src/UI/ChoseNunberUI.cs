@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Table;
-using Game.CMD;
 
 namespace Game.UI
 {
@@ -30,7 +28,7 @@ namespace Game.UI
         private void Init()
         {
             list.Clear();
-            IEnumerable<Table.mobileCode_TableItem_s> items = TableMgr.singleton.mobileCode.items;
+            IEnumerable<mobileCode_TableItem_s> items = TableMgr.singleton.mobileCode.items;
             foreach (var item in items)
             {
                 GameObject obj = resources.AddGameInstanceAsSubObject("UI/Login/ChoseNumbetItem", codeParent);

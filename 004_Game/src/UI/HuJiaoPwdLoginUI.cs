@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Game.CMD;
 using Game.Data;
 using Game.Platform;
 using Game.UI;
-using PtcC2S;
-using Table;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -57,7 +54,7 @@ namespace Game.UI
 
         private bool ShowAreaCode()
         {
-            mobileCode = Table.TableMgr.singleton.mobileCode.GetItemByID(mobileAreaId);
+            mobileCode = TableMgr.singleton.mobileCode.GetItemByID(mobileAreaId);
             if (mobileCode == null)
             {
                 MyLog.LogError("HuJiaoPwdLoginUI TableMgr.singleton.mobileCode==null,id={0}", mobileAreaId);

@@ -1,10 +1,7 @@
 using System;
-using Game.CMD;
 using Game.Data;
 using Game.Platform;
 using Game.UI;
-using PtcC2S;
-using Table;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -57,7 +54,7 @@ namespace Game.UI
         private bool ShowAreaCode()
         {
 
-            mobileCode = Table.TableMgr.singleton.mobileCode.GetItemByID(mobileAreaId);
+            mobileCode = TableMgr.singleton.mobileCode.GetItemByID(mobileAreaId);
             if (mobileCode == null)
             {
                 MyLog.LogError("HuJiaoPwdLoginUI TableMgr.singleton.mobileCode==null,id={0}", mobileAreaId);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Game.UI;
-using Game.Events;
 using Game.Messages;
 using Game.Platform;
 using System.Runtime.InteropServices;

@@ -1,6 +1,6 @@
 using Game.Commands;
 using Game.UI;
-using MyLog;
+using static Game.MyLog;
 using player;
 using UnityEngine;
 
@@ -9,7 +9,7 @@ namespace Game.Platform.Video
     public class ShowVideoCmd : BaseCommand
     {
         public BattleMainUI ui;
-        public BattlePlayerInfo info;
+        public Game.UI.BattlePlayerInfo info;
         bool hasStart;
 
         public IVideo video { get { return ui.scene.video; } }

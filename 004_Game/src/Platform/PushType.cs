@@ -1,0 +1,9 @@
+/*
+ * The kinds of local notification NotifiSDKMgr schedules.
+ */
+namespace Game.Platform
+{
+    public enum PushType
+    {
+    }
+}
