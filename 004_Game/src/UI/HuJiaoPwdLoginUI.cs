@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Game.CMD;
 using Game.Data;
 using Game.Platform;
 using Game.UI;
-using PtcC2S;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,7 @@
 using System;
-using Game.CMD;
 using Game.Data;
 using Game.Platform;
 using Game.UI;
-using PtcC2S;
 using UnityEngine;
 using UnityEngine.UI;
 
