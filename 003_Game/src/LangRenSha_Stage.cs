@@ -124,9 +124,13 @@ namespace Game
         Stage_Begin_Ready,
 
         /// <summary>
-        /// Stage_Exit follows Stage_Begin_Ready and is the highest value; stages added before it
-        /// shift its value.
+        /// Stage_Exit follows Stage_Begin_Ready; stages added before it shift its value.
         /// </summary>
         Stage_Exit,
+
+        /// <summary>
+        /// 自爆之后
+        /// </summary>
+        Stage_Kill_Self_Middle,
     }
 }

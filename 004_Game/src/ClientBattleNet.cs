@@ -8,7 +8,7 @@ using System;
 using UnityEngine;
 using Game.Messages;
 
-namespace Game
+namespace Game.Battles.Objects
 {
     /// <summary>
     /// 客户端战斗场景和角色的网络信息
@@ -24,6 +24,7 @@ namespace Game
         private const int VIDEOLOGSENDCOUNT = 20;
         private int logSendCOunt = 0;
         LoadHandel loadHand;
+        IMessageReciver sceneReciver;
         MessgeBoxRequest msgBox;
         private int mStartConnectTime;
         private int mStartConnectTimeTotol;
@@ -82,6 +83,11 @@ namespace Game
         public void EnterSceneStart(SceneAsyncData sceneData)
         {
             BattleScene scene = SceneMgr.singleton.CreateStage(sceneData);
+            // EnterSceneEnd comes on this connection: the player's queue, which also receives the
+            // scene's calls, is made only by the PlayerObj that EnterSceneEnd creates.
+            if (sceneReciver != null)
+                RemoveReciver(sceneReciver);
+            sceneReciver = AddReciver(typeof(IClientBattleScene), scene);
         }
 
         public void ReLogin(uint serialNumber)

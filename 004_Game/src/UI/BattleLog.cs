@@ -5,12 +5,11 @@
  * icon. Clicking the card opens BattleLogInfo with the same record.
  */
 using Game.Data;
-using Game.LoadingBar;
 using UnityEngine;
 using Game.UI;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using MyLog;
+using static Game.MyLog;
 using Game.Tables;
 namespace Game.UI
 {

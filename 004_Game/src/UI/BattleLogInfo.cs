@@ -9,7 +9,7 @@ using Game.Data;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MyLog;
+using static Game.MyLog;
 using Game.Tables;
 namespace Game.UI
 {

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
-using MyLog;
+using static Game.MyLog;
 using Game.Battles.Datas;
 using Game.Data;
 using Game.Battles.Scenes;
-using Game.Battles.Actions;
 
 namespace Game.UI
 {

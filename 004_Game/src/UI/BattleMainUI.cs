@@ -8,7 +8,6 @@ using Game.Battles.Scenes;
 using Game.Platform;
 using Game.Platform.Video;
 using Game.Data;
-using Game.Battles.Modules;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
@@ -115,7 +114,7 @@ namespace Game.UI
                     }
                     else if (mStageTime >= 0)
                     {
-                        if (mCurStage == LangRenSha_Stage.SheriffSpeechTime || mCurStage == LangRenSha_Stage.DieWill)
+                        if (mCurStage == LangRenSha_Stage.Stage_Player_Talk || mCurStage == LangRenSha_Stage.Stage_Dead_Talk)
                         {
                             if (mTalkPos == mMyInfo.pos && mStageTime < 10)
                                 Singleton<AudioManager>.singleton.PlayAudio(82);
@@ -132,7 +131,7 @@ namespace Game.UI
                     }
                 }
             }
-            if (mCurStage == LangRenSha_Stage.NightEvent || mCurStage == LangRenSha_Stage.NightMiddle)
+            if (mCurStage == LangRenSha_Stage.Stage_Night_Before || mCurStage == LangRenSha_Stage.Stage_Night_After)
             {
                 if (choose_ui.gameObject.activeSelf && night_opt_ui.gameObject.activeSelf)
                 {
@@ -322,11 +321,11 @@ namespace Game.UI
             {
                 RecoverStates(State);
             }
-            if (mCurStage == LangRenSha_Stage.BattleOver)
+            if (mCurStage == LangRenSha_Stage.Stage_Battle_End)
             {
                 talk_ui.SetRecord(data.record);
             }
-            if (mCurStage != LangRenSha_Stage.NightEvent && mCurStage != LangRenSha_Stage.NightMiddle)
+            if (mCurStage != LangRenSha_Stage.Stage_Night_Before && mCurStage != LangRenSha_Stage.Stage_Night_After)
             {
                 Singleton<AudioManager>.singleton.StopAudio();
             }
@@ -459,7 +458,7 @@ namespace Game.UI
             ToDayOrToNight();
             if (mMyInfo.ply_id == 2)
             {
-                if (mCurStage == LangRenSha_Stage.Lecturer || mCurStage == LangRenSha_Stage.SheriffSpeechTime)
+                if (mCurStage == LangRenSha_Stage.Stage_Police_Player || mCurStage == LangRenSha_Stage.Stage_Player_Talk)
                 {
                     if (!mMyInfo.dead)
                     {
@@ -479,7 +478,7 @@ namespace Game.UI
 
             switch (mCurStage)
             {
-                case LangRenSha_Stage.Begin:
+                case LangRenSha_Stage.Stage_Char_Random:
                     {
                         var record = Singleton<UIMgr>.singleton.Find("BattleRecordUI");
                         if (record != null)
@@ -499,14 +498,14 @@ namespace Game.UI
                         CloseFaceuUI();
                         break;
                     }
-                case LangRenSha_Stage.NightLight:
+                case LangRenSha_Stage.Stage_Day_To_Night:
                     {
                         record_ui.AddRecord(item.text);
                         daynight_ui.Show(DayNight_Type.DayNight_ToNight);
                         CloseFaceuUI();
                         break;
                     }
-                case LangRenSha_Stage.NightEvent:
+                case LangRenSha_Stage.Stage_Night_Before:
                     {
                         daynight_ui.Close();
                         night_opt_ui.gameObject.SetActive(true);
@@ -515,7 +514,7 @@ namespace Game.UI
                         CloseFaceuUI();
                         break;
                     }
-                case LangRenSha_Stage.NightOut:
+                case LangRenSha_Stage.Stage_Night_To_Day:
                     {
                         SetStageTime(0);
                         Singleton<AudioManager>.singleton.StopAudio();
@@ -524,7 +523,7 @@ namespace Game.UI
                         record_ui.AddRecord(item.text);
                         break;
                     }
-                case LangRenSha_Stage.PoliceApply:
+                case LangRenSha_Stage.Stage_Police_Apply:
                     {
                         OpenChooseUI(9);
                         daynight_ui.Close();
@@ -532,26 +531,26 @@ namespace Game.UI
                         choose_ui.OnRightBtnClick += PoliceApply;
                         break;
                     }
-                case LangRenSha_Stage.Lecturer:
+                case LangRenSha_Stage.Stage_Police_Player:
                     {
                         mStartVedio = true;
                         record_ui.AddRecord(item.text);
                         break;
                     }
-                case LangRenSha_Stage.SpeechTime:
+                case LangRenSha_Stage.Stage_Police_Vote:
                     {
                         TurnStopVideo();
                         record_ui.AddRecord(item.text);
                         SetStageTime((int)item.time);
                         break;
                     }
-                case LangRenSha_Stage.UpSheriffVote:
+                case LangRenSha_Stage.Stage_Police_Vote_Result:
                     {
                         mBattleIcons.ClearApplyPolice(mPolicePos);
                         SetStageTime((int)item.time);
                         break;
                     }
-                case LangRenSha_Stage.VoteEnd:
+                case LangRenSha_Stage.Stage_Kill_Result:
                     {
                         mBattleIcons.ClearApplyPolice(mPolicePos);
                         daynight_ui.Close();
@@ -559,18 +558,18 @@ namespace Game.UI
                         SetStageTime((int)item.time);
                         break;
                     }
-                case LangRenSha_Stage.DieWill:
+                case LangRenSha_Stage.Stage_Dead_Talk:
                     {
                         mStartVedio = true;
                         record_ui.AddRecord(item.text);
                         break;
                     }
-                case LangRenSha_Stage.DieWill_End:
+                case LangRenSha_Stage.Stage_Dead_Skill:
                     {
                         TurnStopVideo();
                         break;
                     }
-                case LangRenSha_Stage.SheriffInfo:
+                case LangRenSha_Stage.Stage_Talk_Order:
                     {
                         if (mMyInfo.police && !mMyInfo.dead)
                         {
@@ -585,13 +584,13 @@ namespace Game.UI
                         SetStageTime((int)item.time);
                         break;
                     }
-                case LangRenSha_Stage.SheriffSpeechTime:
+                case LangRenSha_Stage.Stage_Player_Talk:
                     {
                         mStartVedio = true;
                         record_ui.AddRecord(item.text);
                         break;
                     }
-                case LangRenSha_Stage.SheriffSpeechTime_End:
+                case LangRenSha_Stage.Stage_Player_Vote:
                     {
                         TurnStopVideo();
                         SetStageTime((int)item.time);
@@ -599,38 +598,38 @@ namespace Game.UI
                         CloseFaceuUI();
                         break;
                     }
-                case LangRenSha_Stage.SheriffVoteOnly:
+                case LangRenSha_Stage.Stage_Vote_Result:
                     {
                         SetStageTime((int)item.time);
                         mBattleIcons.ClearApplyPolice(mPolicePos);
                         break;
                     }
-                case LangRenSha_Stage.SheriffVoteEnd:
+                case LangRenSha_Stage.Stage_Vote_Out:
                     {
                         mBattleIcons.ClearApplyPolice(mPolicePos);
                         SetStageTime((int)item.time);
                         CloseFaceuUI();
                         break;
                     }
-                case LangRenSha_Stage.SheriffDieWill_End:
+                case LangRenSha_Stage.Stage_Police_Change:
                     {
                         TurnStopVideo();
                         mBattleIcons.ClearApplyPolice(mPolicePos);
                         break;
                     }
-                case LangRenSha_Stage.KillSelf:
+                case LangRenSha_Stage.Stage_Kill_Self:
                     {
                         TurnStopVideo();
                         record_ui.AddRecord(item.text);
                         break;
                     }
-                case LangRenSha_Stage.KillSelf_Middle:
+                case LangRenSha_Stage.Stage_Kill_Self_Middle:
                     {
                         record_ui.AddRecord(item.text);
                         CloseFaceuUI();
                         break;
                     }
-                case LangRenSha_Stage.BattleOverStart:
+                case LangRenSha_Stage.Stage_Begin_Ready:
                     {
                         var winlose = Singleton<UIMgr>.singleton.Find("winlose");
                         if (winlose != null)
@@ -658,7 +657,7 @@ namespace Game.UI
                         SetOwner(mOwnerPos);
                         break;
                     }
-                case LangRenSha_Stage.BattleOverEnd:
+                case LangRenSha_Stage.Stage_Exit:
                     {
                         if (ClientBattleNet.singleton != null)
                         {
@@ -742,11 +741,11 @@ namespace Game.UI
             }
             if (list.Count > 0)
             {
-                if (mCurStage == LangRenSha_Stage.VoteEnd)
+                if (mCurStage == LangRenSha_Stage.Stage_Kill_Result)
                 {
                     record_ui.AddRecord(10213, str);
                 }
-                else if (mCurStage == LangRenSha_Stage.SheriffVoteEnd)
+                else if (mCurStage == LangRenSha_Stage.Stage_Vote_Out)
                 {
                     record_ui.AddRecord(10214, str);
                 }
@@ -773,11 +772,11 @@ namespace Game.UI
             }
             else if (list.Count == 0)
             {
-                if (mCurStage == LangRenSha_Stage.VoteEnd)
+                if (mCurStage == LangRenSha_Stage.Stage_Kill_Result)
                 {
                     safe_night.gameObject.SetActive(true);
                 }
-                else if (mCurStage == LangRenSha_Stage.SheriffVoteEnd)
+                else if (mCurStage == LangRenSha_Stage.Stage_Vote_Out)
                 {
                     player_rst_ui.NoIcon(10018);
                     player_rst_ui.gameObject.SetActive(true);
@@ -793,7 +792,7 @@ namespace Game.UI
 
         public void ToDayOrToNight()
         {
-            if (mCurStage >= LangRenSha_Stage.NightLight && mCurStage < LangRenSha_Stage.NightOut)
+            if (mCurStage >= LangRenSha_Stage.Stage_Day_To_Night && mCurStage < LangRenSha_Stage.Stage_Night_To_Day)
             {
                 if (!mIsNight)
                 {
@@ -863,7 +862,7 @@ namespace Game.UI
 
             BattlePlayerInfo info = GetPlayerInfo(opt_pos);
             if (info != null)
-                choose_ui.SetIcon(info.info as PlayerInfoData, opt_pos);
+                choose_ui.SetIcon(info.info, opt_pos);
             bool bSkillRightBtn = false;
             if (skill_id == 3)
             {
@@ -1096,7 +1095,7 @@ namespace Game.UI
                     else
                     {
                         icons.ShowDrawIcon();
-                        if (mCurStage == LangRenSha_Stage.UpSheriffVote || mCurStage == LangRenSha_Stage.SheriffVoteOnly)
+                        if (mCurStage == LangRenSha_Stage.Stage_Police_Vote_Result || mCurStage == LangRenSha_Stage.Stage_Vote_Result)
                         {
                             target.icon.SetDraw(true);
                         }
@@ -1214,7 +1213,7 @@ namespace Game.UI
         public void SetOwner(int pos)
         {
             mOwnerPos = pos;
-            if (mCurStage != LangRenSha_Stage.BattleOverStart)
+            if (mCurStage != LangRenSha_Stage.Stage_Begin_Ready)
             {
                 return;
             }
@@ -1249,7 +1248,7 @@ namespace Game.UI
             {
                 mCurUI.Close();
             }
-            if ((mCurStage == LangRenSha_Stage.SheriffSpeechTime || mCurStage == LangRenSha_Stage.DieWill) && pos == mMyInfo.pos)
+            if ((mCurStage == LangRenSha_Stage.Stage_Player_Talk || mCurStage == LangRenSha_Stage.Stage_Dead_Talk) && pos == mMyInfo.pos)
             {
                 OpenChooseUI(21);
                 choose_ui.OnMiddleBtnClick += () =>
@@ -1262,7 +1261,7 @@ namespace Game.UI
                 };
                 mBattleIcons.RoleIcon(false);
             }
-            else if (mCurStage == LangRenSha_Stage.Lecturer)
+            else if (mCurStage == LangRenSha_Stage.Stage_Police_Player)
             {
                 if (pos == mMyInfo.pos)
                 {
@@ -1500,15 +1499,15 @@ namespace Game.UI
                 {
                     continue;
                 }
-                if (state_list[i] == PlayerBattleState.Online)
+                if (state_list[i] == PlayerBattleState.Game_State)
                 {
                     info.icon.SetOnline(true);
                 }
-                else if (state_list[i] == PlayerBattleState.Offline)
+                else if (state_list[i] == PlayerBattleState.Offline_State)
                 {
                     info.icon.SetOnline(false);
                 }
-                else if (state_list[i] == PlayerBattleState.Left)
+                else if (state_list[i] == PlayerBattleState.Leave_State)
                 {
                     info.icon.SetLeave();
                 }
@@ -1643,7 +1642,7 @@ namespace Game.UI
             mengyan_ui.SetActive(false);
             if (mCurUI != null)
                 mCurUI.Close();
-            mCurUI = Singleton<UIMgr>.singleton.Open("GiftGiveUI", info.info as PlayerInfoData);
+            mCurUI = Singleton<UIMgr>.singleton.Open("GiftGiveUI", info.info);
         }
 
         public void OnTalkExitClick()
@@ -1719,21 +1718,21 @@ namespace Game.UI
             if (battle_info.pos > 0)
             {
                 battle_info.icon = mBattleIcons.icon_list[battle_info.pos - 1];
-                battle_info.icon.SetPos(_ply.pos, _ply.info as PlayerInfoData);
+                battle_info.icon.SetPos(_ply.pos, _ply.info);
                 if (battle_info.dead)
                 {
                     battle_info.icon.SetDead(true);
                 }
                 battle_info.icon.SetReady(_ply.is_ready);
-                if (_ply.state == PlayerBattleState.Online)
+                if (_ply.state == PlayerBattleState.Game_State)
                 {
                     battle_info.icon.SetOnline(true);
                 }
-                else if (_ply.state == PlayerBattleState.Offline)
+                else if (_ply.state == PlayerBattleState.Offline_State)
                 {
                     battle_info.icon.SetOnline(false);
                 }
-                else if (_ply.state == PlayerBattleState.Left)
+                else if (_ply.state == PlayerBattleState.Leave_State)
                 {
                     battle_info.icon.SetLeave();
                 }
@@ -1761,7 +1760,7 @@ namespace Game.UI
                         OnMeDead();
                     }
                 }
-                if (mCurStage == LangRenSha_Stage.BattleOverStart)
+                if (mCurStage == LangRenSha_Stage.Stage_Begin_Ready)
                 {
                     battle_info.icon.SetShowMenu(true);
                 }

@@ -95,7 +95,7 @@ namespace Game.UI
             }
         }
 
-        public void SetPos(int _pos, PlayerInfo _info)
+        public void SetPos(int _pos, PlayerInfo _info = null)
         {
             pos = _pos;
             info = _info;
@@ -111,7 +111,7 @@ namespace Game.UI
         {
             show_menu = show;
         }
-        public void SetTalk(bool talking, float time)
+        public void SetTalk(bool talking, float time = 0)
         {
             Talk.SetActive(talking);
             if (talking)
@@ -166,7 +166,7 @@ namespace Game.UI
             Draw.SetActive(up);
         }
 
-        public void SetChoose(bool choose, string icon)
+        public void SetChoose(bool choose, string icon = null)
         {
             if (dead)
             {

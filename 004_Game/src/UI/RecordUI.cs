@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Data;
-using Game.Battle;
 
 namespace Game.UI
 {

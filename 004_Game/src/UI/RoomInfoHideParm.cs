@@ -1,8 +1,6 @@
 using UnityEngine;
-using Game.Events;
 using Game.Messages;
 using Game.Data;
-using Games;
 
 namespace Game.UI
 {

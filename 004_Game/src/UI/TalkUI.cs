@@ -1,9 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Data;
-using Game.Battle;
 using Game.Battles.Objects;
-using MyLog;
+using static Game.MyLog;
 using Game.Battles.Scenes;
 
 namespace Game.UI

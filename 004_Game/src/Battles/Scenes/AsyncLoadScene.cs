@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using Game;
-using MyLog;
+using static Game.MyLog;
 using Game.Battles.Scenes;
 using Game.Tables;
-using Binarybattle;
 using Game.Battles.Objects;
 
 namespace Game.Battles.Scenes

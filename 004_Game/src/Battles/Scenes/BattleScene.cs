@@ -4,12 +4,11 @@ using System.IO;
 using Game.Battles.Datas;
 using Game.Battles.Objects;
 using Game.Commands;
-using Game.InputEvents;
 using Game.Platform;
 using Game.Platform.Video;
 using Game.Tables;
 using Game.UI;
-using MyLog;
+using static Game.MyLog;
 
 namespace Game.Battles.Scenes
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Game.InputEvents;
-using MyLog;
+using static Game.MyLog;
 using Game.Battles.Scenes;
 
 namespace Game.Battles.Scenes
