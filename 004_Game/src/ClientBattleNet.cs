@@ -8,7 +8,7 @@ using System;
 using UnityEngine;
 using Game.Messages;
 
-namespace Game.Battles.Objects
+namespace Game
 {
     /// <summary>
     /// 客户端战斗场景和角色的网络信息
@@ -183,10 +183,10 @@ namespace Game.Battles.Objects
                  && msgBox == null)
                 {
                     //连接太久，提示用户要不要继续
-                    msgBox = new MessgeBoxRequest(MessgeBoxRequest.eMessageBoxType.OK);
+                    msgBox = new MessgeBoxRequest(1);
                     msgBox.MessageBoxEvent += (MessgeBoxRequest.eEvent _event) =>
                     {
-                        if (_event == MessgeBoxRequest.eEvent.OK)
+                        if (_event == MessgeBoxRequest.eEvent.eEventOK)
                         {
                             msgBox = null;
                             mStartConnectTime = TimeMgr.singleton.second;

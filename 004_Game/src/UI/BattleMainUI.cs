@@ -1584,7 +1584,7 @@ namespace Game.UI
                 Singleton<MessageBoxMgr>.singleton.Open(req);
                 req.MessageBoxEvent += (MessgeBoxRequest.eEvent _Event) =>
                 {
-                    if (_Event == MessgeBoxRequest.eEvent.Event_OK)
+                    if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                     {
                         if (Singleton<SceneMgr>.singleton.curScene != null)
                         {
@@ -1651,7 +1651,7 @@ namespace Game.UI
             Singleton<MessageBoxMgr>.singleton.Open(req);
             req.MessageBoxEvent += (MessgeBoxRequest.eEvent _Event) =>
             {
-                if (_Event == MessgeBoxRequest.eEvent.Event_OK)
+                if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                 {
                     if (Singleton<SceneMgr>.singleton.curScene != null)
                     {

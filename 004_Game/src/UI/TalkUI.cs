@@ -113,7 +113,7 @@ namespace Game.UI
                     MessgeBoxRequest req = new MessgeBoxRequest(41, true);
                     req.MessageBoxEvent += (MessgeBoxRequest.eEvent _event) =>
                     {
-                        if (_event == MessgeBoxRequest.eEvent.eEventOk)
+                        if (_event == MessgeBoxRequest.eEvent.eEventOK)
                         {
                             Player.Me.ChangeModel(1);
                             return;
@@ -145,7 +145,7 @@ namespace Game.UI
                 MessgeBoxRequest req = new MessgeBoxRequest(40, true);
                 req.MessageBoxEvent += (MessgeBoxRequest.eEvent _event) =>
                 {
-                    if(_event == MessgeBoxRequest.eEvent.eEventOk)
+                    if(_event == MessgeBoxRequest.eEvent.eEventOK)
                     {
                         startCheck = true;
                         Game.Platform.PermissionTool.OnOpenPermissSet();
