@@ -8,6 +8,7 @@
  *                             phone's UnitySendMessage does
  *   wait SECONDS              holds the next lines back while the frames go on
  *   quit                      sends OnApplicationQuit and ends
+ * and the commands that work the client's windows (ClientCommands.cs).
  * Usage: UnityHost [--data FOLDER]  (persistentDataPath; default ~/.game-client)
  */
 using System;
@@ -99,9 +100,8 @@ namespace UnityHost
                 case "quit":
                     Application.Quit();
                     return 0;
-                // The client's commands (screens, show, type, click) go here: they read UIMgr.
                 default:
-                    Console.WriteLine("unknown command: " + words[0]);
+                    if (!ClientCommands.Run(words)) Console.WriteLine("unknown command: " + words[0]);
                     return 0;
             }
         }
