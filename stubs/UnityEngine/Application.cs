@@ -30,7 +30,8 @@ namespace UnityEngine
         internal static readonly string dataPath = FindGameFolder(Directory.GetCurrentDirectory())
             ?? FindGameFolder(AppContext.BaseDirectory) ?? "004_Game";
 
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        // The build's StreamingAssets; a host may point it at another build's.
+        public static string streamingAssetsPath { get; set; } = Path.Combine(dataPath, "StreamingAssets");
 
         static string FindGameFolder(string dir)
         {

@@ -16,6 +16,7 @@ namespace UnityEngine
         internal readonly List<Component> mComponents = new List<Component>();
         internal bool mLive, mDontDestroy;
         internal Dictionary<string, int> mCounts = new Dictionary<string, int>();
+        internal List<string[]> mParts = new List<string[]>();
         bool mActiveSelf = true;
 
         public GameObject(string name) : this(name, true)

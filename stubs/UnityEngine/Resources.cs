@@ -7,7 +7,9 @@
  * still null, as Unity's loading never leaves one: a Component or GameObject field with a blank
  * child named after the field carrying that component, an array or List with as many elements as
  * the line "field count" in <path>.prefab.txt says (none without one), a string with "", any
- * other (art, a [Serializable] class) with a new blank one.
+ * other (art, a [Serializable] class) with a new blank one. A line "path Class" there gives the
+ * object at path (". " the prefab itself; else a field's object, then child names joined by "/")
+ * a component of that class, as a prefab whose parts carry other scripts than its name says.
  * Other art (textures, sprites, clips, materials) loads as a blank placeholder.
  */
 using System;
@@ -109,21 +111,43 @@ namespace UnityEngine
             if (type != null) go.Attach((Component)Activator.CreateInstance(type, true));
             if (File.Exists(countFile))
                 foreach (string[] line in File.ReadAllLines(countFile).Select(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)))
-                    if (line.Length == 2) go.mCounts[line[0]] = int.Parse(line[1]);
+                    if (line.Length == 2 && int.TryParse(line[1], out int n)) go.mCounts[line[0]] = n;
+                    else if (line.Length == 2) go.mParts.Add(line);
             return go;
         }
 
-        internal static Type FindClass(string name)
+        internal static Type FindClass(string name, Type kind = null)
         {
+            kind = kind ?? typeof(MonoBehaviour);
             lock (sClasses)
             {
-                if (!sClasses.TryGetValue(name, out Type type))
-                    sClasses[name] = type = AppDomain.CurrentDomain.GetAssemblies()
-                        .Where(a => a != typeof(Prefab).Assembly && !a.IsDynamic)
+                if (!sClasses.TryGetValue(kind.Name + ":" + name, out Type type))
+                    sClasses[kind.Name + ":" + name] = type = AppDomain.CurrentDomain.GetAssemblies()
+                        .Where(a => !a.IsDynamic && (a != typeof(Prefab).Assembly || kind != typeof(MonoBehaviour)))
                         .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
-                        .FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
+                        .FirstOrDefault(t => t.Name == name && kind.IsAssignableFrom(t) && !t.IsAbstract);
                 return type;
             }
+        }
+
+        // The object a part line names: a field's object of the prefab's script, then children by name.
+        static GameObject Part(GameObject root, string[] path)
+        {
+            object value = root.mComponents.OfType<MonoBehaviour>().Select(mb => Fields(mb.GetType())
+                .FirstOrDefault(f => f.Name == path[0])?.GetValue(mb)).FirstOrDefault(v => v != null);
+            GameObject at = value is Component c ? c.gameObject : value as GameObject;
+            if (at == null) throw new Exception("prefab part " + string.Join("/", path) + ": no field object");
+            foreach (string name in path.Skip(1))
+            {
+                Transform child = at.transform.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name, false).transform;
+                    child.SetParent(at.transform);
+                }
+                at = child.gameObject;
+            }
+            return at;
         }
 
         // A live copy of the tree; its scripts get Awake and OnEnable before it is returned.
@@ -137,6 +161,16 @@ namespace UnityEngine
                     foreach (FieldInfo f in Fields(c.GetType()).Where(f => Copied(f)))
                         f.SetValue(pair.Value, Remap(f.GetValue(c), map));
             Fill(go, original.mCounts, 0);
+            if (original.mParts.Count > 0)
+            {
+                foreach (string[] part in original.mParts)
+                {
+                    GameObject at = part[0] == "." ? go : Part(go, part[0].Split('/'));
+                    Type type = FindClass(part[1], typeof(Component));
+                    if (at.GetComponent(type) == null) at.AddComponent(type);
+                }
+                Fill(go, original.mCounts, 0);
+            }
             go.GoLive();
             return go;
         }
