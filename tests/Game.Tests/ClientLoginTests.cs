@@ -1,0 +1,95 @@
+/*
+ * Logging in against the servers' stand-in: the login service, the forced update, verify and
+ * create, the client's error report and the reconnect after the game server comes back.
+ */
+using Game.NetObject;
+using Game.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("net")]
+    public class ClientLoginTests
+    {
+        [Fact]
+        public void NewAccountIsAskedForANameAndEntersTheLobbyUnderIt()
+        {
+            using (var server = new ServerProcess())
+            {
+                try
+                {
+                    ClientHarness.Start(ClientHarness.PcConfig(server));
+                    var login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
+                    ClientHarness.Until(() => GameMain.singleton.loginData != null);
+                    login.OnEnterGameClick();
+                    var register = ClientHarness.WaitScreen<RegisterUI>("RegisterUI");
+                    var name = (InputField)ClientHarness.Field(register, "inputName");
+                    var tip = (Text)ClientHarness.Field(register, "txtTip");
+                    foreach (string refused in new[] { "abc", "abcdefghijklmno", "官方的人" })
+                    {
+                        name.text = refused;
+                        register.OnOkClick();
+                        Assert.NotEqual("", tip.text);
+                        tip.text = "";
+                    }
+                    name.text = "Tester";
+                    register.OnOkClick();
+                    var main = ClientHarness.WaitScreen<MainUI>("MainUI");
+                    Assert.Equal("Tester", Player.Me.baseInfo.name);
+                    Assert.Equal("Tester", ((Text)ClientHarness.Field(main, "txtName")).text);
+
+                    Debug.LogError("broken screen");
+                    ClientHarness.Until(() => server.Said("broken screen"));
+                }
+                finally
+                {
+                    ClientHarness.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void OldClientStopsAtTheUpdateMessageBox()
+        {
+            using (var server = new ServerProcess("-exeVersion 9.9 -exeUrl http://127.0.0.1/setup"))
+            {
+                try
+                {
+                    ClientHarness.Start(ClientHarness.PcConfig(server));
+                    var login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
+                    ClientHarness.Until(() => GameMain.singleton.loginData != null);
+                    Assert.Equal(3, ClientHarness.WaitScreen<MessageBox>("MessageBox").msgId);
+                    login.OnEnterGameClick();
+                    ClientHarness.Wait(1);
+                    Assert.Null(ClientNetMgr.singleton.channel);
+                }
+                finally
+                {
+                    ClientHarness.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void LostGameServerIsConnectedAgainOnceItIsBack()
+        {
+            using (var server = new ServerProcess())
+            {
+                try
+                {
+                    ClientHarness.EnterLobby(server, "Comeback");
+                    server.Stop();
+                    ClientHarness.Until(() => !ClientNetMgr.singleton.IsConnected);
+                    server.Start();
+                    ClientHarness.Until(() => ClientNetMgr.singleton.IsConnected, 15);
+                }
+                finally
+                {
+                    ClientHarness.Stop();
+                }
+            }
+        }
+    }
+}
