@@ -113,6 +113,8 @@ namespace Game
             SingletonMgr.singleton.AddSingleton(new AudioManager());
             SingletonMgr.singleton.AddSingleton(new BackgroundAudioManager());
             AndroidMgr.ChackOrCreate();
+            SingletonMgr.singleton.AddSingleton(new NotifiSDKMgr());
+            NotifiSDKMgr.singleton.Start();
             LoadPersonalFile();
             SingletonMgr.singleton.AddSingleton(new _ResourceMgr(personalData.BigVersionName));
             SingletonMgr.singleton.AddSingleton(new UIMgr());

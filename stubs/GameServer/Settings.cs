@@ -19,9 +19,18 @@ namespace GameServer
         // login answer: an update it must take. Empty: no update.
         public string exeVersion = "", exeUrl = "", resVersion = "", resUrl = "";
 
+        // The folders the login service serves from: resource updates under res/ (the resUrl
+        // given when none is set)
+        // (<big version>/<version>/<bundle>.unity3d files, each line of a bundle naming an asset it
+        // holds) and face-filter packs under faceu/ (a folder of files for each face ID).
+        public string updates = "", faceu = "";
+
+        // The passport's accounts with a password, as "mobile:password" (mobile with its area code).
+        public string[] passport = { "+8613800138000:123456" };
+
         // The client's Resources folder: the servers read the same tables from it.
         public string resources = FindResources(Directory.GetCurrentDirectory()) ?? FindResources(AppContext.BaseDirectory);
-        public string valueTable = "Table/value", giftPackTable = "Table/giftpack", packsTable = "Table/packs";
+        public string valueTable = "Table/value", giftPackTable = "Table/giftpack", packsTable = "Table/packs", platformTable = "Table/platform";
 
         // Server data: the rooms (for each, the count of each role, PlayerType 1 to 6), the
         // announcements ("title|content" entries), the accounts whose players are anchors and the
@@ -46,6 +55,8 @@ namespace GameServer
                     field.SetValue(this, field.FieldType == typeof(string[]) ? text.Split(',')
                         : Convert.ChangeType(text, field.FieldType, CultureInfo.InvariantCulture));
             }
+            if (resUrl == "" && updates != "")
+                resUrl = string.Format("http://{0}:{1}/res/", ip, loginPort);
         }
 
         static string FindResources(string dir)

@@ -62,6 +62,7 @@ namespace GameServer
         public Value_Table values = new Value_Table();
         public GiftPacks_Table giftPacks = new GiftPacks_Table();
         public _Table<Packs_TableItem> packs = new _Table<Packs_TableItem>();
+        public _Table<Platform_TableItem> platforms = new _Table<Platform_TableItem>();
         public DateTime openTime = DateTime.Now;
         public List<Announcement> announcements;
         public Dictionary<ServerListSysDataKey, List<ServerListSysData>> rooms;
@@ -76,6 +77,7 @@ namespace GameServer
             Load(values, settings.valueTable);
             Load(giftPacks, settings.giftPackTable);
             Load(packs, settings.packsTable);
+            Load(platforms, settings.platformTable);
             announcements = settings.notices.Select(n => n.Split('|')).Select((n, i) => new Announcement
             {
                 guid = i.ToString(), title = n[0], content = n.Length > 1 ? n[1] : "", anType = AnnouncementType.General,
@@ -165,7 +167,7 @@ namespace GameServer
                 baseInfo = new PlayerInfo
                 {
                     account = a.account, guid = Guid.NewGuid(), name = name, user_id = nextUserId++, customIcon = customIcon,
-                    icon_id = iconId, level = 1, game_mode = (int)GameModeType.GameMode_Video,
+                    icon_id = iconId, level = 1, game_mode = (int)GameModeType.GameMode_Video, token = Guid.NewGuid().ToString("N"),
                 },
                 giftPack = new GiftPackData { lastGetTime = TimeMgr.singleton.second },
             };

@@ -1,10 +1,11 @@
 /*
  * Stands in for Unity's Application, Debug, Time, Screen, SystemInfo and Input. The host sets
  * persistentDataPath; streamingAssetsPath is 004_Game/StreamingAssets, found from the working
- * folder or the program's folder upwards. The platform is a Windows player. Debug.Log* prints and
- * raises logMessageReceivedThreaded.
+ * folder or the program's folder upwards. The platform is a Windows player unless the host sets
+ * another. Debug.Log* prints and raises logMessageReceivedThreaded.
  */
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -62,15 +63,26 @@ namespace UnityEngine
             Console.WriteLine("OpenURL " + url);
         }
 
+        // The user allows what is asked. A player on Android is a fresh install of the app, for
+        // each persistentDataPath: it has the camera and microphone only once they were allowed.
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
         {
+            UserAuthorization allowed;
+            lock (sAllowed)
+            {
+                sAllowed.TryGetValue(persistentDataPath ?? "", out allowed);
+                sAllowed[persistentDataPath ?? ""] = allowed | mode;
+            }
             return new AsyncOperation { isDone = true };
         }
 
         public static bool HasUserAuthorization(UserAuthorization mode)
         {
-            return true;
+            UserAuthorization allowed;
+            lock (sAllowed) return platform != RuntimePlatform.Android || sAllowed.TryGetValue(persistentDataPath ?? "", out allowed) && (allowed & mode) == mode;
         }
+
+        static readonly Dictionary<string, UserAuthorization> sAllowed = new Dictionary<string, UserAuthorization>();
     }
 
     public static class Debug

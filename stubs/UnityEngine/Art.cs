@@ -112,17 +112,22 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
+        // Playing from Play or a one-shot until Stop: nothing is heard, so nothing ends by itself.
+        public bool isPlaying { get; private set; }
 
         public void Play()
         {
+            isPlaying = true;
         }
 
         public void Stop()
         {
+            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
+            isPlaying = true;
         }
     }
 

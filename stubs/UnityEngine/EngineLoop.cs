@@ -1,8 +1,8 @@
 /*
- * Stands in for the Unity player's frame, for the host that runs the client: Frame gives Start
- * to scripts that have not had it, then FixedUpdate and Update to every active script, steps the
- * coroutines and destroys what Destroy marked. LoadScenes carries out the scene loads recorded
- * since the last call.
+ * Stands in for the Unity player's frame, for the host that runs the client: Frame delivers what
+ * the phone's Java side sent (UnitySendMessage), gives Start to scripts that have not had it, then
+ * FixedUpdate and Update to every active script, steps the coroutines and destroys what Destroy
+ * marked. LoadScenes carries out the scene loads recorded since the last call.
  */
 using System;
 using System.Linq;
@@ -17,6 +17,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = Time.fixedDeltaTime = deltaTime;
             Time.time = Time.unscaledTime += deltaTime;
+            JavaSide.Deliver();
             foreach (MonoBehaviour mb in Active())
                 if (!mb.mStarted && mb.isActiveAndEnabled)
                 {

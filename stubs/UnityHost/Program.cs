@@ -1,15 +1,18 @@
 /*
  * Stands in for the Unity player: starts the client and runs its frames, about 30 a second.
  * The "Login" scene holds the client's entry: each load of it (the first at start, again after
- * GameMain.ReLogin) creates a GameObject carrying an AudioSource and Game.GameMain from the
- * Game.Client assembly, whose Awake runs as the component is added. Scene loads are carried out
+ * GameMain.ReLogin) creates the GameObject "GameMain" carrying an AudioSource, Game.GameMain from
+ * the Game.Client assembly, whose Awake runs as the component is added, and the scripts that
+ * receive the phone's calls (SDK, video, picture and chat callbacks). Scene loads are carried out
  * between frames; lines typed on standard input are carried out between two frames:
  *   send OBJECT METHOD [ARG]  calls METHOD on the scripts of the object named OBJECT, as the
  *                             phone's UnitySendMessage does
  *   wait SECONDS              holds the next lines back while the frames go on
  *   quit                      sends OnApplicationQuit and ends
  * and the commands that work the client's windows (ClientCommands.cs).
- * Usage: UnityHost [--data FOLDER]  (persistentDataPath; default ~/.game-client)
+ * Usage: UnityHost [--data FOLDER] [--platform NAME]
+ *   FOLDER: persistentDataPath (default ~/.game-client); NAME: the RuntimePlatform the client runs
+ *   on (default WindowsPlayer; Android reaches the phone's Java side stand-in)
  */
 using System;
 using System.Collections.Concurrent;
@@ -27,6 +30,7 @@ namespace UnityHost
         const float FrameTime = 1 / 30f;
         static readonly ConcurrentQueue<string> sLines = new ConcurrentQueue<string>();
         static Type sGameMain;
+        static readonly string[] sSceneScripts = { "Game.Platform.SDKCallBack", "Game.Platform.VideoCallback", "Game.UI.PublCallback", "Game.Platform.ChatCallBack" };
 
         static void Main(string[] args)
         {
@@ -36,6 +40,9 @@ namespace UnityHost
             Directory.CreateDirectory(data);
             Application.persistentDataPath = Path.GetFullPath(data);
             Console.WriteLine("persistentDataPath: " + Application.persistentDataPath);
+            at = Array.IndexOf(args, "--platform");
+            if (at >= 0 && at + 1 < args.Length)
+                Application.platform = Enum.Parse<RuntimePlatform>(args[at + 1], true);
 
             sGameMain = Assembly.Load("Game.Client").GetType("Game.GameMain");
             if (sGameMain == null) Console.WriteLine("Game.Client holds no Game.GameMain");
@@ -81,6 +88,8 @@ namespace UnityHost
             GameObject go = new GameObject("GameMain");
             go.AddComponent<AudioSource>();
             go.AddComponent(sGameMain);
+            foreach (string script in sSceneScripts)
+                go.AddComponent(sGameMain.Assembly.GetType(script));
         }
 
         // Carries out one typed line; gives the seconds to hold the next lines back.

@@ -126,6 +126,8 @@ namespace Game.Tests
                 GameObject go = new GameObject("GameMain");
                 go.AddComponent<AudioSource>();
                 go.AddComponent<GameMain>();
+                foreach (string script in new[] { "Game.Platform.SDKCallBack", "Game.Platform.VideoCallback", "Game.UI.PublCallback", "Game.Platform.ChatCallBack" })
+                    go.AddComponent(typeof(GameMain).Assembly.GetType(script));
             });
             EngineLoop.Frame(1 / 30f);
             Thread.Sleep(30);

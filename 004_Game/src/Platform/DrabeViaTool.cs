@@ -137,10 +137,10 @@ namespace Game.Platform
             return PlayerPrefs.GetString(MOBILE);
         }
 
-        // Area 1 (the first row of mobileCode_s) until the player picks another.
+        // Area 0 (the first row of mobileCode_s) until the player picks another.
         public int GetMobileArea()
         {
-            return PlayerPrefs.HasKey(MOBILE_AREA) ? PlayerPrefs.GetInt(MOBILE_AREA) : 1;
+            return PlayerPrefs.GetInt(MOBILE_AREA);
         }
 
         public void SaveSmsNumber(string number, int area)
@@ -156,7 +156,7 @@ namespace Game.Platform
 
         public int GetSmsArea()
         {
-            return PlayerPrefs.HasKey(SMS_AREA) ? PlayerPrefs.GetInt(SMS_AREA) : 1;
+            return PlayerPrefs.GetInt(SMS_AREA);
         }
     }
 }

@@ -1,7 +1,8 @@
 /*
  * The player's chat service (PlatformMgr.CreateChat): friends' conversations, messages and unread
- * counts, in the PC, Android and iOS Chat classes. onMessageClick gets the text of a clicked
- * message (a room invitation the player joins).
+ * counts, in the PC, Android and iOS Chat classes. What the chat SDK sends back arrives through
+ * ChatCallBack: onMessageClick gets the text of a clicked message (a room invitation the player
+ * joins).
  */
 using System;
 
@@ -10,6 +11,12 @@ namespace Game.Platform
     public abstract class IChat
     {
         public event Action<string> onMessageClick;
+
+        public void OnMessageClick(string msg)
+        {
+            if (onMessageClick != null)
+                onMessageClick(msg);
+        }
 
         public abstract void Connect(string uid, string token);
         public abstract void DisableMessageAlertSound(bool disable);

@@ -19,7 +19,7 @@ namespace Game.Platform
                     return notisdk;
                 }
                 notisdk = new AndroidNotifiSDK();
-                if (notisdk == null)
+                if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.Android)
                 {
                     notisdk = new PCNotifiSDK();
                 }

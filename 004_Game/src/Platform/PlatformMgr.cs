@@ -80,6 +80,8 @@ namespace Game.Platform
 
 		public IChat CreateChat()
 		{
+            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
+                return new Game.Platform.PC.Chat();
             Game.Platform.Android.Chat chat = new Game.Platform.Android.Chat();
             return chat;
 		}

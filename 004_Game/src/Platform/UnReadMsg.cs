@@ -3,6 +3,7 @@
  * latest text. Player keeps them by friend guid and the friend rows show them.
  */
 using System;
+using System.Collections.Generic;
 
 namespace Game.Platform
 {
@@ -12,5 +13,12 @@ namespace Game.Platform
         public string uid;
         public int count;
         public string lastMessage;
+    }
+
+    // The unread counts of all conversations, as the chat SDK sends them.
+    [Serializable]
+    public class UnReadMsgList
+    {
+        public List<UnReadMsg> list = new List<UnReadMsg>();
     }
 }
