@@ -138,7 +138,8 @@ namespace GameServer
 
         public void SetArea(int areaId)
         {
-            me.area = areaId;
+            me.data.areaid = areaId;
+            me.data.manual = true;
         }
 
         public Game.Collections.Queue<BattleRecords> GetBattleRecords()

@@ -23,10 +23,11 @@ namespace GameServer
         public string resources = FindResources(Directory.GetCurrentDirectory()) ?? FindResources(AppContext.BaseDirectory);
         public string valueTable = "Table/value", giftPackTable = "Table/giftpack", packsTable = "Table/packs";
 
-        // Server data: the rooms (for each, the count of each role, PlayerType 1 to 6), the
+        // Server data: the rooms (for each, the count of each role, PlayerType 1 to 6) and the
+        // level each room's area needs and is the player's area from (AreaUI), the
         // announcements ("title|content" entries), the accounts whose players are anchors and the
         // anchors' activity with its dates.
-        public string[] rooms = { "3;3;1;1;1;0", "4;4;1;1;1;1" };
+        public string[] rooms = { "3;3;1;1;1;0", "4;4;1;1;1;1" }, areaLevels = { "1", "3" };
         public string[] notices = { "Welcome|The village is open: pick an area, find a room and play." };
         public string[] anchors = { };
         public string activity = "";

@@ -18,7 +18,7 @@ namespace GameServer
     public class Account
     {
         public string account, check;
-        public int checkTime, giftDay, rankWeek, supportCount, area = -1;
+        public int checkTime, giftDay, rankWeek, supportCount;
         // Null until the player is created.
         public PlayerAsyncData data;
         // The connection the player is in the game through, if any.
@@ -86,10 +86,12 @@ namespace GameServer
             rooms[type] = settings.rooms.Select((r, i) =>
             {
                 int[] roles = r.Split(';').Select(int.Parse).ToArray();
+                int level = i < settings.areaLevels.Length ? int.Parse(settings.areaLevels[i]) : 1;
                 return new ServerListSysData
                 {
                     id = i + 1, players = roles, player_count = roles.Sum(), name = roles.Sum() + " players",
                     game_mode = (int)GameModeType.GameMode_Video, police = 1, roomtype = type.id,
+                    titleName = type.name, titleOrder = type.id, isPrison = -1, needLevel = level, defaultLevel = level,
                 };
             }).ToList();
         }

@@ -5,11 +5,13 @@
  * project's MonoBehaviour class of that name when one is loaded. Instantiate clones it (serialized
  * fields copied, references inside the tree moved to the copies) and fills each serialized field
  * still null, as Unity's loading never leaves one: a Component or GameObject field with a blank
- * child named after the field carrying that component, an array or List with as many elements as
- * the line "field count" in <path>.prefab.txt says (none without one), a string with "", any
+ * child named after the field carrying that component, an array or List (also one the script
+ * made empty) with as many elements as the line "field count" in <path>.prefab.txt says (none
+ * without one), a string with "", any
  * other (art, a [Serializable] class) with a new blank one. A line "path Class" there gives the
- * object at path (". " the prefab itself; else a field's object, then child names joined by "/")
- * a component of that class, as a prefab whose parts carry other scripts than its name says.
+ * object at path (". " the prefab itself; else a field's object or a child, then child names
+ * joined by "/") a component of that class, as a prefab whose parts carry other scripts than its
+ * name says; the fields of the scripts so given are filled before the next line.
  * Other art (textures, sprites, clips, materials) loads as a blank placeholder.
  */
 using System;
@@ -130,14 +132,14 @@ namespace UnityEngine
             }
         }
 
-        // The object a part line names: a field's object of the prefab's script, then children by name.
+        // The object a part line names: a field's object of the prefab's script, then children by
+        // name; a first name that is no field names a child of the prefab.
         static GameObject Part(GameObject root, string[] path)
         {
             object value = root.mComponents.OfType<MonoBehaviour>().Select(mb => Fields(mb.GetType())
                 .FirstOrDefault(f => f.Name == path[0])?.GetValue(mb)).FirstOrDefault(v => v != null);
-            GameObject at = value is Component c ? c.gameObject : value as GameObject;
-            if (at == null) throw new Exception("prefab part " + string.Join("/", path) + ": no field object");
-            foreach (string name in path.Skip(1))
+            GameObject field = value is Component c ? c.gameObject : value as GameObject, at = field ?? root;
+            foreach (string name in path.Skip(field == null ? 0 : 1))
             {
                 Transform child = at.transform.Find(name);
                 if (child == null)
@@ -168,8 +170,8 @@ namespace UnityEngine
                     GameObject at = part[0] == "." ? go : Part(go, part[0].Split('/'));
                     Type type = FindClass(part[1], typeof(Component));
                     if (at.GetComponent(type) == null) at.AddComponent(type);
+                    Fill(go, original.mCounts, 0);
                 }
-                Fill(go, original.mCounts, 0);
             }
             go.GoLive();
             return go;
@@ -243,11 +245,13 @@ namespace UnityEngine
             return value;
         }
 
-        // Gives each serialized field still null in the scripts of the tree a blank value.
+        // Gives each serialized field still null in the scripts of the tree a blank value, and an
+        // empty list that the prefab gives a count its elements.
         static void Fill(GameObject go, Dictionary<string, int> counts, int depth)
         {
             foreach (MonoBehaviour mb in go.mComponents.OfType<MonoBehaviour>().ToArray())
-                foreach (FieldInfo f in Fields(mb.GetType()).Where(f => Serialized(f) && f.GetValue(mb) == null))
+                foreach (FieldInfo f in Fields(mb.GetType()).Where(f => Serialized(f)
+                    && (f.GetValue(mb) == null || f.GetValue(mb) is IList { Count: 0 } && counts.ContainsKey(f.Name))))
                 {
                     Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : ListItem(f.FieldType);
                     if (item == null)
