@@ -27,7 +27,7 @@ public class AnchorItemUI : View
     public GameObject anchor_state;
     public const int anchor_width = 256;
     public const int anchor_height = 256;
-    public const string url_root = "http://cdn.example/lrs/alpha/lrs_upload/anchor/";
+    public static string url_root { get { return GameConfig.singleton.config.AnchorIconUrl; } }
     /// <summary>
     /// Taken from info.playerID. It is the payload for both the support request and the player info
     /// request.

@@ -18,7 +18,7 @@ namespace GameServer
     public class Account
     {
         public string account, check;
-        public int checkTime, giftDay, rankWeek, supportCount;
+        public int checkTime, giftDay, rankWeek = Week, supportCount;
         // Null until the player is created.
         public PlayerAsyncData data;
         // The connection the player is in the game through, if any.
@@ -41,13 +41,14 @@ namespace GameServer
             return items;
         }
 
+        static int Week { get { return (DateTime.Today - new DateTime(2016, 1, 4)).Days / 7; } }
+
         // The weekly rankings start again each Monday.
         public BattleResult Rank(int type)
         {
-            int week = (DateTime.Today - new DateTime(2016, 1, 4)).Days / 7;
-            if (week != rankWeek)
+            if (Week != rankWeek)
             {
-                rankWeek = week;
+                rankWeek = Week;
                 ranks.Keys.Where(t => t != (int)RankingType.Ranking_All_Win).ToList().ForEach(t => ranks.Remove(t));
             }
             BattleResult result;
