@@ -228,8 +228,11 @@ namespace Game.Tests
                 var invite = (InviteFriendUI)UIMgr.singleton.Open("InviteFriendUI", new RoomMessage { roomid = 12, password = "pw" });
                 invite.OnInviteClick(new Game.Data.PlayerInfo { account = "friend1", guid = Guid.NewGuid() });
                 Assert.Matches(@"^UnityChatInterface.sendMessage\(friend1, .*12.*, 12, pw\)$", JavaSide.calls.Last());
+                string clicked = null;
+                Player.Me.chat.onMessageClick += msg => clicked = msg;
                 main.SendMessage("onMessageClick", "{\"roomid\":12,\"password\":\"pw\"}");
-                ClientHarness.Until(() => server.Said("JoinRoom from Chatter"));
+                ClientHarness.Until(() => clicked != null);
+                Assert.Equal(12, JsonUtility.FromJson<RoomMessage>(clicked).roomid);
 
                 main.SendMessage("onUnReadCountJson", "{\"list\":[{\"uid\":\"stranger\",\"count\":1}]}");
                 ClientHarness.Until(() => JavaSide.calls.Contains("UnityChatInterface.removeConversation(stranger)"));
