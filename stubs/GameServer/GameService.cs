@@ -162,7 +162,10 @@ namespace GameServer
 
         public bool GivePlayerGift(Guid target, int giftId)
         {
-            return world.GiveGift(me, target, giftId);
+            bool given = world.GiveGift(me, target, giftId);
+            if (given)
+                world.battles.Gift(me, target, giftId);
+            return given;
         }
 
         public Dictionary<int, int> GetPlayerGift()

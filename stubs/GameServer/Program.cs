@@ -1,6 +1,7 @@
 /*
  * Stands in for the game's servers: starts them on the address and ports of Settings (by default
- * 127.0.0.1: login service 5000, game server 5001) and drives the clock and the servers in a loop.
+ * 127.0.0.1: login service 5000, game server 5001, battle server 5002) and drives the clock and
+ * the servers in a loop.
  * Usage: dotnet run --project stubs/GameServer [-- -name value ...], the names being Settings'.
  */
 using System.Net;
@@ -15,7 +16,7 @@ namespace GameServer
     {
         public World world;
         public LoginService login;
-        public ServerService game;
+        public ServerService game, battle;
 
         public Servers(Settings settings)
         {
@@ -30,6 +31,9 @@ namespace GameServer
             game = new AddressService(types, IPAddress.Parse(settings.ip));
             game.RegCreator(new PlayerService(world));
             game.Start("game", settings.gamePort);
+            world.battles = new Battles(world);
+            battle = new BattleServer(types, IPAddress.Parse(settings.ip), world.battles);
+            battle.Start("battle", settings.battlePort);
             login = new LoginService(world);
         }
 
@@ -38,12 +42,14 @@ namespace GameServer
             TimeMgr.singleton.Update();
             login.Update();
             game.Update(TimeMgr.singleton.curTime);
+            battle.Update(TimeMgr.singleton.curTime);
         }
 
         public void Stop()
         {
             login.Stop();
             game.Stop();
+            battle.Stop();
         }
     }
 

@@ -1,6 +1,6 @@
 /*
  * Stands in for the game's servers: their settings in one place. Any field can be given on the
- * command line as "-name value" (a list as "a,b"), e.g. "-gamePort 6001 -exeVersion 1.2".
+ * command line as "-name value" (a list as "a,b"), e.g. "-gamePort 6001 -exeVersion 1.2 -timeScale 0.1".
  */
 using System;
 using System.Globalization;
@@ -29,6 +29,10 @@ namespace GameServer
         public string[] rooms = { "3;3;1;1;1;0", "4;4;1;1;1;1" };
         public string[] notices = { "Welcome|The village is open: pick an area, find a room and play." };
         public string[] anchors = { };
+        // Every battle stage's time from the tables is multiplied by this (small for tests); the
+        // roles dealt to seats 1, 2, … (PlayerType; tests), else shuffled.
+        public float timeScale = 1;
+        public string[] deal = { };
         public string activity = "";
         public DateTime activityStart, activityEnd;
 

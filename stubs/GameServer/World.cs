@@ -65,6 +65,7 @@ namespace GameServer
         public DateTime openTime = DateTime.Now;
         public List<Announcement> announcements;
         public Dictionary<ServerListSysDataKey, List<ServerListSysData>> rooms;
+        public Battles battles;
         Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         Dictionary<string, string> tokens = new Dictionary<string, string>();
         Dictionary<Guid, Account> players = new Dictionary<Guid, Account>();

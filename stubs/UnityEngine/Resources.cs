@@ -243,11 +243,13 @@ namespace UnityEngine
             return value;
         }
 
-        // Gives each serialized field still null in the scripts of the tree a blank value.
+        // Gives each serialized field still null in the scripts of the tree a blank value, and a
+        // list the script starts empty the elements its count line gives.
         static void Fill(GameObject go, Dictionary<string, int> counts, int depth)
         {
             foreach (MonoBehaviour mb in go.mComponents.OfType<MonoBehaviour>().ToArray())
-                foreach (FieldInfo f in Fields(mb.GetType()).Where(f => Serialized(f) && f.GetValue(mb) == null))
+                foreach (FieldInfo f in Fields(mb.GetType()).Where(f => Serialized(f) && (f.GetValue(mb) == null
+                    || (counts.ContainsKey(f.Name) && f.GetValue(mb) is IList l && l.Count == 0))))
                 {
                     Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : ListItem(f.FieldType);
                     if (item == null)

@@ -91,7 +91,7 @@ namespace Game.Tests
 
         class Server : IDisposable
         {
-            public Settings settings = new Settings { loginPort = FreePort(), gamePort = FreePort() };
+            public Settings settings = new Settings { loginPort = FreePort(), gamePort = FreePort(), battlePort = FreePort() };
             public Servers servers;
             List<Client> clients = new List<Client>();
 
