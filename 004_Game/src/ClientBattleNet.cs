@@ -284,6 +284,7 @@ namespace Game
                 }
                 return;
             }
+            isFirstLogin = false;
         }
     }
 }

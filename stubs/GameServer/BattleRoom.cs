@@ -343,6 +343,7 @@ namespace GameServer
         {
             stage = s;
             asked.Clear();
+            MyLog.Log("room {0}: {1}, day {2}", number, s, day);
             All("BattleStage", (int)s, day);
         }
 
@@ -637,8 +638,8 @@ namespace GameServer
             }
         }
 
-        // Each speaker in turn, until its time is up or it ends its speech; a player offline
-        // gets the shorter offline time.
+        // Each speaker in turn, until its time is up or it ends its speech (or leaves); a player
+        // offline gets the shorter offline time.
         IEnumerable<Func<bool>> Talks(List<Seat> list, Func<Seat, bool> still)
         {
             for (int i = 0; i < list.Count && !selfKilled; i++)
@@ -653,7 +654,7 @@ namespace GameServer
                     All("PlayerOfflineTalk", talker.pos, time);
                 else
                     All("PlayerTalk", talker.pos, time, i + 1 < list.Count ? list[i + 1].pos : -1);
-                yield return For(time, () => talkEnd || selfKilled);
+                yield return For(time, () => talkEnd || selfKilled || talker.left);
             }
             talker = null;
         }

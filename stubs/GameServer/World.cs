@@ -90,7 +90,7 @@ namespace GameServer
                 return new ServerListSysData
                 {
                     id = i + 1, players = roles, player_count = roles.Sum(), name = roles.Sum() + " players",
-                    game_mode = (int)GameModeType.GameMode_Video, police = 1, roomtype = type.id,
+                    game_mode = (int)GameModeType.GameMode_Video, police = 1, roomtype = type.id, mode_name = roles.Sum() > 9 ? 20502 : 20501,
                 };
             }).ToList();
         }

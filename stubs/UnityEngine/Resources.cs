@@ -9,7 +9,8 @@
  * the line "field count" in <path>.prefab.txt says (none without one), a string with "", any
  * other (art, a [Serializable] class) with a new blank one. A line "path Class" there gives the
  * object at path (". " the prefab itself; else a field's object, then child names joined by "/")
- * a component of that class, as a prefab whose parts carry other scripts than its name says.
+ * a component of that class, as a prefab whose parts carry other scripts than its name says;
+ * "path -" makes that object start inactive, as a prefab holds a part hidden until it is shown.
  * Other art (textures, sprites, clips, materials) loads as a blank placeholder.
  */
 using System;
@@ -163,13 +164,15 @@ namespace UnityEngine
             Fill(go, original.mCounts, 0);
             if (original.mParts.Count > 0)
             {
-                foreach (string[] part in original.mParts)
+                foreach (string[] part in original.mParts.Where(p => p[1] != "-"))
                 {
                     GameObject at = part[0] == "." ? go : Part(go, part[0].Split('/'));
                     Type type = FindClass(part[1], typeof(Component));
                     if (at.GetComponent(type) == null) at.AddComponent(type);
                 }
                 Fill(go, original.mCounts, 0);
+                foreach (string[] part in original.mParts.Where(p => p[1] == "-"))
+                    Part(go, part[0].Split('/')).SetActive(false);
             }
             go.GoLive();
             return go;

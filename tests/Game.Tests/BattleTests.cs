@@ -31,11 +31,23 @@ namespace Game.Tests
         public NetQueueBaseObject queue;
         public IMessageSender verify, player;
         public List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
+        // An idle bot passes on what it is asked (-1), votes for vote and ends its speeches at once.
+        public bool idle;
+        public int vote = -1;
+        public int pos;
         Bot owner;
+        static readonly string[] asks = { "StartWolfKill", "StartSeer", "StartWitchSave", "StartWitchDrug", "StartHunter", "StartGuard", "", "PoliceChange" };
 
         protected override object Invoke(MethodInfo method, object[] args)
         {
             owner.calls.Add(new KeyValuePair<string, object[]>(method.Name, args));
+            if (method.Name == "EnterSceneEnd")
+                owner.pos = ((ScenePlayersData)args[0]).PlayerDatas.Cast<PlayerBattleAsyncData>().First(p => p.info.guid == owner.game.guid).pos;
+            int skill = method.Name == "PlayerVote" ? (int)args[0] : Array.IndexOf(asks, method.Name) + 1;
+            if (owner.idle && skill > 0)
+                owner.player.Send("UseSkill", skill, method.Name == "PlayerVote" ? owner.vote : -1);
+            if (owner.idle && method.Name == "PlayerTalk" && (int)args[0] == owner.pos)
+                owner.player.Send("TalkEnd");
             if (method.Name == "EnterSceneStart")
                 owner.verify.PostSend("EnterSceneSuccess");
             if (method.Name == "ReLogin")
@@ -132,8 +144,36 @@ namespace Game.Tests
         {
             ClientHarness.EnterLobby(server, "Tester");
             ClientHarness.Screen<MainUI>("MainUI").OnCreateGameClick();
-            ClientHarness.WaitScreen<RoomSetUI>("RoomSetUI").OnConfirmClick();
+            Wait<RoomSetUI>("RoomSetUI").OnConfirmClick();
             Bot.Until(() => Battle() != null && Battle().talk_ui.gameObject.activeSelf);
+            return Battle();
+        }
+
+        // A screen once it is open, while the bots' connections run too.
+        static T Wait<T>(string name) where T : View
+        {
+            Bot.Until(() => ClientHarness.Screen<T>(name) != null);
+            return ClientHarness.Screen<T>(name);
+        }
+
+        static bool Tipped(int id)
+        {
+            var tips = ClientHarness.Screen<TipUI>("TipUI");
+            return tips != null && tips.rootTrans.GetComponentsInChildren<TipItem>().Any(t => t.text.text == ClientString.singleton.GetClientString(id));
+        }
+
+        // A bot creates a room of the first set and enters it: the scene's data.
+        static SceneAsyncData BotRoom(Bot bot)
+        {
+            bot.game.player.PostSend("CreateRoom", 1);
+            Bot.Until(() => bot.game.Last("EnterBattleScene") != null);
+            bot.Connect();
+            return (SceneAsyncData)bot.Last("EnterSceneStart")[0];
+        }
+
+        static BattleMainUI InRoom(int players)
+        {
+            Bot.Until(() => Battle() != null && Battle().mPlayerDic.Count == players);
             return Battle();
         }
 
@@ -248,20 +288,266 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CreatedRoomIsEnteredAndOthersJoinItByNumberAndPassword()
+        public void FindRoomJoinsTheTypedNumberAndRefusesOneThatIsNoNumber()
         {
             using (var server = new ServerProcess(Small))
             {
                 try
                 {
-                    var ui = CreateRoom(server);
-                    int number = int.Parse(ui.talk_ui.room_id.text);
+                    ClientHarness.EnterLobby(server, "Tester");
+                    var room = BotRoom(Bot.Enter(server, "owner"));
+                    ClientHarness.Screen<MainUI>("MainUI").OnFindTeamClick();
+                    var find = Wait<FindRoomUI>("FindRoomUI");
+                    find.name_input.text = room.number + "x";
+                    find.OnConfirmClick();
+                    var box = Wait<MessageBox>("MessageBox");
+                    Assert.Equal(6, box.msgId);
+                    box.OnOKClick();
+                    find.name_input.text = room.number.ToString();
+                    find.pwd_input.text = room.password.ToString();
+                    find.OnConfirmClick();
+                    Assert.Equal("owner", InRoom(2).mPlayerDic[1].info.name);
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void ClickedInvitationJoinsTheRoomItNames()
+        {
+            using (var server = new ServerProcess(Small))
+            {
+                try
+                {
+                    ClientHarness.EnterLobby(server, "Tester");
+                    var room = BotRoom(Bot.Enter(server, "owner"));
+                    Player.Me.OnMessageClick(UnityEngine.JsonUtility.ToJson(new RoomMessage { roomid = room.number, password = room.password.ToString() }));
+                    Assert.Equal(room.guid, InRoom(2).scene.guid);
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void RoomLobbyReadiesOpensTheEmptySeatsToTheMatchAndOnlyTheOwnerKicks()
+        {
+            using (var server = new ServerProcess(Small))
+            {
+                try
+                {
+                    ClientHarness.EnterLobby(server, "Tester");
+                    var owner = Bot.Enter(server, "owner");
+                    var room = BotRoom(owner);
+                    Player.Me.SendR("JoinRoom", room.number, room.password.ToString());
+                    var ui = InRoom(2);
+                    ui.talk_ui.OnReadyClick();
+                    Bot.Until(() => owner.Last("PlayerBattleReady") != null);
+                    Assert.Equal(new object[] { 2, true }, owner.Last("PlayerBattleReady"));
+                    ui.mBattleIcons.icon_list[0].OnRemoveClick();
+                    Bot.Until(() => Tipped(50084));
+                    owner.player.Send("BattleStartMatch", true);
+                    Bot.Until(() => (bool)ClientHarness.Field(ui, "mWorldMatch"));
+                    var comer = Bot.Enter(server, "comer");
+                    comer.game.player.PostSend("JoinBattle", 1);
+                    InRoom(3);
+                    Assert.Equal(room.guid, comer.game.Last("EnterBattleScene")[2]);
+                    owner.player.Send("RemovePlayer", 2);
+                    Wait<MainUI>("MainUI");
+                    Bot.Until(() => Tipped(50079));
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void QuickMatchSeatsTheWaitingPlayersTogetherAndLeavingItCostsACooldown()
+        {
+            using (var server = new ServerProcess(Small))
+            {
+                try
+                {
+                    ClientHarness.EnterLobby(server, "Tester");
+                    var main = ClientHarness.Screen<MainUI>("MainUI");
+                    main.OnJoinGameClick();
+                    Wait<QuicklyLoadingUI>("QuicklyLoadingUI");
+                    var bots = Enumerable.Range(2, 3).Select(i => Bot.Enter(server, "bot " + i)).ToList();
+                    bots.ForEach(b => b.game.player.PostSend("JoinBattle", 1));
+                    Bot.Until(() => bots[1].game.Last("QuicklyCount") != null);
+                    Assert.Equal(3, bots[1].game.Last("QuicklyCount")[0]);
+                    var ui = InRoom(4);
+                    Assert.Null(ClientHarness.Screen<QuicklyLoadingUI>("QuicklyLoadingUI"));
+                    ui.OnTalkExitClick();
+                    Wait<MessageBox>("MessageBox").OnOKClick();
+                    main = Wait<MainUI>("MainUI");
+                    Bot.Until(() => Player.Me.quicklyCDTime > TimeMgr.singleton.second);
+                    main.OnJoinGameClick();
+                    Wait<QuicklyCdUI>("QuicklyCdUI");
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void CreatedRoomIsEnteredAndAFailedVerifyGoesBackToTheLobby()
+        {
+            using (var server = new ServerProcess(Small))
+            {
+                try
+                {
+                    ClientHarness.EnterLobby(server, "Tester");
+                    var room = BotRoom(Bot.Enter(server, "owner"));
+                    Player.Me.EnterBattleScene("127.0.0.1", server.battlePort, room.guid, room.number);
+                    Bot.Until(() => ClientBattleNet.singleton == null && SceneMgr.singleton.curScene is Homeland && ClientHarness.Screen<MainUI>("MainUI") != null);
+                    ClientHarness.Screen<MainUI>("MainUI").OnCreateGameClick();
+                    Wait<RoomSetUI>("RoomSetUI").OnConfirmClick();
+                    var ui = InRoom(1);
                     var bot = Bot.Enter(server, "bot one");
-                    bot.game.player.PostSend("JoinRoom", number, ui.talk_ui.password.text);
+                    bot.game.player.PostSend("JoinRoom", int.Parse(ui.talk_ui.room_id.text), ui.talk_ui.password.text);
                     Bot.Until(() => bot.game.Last("EnterBattleScene") != null);
                     bot.Connect();
-                    Bot.Until(() => ui.mPlayerDic.Count == 2);
-                    Assert.Equal("bot one", ui.mPlayerDic[2].info.name);
+                    Assert.Equal("bot one", InRoom(2).mPlayerDic[2].info.name);
+                    Assert.Equal(ui.scene.guid, ((SceneAsyncData)bot.Last("EnterSceneStart")[0]).guid);
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void GiftGoesToTheSpeakerAndTheRoomSeesIt()
+        {
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "giftpack.txt"), "id\ttime\tpackid\n0\t0\t1");
+            using (var server = new ServerProcess(Small + " -deal 1,2,3,4 -giftPackTable " + System.IO.Path.Combine(dir, "giftpack")))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    bool opened = false;
+                    Player.Me.SendR("OpenGiftPacks").OnResult = r => opened = true;
+                    var bots = Join(server, ui, 3);
+                    bots[1].idle = bots[2].idle = true;
+                    ui.talk_ui.OnReadyClick();
+                    Bot.Until(() => opened && bots[0].Last("StartWolfKill") != null);
+                    bots[0].player.Send("UseSkill", 1, -1);
+                    Choose(ui, 21).OnMBtnClick();
+                    Bot.Until(() => (int)ClientHarness.Field(ui, "mTalkPos") == 2);
+                    ui.OnClickGift();
+                    var give = Wait<GiftGiveUI>("GiftGiveUI");
+                    Bot.Until(() => give.content.GetComponentsInChildren<GiftItem>().Length > 0);
+                    var rose = give.content.GetComponentsInChildren<GiftItem>().First(g => g.res.id == 1);
+                    rose.OnClick();
+                    Bot.Until(() => bots[1].Last("PlayerGiveGift") != null && rose.Num.text == "4");
+                    Assert.Equal(new object[] { 1, 2, 1 }, bots[1].Last("PlayerGiveGift"));
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void EndShowsTheResultReturnsToTheRoomAndTheLogListsTheRound()
+        {
+            using (var server = new ServerProcess(Small + " -deal 1,2,3,4"))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    var bots = Join(server, ui, 3);
+                    bots[1].idle = bots[2].idle = true;
+                    ui.talk_ui.OnReadyClick();
+                    Bot.Until(() => bots[0].Last("StartWolfKill") != null);
+                    ui.OnExitClick();
+                    Bot.Until(() => Tipped(50082));
+                    bots[0].player.Send("UseSkill", 1, 1);
+                    Bot.Until(() => ui.player_rst_ui.gameObject.activeSelf);
+                    Assert.True(Wait<WinloseUI>("winlose").lose.activeSelf);
+                    Bot.Until(() => ClientHarness.Screen<WinloseUI>("winlose") == null && ui.talk_ui.ready_btn.activeSelf);
+                    ui.OnTalkExitClick();
+                    Wait<MessageBox>("MessageBox").OnOKClick();
+                    Wait<MainUI>("MainUI").OnOpenBattleLog();
+                    var logs = Wait<BattleLogUI>("BattleLogUI");
+                    Bot.Until(() => logs.parent.GetComponentsInChildren<BattleLog>().Length == 1);
+                    Assert.True(logs.parent.GetComponentsInChildren<BattleLog>()[0].lose.activeSelf);
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void PlayerWhoLeftDeadGetsTheRecordInTheLobbyAndReplaysIt()
+        {
+            using (var server = new ServerProcess(Small + " -deal 3,1,2,4"))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    var bots = Join(server, ui, 3);
+                    bots[0].idle = bots[2].idle = true;
+                    ui.talk_ui.OnReadyClick();
+                    Bot.Until(() => bots[1].Last("StartWolfKill") != null);
+                    bots[1].player.Send("UseSkill", 1, 1);
+                    bots[1].idle = true;
+                    bots[1].vote = 2;
+                    Choose(ui, 2).OnMBtnClick();
+                    Bot.Until(() => ui.mMyInfo.dead);
+                    ui.OnExitClick();
+                    Wait<MessageBox>("MessageBox").OnOKClick();
+                    Wait<MainUI>("MainUI");
+                    var info = Wait<BattleLogInfo>("BattleLogInfo");
+                    Assert.Equal((int)PlayerGroup.Wolf, info.battleRecord.win_group);
+                    Assert.Equal(new[] { 1, 3 }, new[] { info.winPlayersPanel.childCount, info.losePlayersPanel.childCount });
+                    info.OnBattlePlayBack();
+                    var back = Wait<BattlePlayBack>("BattlePlayBack");
+                    var lines = back.parentLogPanel.GetComponentsInChildren<Text>().Select(t => t.text).ToList();
+                    Assert.Contains(lines, l => l.Contains("狼人击杀了1号"));
+                    Assert.Contains(lines, l => l.Contains("2号被放逐"));
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void LostBattleConnectionReconnectsAndGetsWhatItMissed()
+        {
+            using (var server = new ServerProcess("-rooms 1;1;1;1;0;0 -timeScale 0.2 -deal 3,1,2,4"))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    var bots = Join(server, ui, 3);
+                    bots.ForEach(b => b.idle = true);
+                    ui.talk_ui.OnReadyClick();
+                    Bot.Until(() => ClientHarness.Screen<PlayerRoleUI>("PlayerRoleUI") != null);
+                    ClientBattleNet.singleton.Close();
+                    Bot.Until(() => bots[0].Last("PlayerOnLine") != null && !(bool)bots[0].Last("PlayerOnLine")[1]);
+                    Choose(ui, 2);
+                    ui.mBattleIcons.icon_list[2].OnClick();
+                    Bot.Until(() => ClientHarness.Screen<CheckUI>("checkUI") != null);
+                    Assert.Equal(new object[] { 1, true }, bots[0].Last("PlayerOnLine"));
                 }
                 finally
                 {

@@ -201,6 +201,8 @@ namespace Game.UI
                 Singleton<UIMgr>.singleton.Open("QuicklyCdUI");
                 return;
             }
+            Singleton<UIMgr>.singleton.Open("QuicklyLoadingUI", new QuicklyLoadingData { showBtn = true, roomid = Player.Me.data.areaid });
+            Player.Me.SendR("JoinBattle", Player.Me.data.areaid);
         }
 
         public void onTestBtnClick()
