@@ -8,7 +8,8 @@
  * day); speeches in order, the vote and its deaths; a wolf may blow himself up while speeches run
  * and end the day; until a side is gone (no wolf alive, or no villager or no god alive). Each
  * stage waits for the players it asked, or for its time (Process table, skill time_limit,
- * night_max_time, player_talk_time, vote_result_time) times Settings.timeScale. The players are
+ * night_max_time, player_talk_time, vote_result_time for the vote's result and who is out) times
+ * Settings.timeScale. The players are
  * called on IClientBattleScene and IClientBattlePlayer through their seat's ensured queue.
  */
 using System;
@@ -589,7 +590,7 @@ namespace GameServer
             today.out_number = top.Count == 1 ? top[0] : 0;
             Stage(S.Stage_Vote_Out);
             Die(outs);
-            yield return For(Time(S.Stage_Vote_Out));
+            yield return For(values.vote_result_time);
             foreach (var w in Deaths(outs, true, null))
                 yield return w;
         }

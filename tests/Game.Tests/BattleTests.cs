@@ -31,8 +31,9 @@ namespace Game.Tests
         public NetQueueBaseObject queue;
         public IMessageSender verify, player;
         public List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
-        // An idle bot passes on what it is asked (-1), votes for vote and ends its speeches at once.
-        public bool idle;
+        // An idle bot passes on what it is asked (-1) and votes for vote; a bot ends its speeches at
+        // once unless it talks.
+        public bool idle, talks;
         public int vote = -1;
         public int pos;
         Bot owner;
@@ -46,7 +47,7 @@ namespace Game.Tests
             int skill = method.Name == "PlayerVote" ? (int)args[0] : Array.IndexOf(asks, method.Name) + 1;
             if (owner.idle && skill > 0)
                 owner.player.Send("UseSkill", skill, method.Name == "PlayerVote" ? owner.vote : -1);
-            if (owner.idle && method.Name == "PlayerTalk" && (int)args[0] == owner.pos)
+            if (!owner.talks && method.Name == "PlayerTalk" && (int)args[0] == owner.pos)
                 owner.player.Send("TalkEnd");
             if (method.Name == "EnterSceneStart")
                 owner.verify.PostSend("EnterSceneSuccess");
@@ -181,16 +182,17 @@ namespace Game.Tests
         static List<Bot> Join(ServerProcess server, BattleMainUI ui, int count)
         {
             var bots = new List<Bot>();
+            int before = ui.mPlayerDic.Count;
             for (int i = 0; i < count; i++)
             {
-                var bot = Bot.Enter(server, "bot " + (i + 2));
+                var bot = Bot.Enter(server, "bot " + (Bot.all.Count + 2));
                 bot.game.player.PostSend("JoinRoom", int.Parse(ui.talk_ui.room_id.text), ui.talk_ui.password.text);
                 Bot.Until(() => bot.game.Last("EnterBattleScene") != null);
                 bot.Connect();
                 bot.player.Send("BattleReady", true);
                 bots.Add(bot);
             }
-            Bot.Until(() => ui.mPlayerDic.Count == count + 1);
+            Bot.Until(() => ui.mPlayerDic.Count == before + count);
             return bots;
         }
 
@@ -238,11 +240,11 @@ namespace Game.Tests
             return ui.choose_ui;
         }
 
-        // The bot ends its speech when its turn comes.
-        static void Speak(Bot bot, int pos)
+        // The bot answers the nth time it is asked by call.
+        static void Answer(Bot bot, string call, int nth, int skill, int pos)
         {
-            Bot.Until(() => bot.Last("PlayerTalk") != null && (int)bot.Last("PlayerTalk")[0] == pos);
-            bot.player.Send("TalkEnd");
+            Bot.Until(() => bot.calls.Count(c => c.Key == call) >= nth);
+            bot.player.Send("UseSkill", skill, pos);
         }
 
         [Fact]
@@ -263,8 +265,6 @@ namespace Game.Tests
                     Choose(ui, 22).OnRBtnClick();
                     Choose(ui, 16).OnRBtnClick();
                     Assert.True(ui.mMyInfo.police && !ui.mPlayerDic[3].dead);
-                    for (int pos = 2; pos <= 4; pos++)
-                        Speak(bots[pos - 2], pos);
                     Choose(ui, 21).OnMBtnClick();
                     Bot.Until(() => bots[1].Last("PlayerVote") != null);
                     Assert.Equal(new List<int> { 1, 2, 4 }, bots[1].Last("PlayerVote")[1]);
@@ -441,7 +441,7 @@ namespace Game.Tests
                     bool opened = false;
                     Player.Me.SendR("OpenGiftPacks").OnResult = r => opened = true;
                     var bots = Join(server, ui, 3);
-                    bots[1].idle = bots[2].idle = true;
+                    bots[1].idle = bots[2].idle = bots[0].talks = true;
                     ui.talk_ui.OnReadyClick();
                     Bot.Until(() => opened && bots[0].Last("StartWolfKill") != null);
                     bots[0].player.Send("UseSkill", 1, -1);
@@ -548,6 +548,114 @@ namespace Game.Tests
                     ui.mBattleIcons.icon_list[2].OnClick();
                     Bot.Until(() => ClientHarness.Screen<CheckUI>("checkUI") != null);
                     Assert.Equal(new object[] { 1, true }, bots[0].Last("PlayerOnLine"));
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void JoinRoomRefusesAMissingRoomAWrongPasswordAKickedPlayerAFullRoomAndAStartedRound()
+        {
+            using (var server = new ServerProcess(Small))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    int number = int.Parse(ui.talk_ui.room_id.text);
+                    var late = Bot.Enter(server, "late one");
+                    Func<IEnumerable<object>> refused = () => late.game.calls.Where(c => c.Key == "JoinRoomError").Select(c => c.Value[0]);
+                    Action<string> join = pwd =>
+                    {
+                        int n = refused().Count();
+                        late.game.player.PostSend("JoinRoom", pwd == null ? 1 : number, pwd ?? "");
+                        Bot.Until(() => refused().Count() > n);
+                    };
+                    join(null);
+                    join("0");
+                    var bots = Join(server, ui, 1);
+                    ui.mBattleIcons.icon_list[1].OnRemoveClick();
+                    Bot.Until(() => bots[0].Last("PlayerRemove") != null && !ui.mPlayerDic.ContainsKey(2));
+                    bots[0].game.player.PostSend("JoinRoom", number, ui.talk_ui.password.text);
+                    Bot.Until(() => bots[0].game.Last("JoinRoomError") != null);
+                    Assert.Equal(EnterRoomResult.LeaveTime, bots[0].game.Last("JoinRoomError")[0]);
+                    bots = Join(server, ui, 3);
+                    join(ui.talk_ui.password.text);
+                    ui.talk_ui.OnReadyClick();
+                    Bot.Until(() => bots[0].Last("BattleStage") != null && (int)bots[0].Last("BattleStage")[0] == (int)LangRenSha_Stage.Stage_Night_Before);
+                    join(ui.talk_ui.password.text);
+                    Assert.Equal(new object[] { EnterRoomResult.NotFindTeam, EnterRoomResult.PassError, EnterRoomResult.HasFull, EnterRoomResult.HasStart }, refused());
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void GuardAndSaveKeepTheVictimPoisonSilencesTheHunterATiedVoteOutsNobody()
+        {
+            using (var server = new ServerProcess("-rooms 1;1;0;1;1;1 -timeScale 0.05 -deal 1,2,4,5,6"))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    var bots = Join(server, ui, 4);
+                    ui.talk_ui.OnReadyClick();
+                    Answer(bots[0], "StartWolfKill", 1, 1, 3);
+                    Answer(bots[3], "StartGuard", 1, 6, 3);
+                    Answer(bots[1], "StartWitchSave", 1, 3, -1);
+                    Answer(bots[1], "StartWitchDrug", 1, 4, 4);
+                    Bot.Until(() => ui.mPlayerDic[4].dead);
+                    Assert.False(ui.mPlayerDic[3].dead);
+                    Choose(ui, 21).OnMBtnClick();
+                    Answer(bots[0], "PlayerVote", 1, 9, 1);
+                    Answer(bots[1], "PlayerVote", 1, 9, 2);
+                    Answer(bots[3], "PlayerVote", 1, 9, -1);
+                    Choose(ui, 12).OnMBtnClick();
+                    Bot.Until(() => bots[0].Last("VoteResult") != null);
+                    Assert.Equal(new List<int> { 1, 2 }, ((List<int>)bots[0].Last("VoteResult")[1]).OrderBy(p => p).ToList());
+                    Answer(bots[0], "StartWolfKill", 2, 1, 1);
+                    Answer(bots[3], "StartGuard", 2, 6, 3);
+                    bots[3].player.Send("UseSkill", 6, 5);
+                    Answer(bots[1], "StartWitchSave", 2, 3, -1);
+                    Bot.Until(() => bots[0].Last("BattleOver") != null);
+                    var record = (BattleRecords)bots[0].Last("BattleOver")[1];
+                    Assert.Equal(new object[] { (int)PlayerGroup.Wolf, 0, 5 }, new object[] { bots[0].Last("BattleOver")[0], record.data_list[0].out_number, record.data_list[1].guard_number });
+                    Assert.Null(bots[2].Last("StartHunter"));
+                    Assert.True(ui.mPlayerDic[1].dead && !ui.mPlayerDic[3].dead);
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void OnlyAWolfBlowsHimselfUpAndOnlyInSpeechesAndThatEndsTheDay()
+        {
+            using (var server = new ServerProcess(Small + " -deal 2,1,3,4"))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    var bots = Join(server, ui, 3);
+                    bots.ForEach(b => b.idle = true);
+                    ui.talk_ui.OnReadyClick();
+                    Choose(ui, 1);
+                    ui.KillSelf();
+                    Choose(ui, 1).OnMBtnClick();
+                    Choose(ui, 21);
+                    bots[0].player.Send("KillSelf");
+                    ui.KillSelf();
+                    Bot.Until(() => bots[0].Last("BattleOver") != null);
+                    Assert.Equal(new object[] { 1 }, bots[0].calls.Where(c => c.Key == "PlayerKillSelf").Select(c => c.Value[0]));
+                    Assert.Equal((int)PlayerGroup.GoodMan, bots[0].Last("BattleOver")[0]);
+                    Assert.Null(bots[0].Last("PlayerVote"));
                 }
                 finally
                 {
