@@ -64,7 +64,7 @@ namespace GameServer
         int day, police = -1, guarded = -1, order;
         bool save, drug, talkEnd, selfKilled;
         Seat talker, selfKiller;
-        double talkUntil;
+        double talkUntil, checkShown;
         List<Seat> applicants = new List<Seat>(), nightDead = new List<Seat>();
         Seat poisoned;
         List<int> seen = new List<int>(), voteResult;
@@ -84,6 +84,9 @@ namespace GameServer
             isCreate = create;
             seats = new Seat[set.player_count];
         }
+
+        // The seer's check result (CheckUI) shows this long before the night moves on.
+        const float CheckTime = 5;
 
         Value_Table values { get { return battles.values; } }
         public bool playing { get { return flow != null; } }
@@ -163,11 +166,14 @@ namespace GameServer
             return s;
         }
 
-        // The client has the scene: what it was asked and hasn't answered is asked again.
+        // The client has the scene: what it was asked and hasn't answered is asked again; the owner
+        // makes the room's video room (CreateVideoRoomResult) that the others then join.
         public void Entered(Seat s)
         {
             if (asked.TryGetValue(s, out var q))
                 Tell(s, q.call, q.args);
+            if (video == null && s.pos == owner)
+                Tell(s, "CreateVideoRoom");
         }
 
         public void Online(Seat s)
@@ -286,6 +292,7 @@ namespace GameServer
             if (skill == 2 && pos > 0)
             {
                 seen.Add(pos);
+                checkShown = TimeMgr.singleton.secondD + CheckTime * battles.settings.timeScale;
                 Tell(s, "PlayerGroup", pos, At(pos).group);
             }
         }
@@ -483,7 +490,7 @@ namespace GameServer
                 else
                     Ask(s, 6, Targets(s, 6).Where(p => p != guarded).ToList(), "StartGuard", guarded);
             }
-            yield return For(values.night_max_time, () => Done(acting));
+            yield return For(values.night_max_time, () => Done(acting) && TimeMgr.singleton.secondD >= checkShown);
             int kill = Alive(PlayerType.Wolf).Select(Acted).Where(p => p > 0).GroupBy(p => p).OrderByDescending(g => g.Count()).Select(g => g.Key).DefaultIfEmpty(-1).First();
             var seer = acting.FirstOrDefault(s => s.role == (int)PlayerType.Seer);
             today.check_number = Math.Max(Acted(seer), 0);
