@@ -6,11 +6,11 @@
  * wolves kill, the seer checks, the guard guards, the witch saves or poisons; on the first day the
  * sheriff election; the night's deaths (the hunter's shot, the badge, last words on the first
  * day); speeches in order, the vote and its deaths; a wolf may blow himself up while speeches run
- * and end the day; until a side is gone (no wolf alive, or no villager or no god alive). Each
- * stage waits for the players it asked, or for its time (Process table, skill time_limit,
- * night_max_time, player_talk_time, vote_result_time for the vote's result and who is out) times
- * Settings.timeScale. The players are
- * called on IClientBattleScene and IClientBattlePlayer through their seat's ensured queue.
+ * and end the day; until a side is gone (no wolf alive, or no villager or no god alive) or
+ * battle_max_day days have passed (nobody wins). Each stage waits for the players it asked, or
+ * for its time (Process table, skill time_limit, night_max_time, player_talk_time,
+ * vote_result_time for the vote's result and who is out) times Settings.timeScale. The players
+ * are called on IClientBattleScene and IClientBattlePlayer through their seat's ensured queue.
  */
 using System;
 using System.Collections.Generic;
@@ -106,7 +106,7 @@ namespace GameServer
 
         void All(string name, params object[] args)
         {
-            foreach (var s in taken.Where(s => s.queue != null))
+            foreach (var s in taken.Where(s => s.queue != null && !s.left))
                 s.scene.Send(name, args);
         }
 
@@ -178,7 +178,8 @@ namespace GameServer
 
         public void Online(Seat s)
         {
-            All("PlayerOnLine", s.pos, s.net != null);
+            if (!s.left)
+                All("PlayerOnLine", s.pos, s.net != null);
         }
 
         public void VideoRoom(string id)
@@ -233,6 +234,8 @@ namespace GameServer
         // A player still alive in a round can't leave it.
         public bool Exit(Seat s)
         {
+            if (s.left)
+                return true;
             if (s.alive && playing && stage != S.Stage_Battle_End)
                 return false;
             if (s.quick && !playing && !s.left)
@@ -241,10 +244,13 @@ namespace GameServer
             return true;
         }
 
+        // The seat's connection, if it stays, calls nothing here any more.
         void Remove(Seat s)
         {
             seats[s.pos - 1] = null;
             s.left = true;
+            if (s.reciver != null)
+                s.queue.RemoveReciver(s.reciver);
             battles.Left(s);
             All("DestroyCharacter", s.pos);
             if (s.pos == owner)
@@ -454,7 +460,7 @@ namespace GameServer
                 if (Winner() == 0)
                     foreach (var w in selfKilled ? SelfKill() : Day())
                         yield return w;
-                if (Winner() != 0)
+                if (Winner() != 0 || day >= values.battle_max_day)
                     break;
             }
             int win = record.win_group = Winner();

@@ -262,6 +262,9 @@ namespace Game.Tests
                     bots[2].player.Send("UseSkill", 2, -1);
                     Choose(ui, 3).OnRBtnClick();
                     Choose(ui, 9).OnRBtnClick();
+                    bots[2].player.Send("PoliceApply");
+                    bots[2].player.Send("PoliceGiveUp");
+                    Bot.Until(() => ui.mPlayerDic[4].icon.GiveupPolice.activeSelf);
                     Choose(ui, 22).OnRBtnClick();
                     Choose(ui, 16).OnRBtnClick();
                     Assert.True(ui.mMyInfo.police && !ui.mPlayerDic[3].dead);
@@ -278,7 +281,13 @@ namespace Game.Tests
                     Bot.Until(() => ClientHarness.Screen<WinloseUI>("winlose") != null);
                     Assert.True(ui.mPlayerDic[2].dead);
                     Assert.True(ClientHarness.Screen<WinloseUI>("winlose").win.activeSelf);
-                    Assert.Equal(2, counts.Count);
+                    Assert.Equal(new[] { "3.5", "1" }, counts.Select(c => c.Substring(0, c.Length - 1)));
+                    object datas = null, ranks = null;
+                    Player.Me.SendR("GetBattleDatas").OnResult = r => datas = r;
+                    Player.Me.SendR("AskRinking", (int)RankingType.Ranking_Week_God_Win).OnResult = r => ranks = r;
+                    Bot.Until(() => datas != null && ranks != null && Player.Me.baseInfo.exp == 1);
+                    Assert.Equal(1, ((Dictionary<int, int>)datas)[(int)BattleDataType.Witch_Win_Times]);
+                    Assert.Equal(new[] { "Tester", "bot 4" }, ((List<PlayerRanking>)ranks).Select(r => r.name).OrderBy(n => n, StringComparer.Ordinal));
                 }
                 finally
                 {
