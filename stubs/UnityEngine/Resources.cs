@@ -11,7 +11,8 @@
  * other (art, a [Serializable] class) with a new blank one. A line "path Class" there gives the
  * object at path (". " the prefab itself; else a field's object or a child, then child names
  * joined by "/") a component of that class, as a prefab whose parts carry other scripts than its
- * name says; the fields of the scripts so given are filled before the next line.
+ * name says; the fields of the scripts so given are filled before the next line. "path -" makes
+ * that object start inactive, as a prefab holds a part hidden until it is shown.
  * Other art (textures, sprites, clips, materials) loads as a blank placeholder.
  */
 using System;
@@ -165,13 +166,15 @@ namespace UnityEngine
             Fill(go, original.mCounts, 0);
             if (original.mParts.Count > 0)
             {
-                foreach (string[] part in original.mParts)
+                foreach (string[] part in original.mParts.Where(p => p[1] != "-"))
                 {
                     GameObject at = part[0] == "." ? go : Part(go, part[0].Split('/'));
                     Type type = FindClass(part[1], typeof(Component));
                     if (at.GetComponent(type) == null) at.AddComponent(type);
                     Fill(go, original.mCounts, 0);
                 }
+                foreach (string[] part in original.mParts.Where(p => p[1] == "-"))
+                    Part(go, part[0].Split('/')).SetActive(false);
             }
             go.GoLive();
             return go;
