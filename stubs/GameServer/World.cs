@@ -67,6 +67,7 @@ namespace GameServer
         public DateTime openTime = DateTime.Now;
         public List<Announcement> announcements;
         public Dictionary<ServerListSysDataKey, List<ServerListSysData>> rooms;
+        public Battles battles;
         Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         Dictionary<string, string> tokens = new Dictionary<string, string>();
         Dictionary<Guid, Account> players = new Dictionary<Guid, Account>();
@@ -93,7 +94,7 @@ namespace GameServer
                 return new ServerListSysData
                 {
                     id = i + 1, players = roles, player_count = roles.Sum(), name = roles.Sum() + " players",
-                    game_mode = (int)GameModeType.GameMode_Video, police = 1, roomtype = type.id,
+                    game_mode = (int)GameModeType.GameMode_Video, police = 1, roomtype = type.id, mode_name = roles.Sum() > 9 ? 20502 : 20501,
                     titleName = type.name, titleOrder = type.id, isPrison = -1, needLevel = level, defaultLevel = level,
                 };
             }).ToList();
@@ -268,10 +269,24 @@ namespace GameServer
 
         public List<AnchorInfo> Anchors()
         {
-            return players.Values.Where(a => settings.anchors.Contains(a.account)).Select((a, i) => new AnchorInfo
+            // A streamer seated in a room that waits for players can be joined; one playing is live.
+            return players.Values.Where(a => settings.anchors.Contains(a.account)).Select((a, i) =>
             {
-                id = i + 1, valid = true, playerID = a.info.guid, anchorID = a.info.user_id.ToString(), anchorIcon = a.info.customIcon,
-                anchorName = a.info.name, drabeviaAccount = a.info.drabeviaid, supportCount = a.supportCount, state = (int)eAnchorState.Free,
+                var seat = battles == null ? null : battles.SeatOf(a);
+                var info = new AnchorInfo
+                {
+                    id = i + 1, valid = true, playerID = a.info.guid, anchorID = a.info.user_id.ToString(), anchorIcon = a.info.customIcon,
+                    anchorName = a.info.name, drabeviaAccount = a.info.drabeviaid, supportCount = a.supportCount, state = (int)eAnchorState.Free,
+                };
+                if (seat != null)
+                {
+                    info.state = (int)(seat.room.stage == Game.LangRenSha_Stage.Stage_Begin_Ready ? eAnchorState.Confirming : eAnchorState.Live);
+                    info.roomID = seat.room.number;
+                    info.roomKey = seat.room.password;
+                    info.gameName = seat.room.set.name;
+                    info.pos = seat.pos;
+                }
+                return info;
             }).ToList();
         }
 

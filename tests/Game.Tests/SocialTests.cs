@@ -158,17 +158,21 @@ namespace Game.Tests
                 Assert.Equal((int)Tables.MessageBoxType.btn_text_42, box.msgId);
                 box.OnOKClick();
                 Until(() => !row.binding.activeSelf);
-                row.enterGame();
-                Until(() => server.Said("JoinRoom from Follower"));
 
-                // Opened again, the rows start supported and the streamer counts the support.
+                // Opened again, the rows start supported and the streamer counts the support; a
+                // streamer waiting in a room can be joined there.
+                star.player.PostSend("CreateRoom", 1);
+                Until(() => star.Last("EnterBattleScene") != null);
                 ui.Close();
                 LobbyTests.Gone("AnchorUI");
                 Main.OnAnchoClick();
                 ui = ClientHarness.WaitScreen<AnchorUI>("AnchorUI");
                 Assert.True(ui.HaveSupport);
                 Assert.Equal(1, ui.anchorList.Single().supportCount);
+                Assert.Equal((int)eAnchorState.Confirming, ui.anchorList.Single().state);
                 Until(() => !ui.m_contentParent.GetComponentInChildren<AnchorItemUI>().binding.activeSelf);
+                ui.m_contentParent.GetComponentInChildren<AnchorItemUI>().enterGame();
+                Until(() => ClientHarness.Screen<BattleMainUI>("BattleMainUI") != null);
             });
         }
 
