@@ -1,7 +1,8 @@
 /*
  * The client's platform jobs against the servers' stand-in and the phone's Java side stand-in:
  * passport sign-in, the platform SDKs, notifications, the camera permission, chat, the custom
- * avatar, sounds, resource updates and face-filter packs.
+ * avatar, sounds, resource updates, face-filter packs and the battle's voice and video (with a
+ * bot of BattleTests.cs in the room).
  */
 using System;
 using System.IO;
@@ -58,26 +59,29 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    ClientHarness.Stop();
+                    Bot.Stop();
                     Application.platform = RuntimePlatform.WindowsPlayer;
                 }
             }
         }
 
-        // On an Android phone: the camera is allowed on the permission screen before the game is
+        // On an Android phone the camera is allowed on the permission screen before the game is
         // entered; register gets the new player's registration screen.
-        static void EnterLobbyOnAndroid(ServerProcess server, string name, Action<RegisterUI> register = null)
+        static void EnterLobby(ServerProcess server, string name, bool android = true, Action<RegisterUI> register = null)
         {
-            Application.platform = RuntimePlatform.Android;
+            Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
             ClientHarness.Start(Config(server, true));
             var login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
             ClientHarness.Until(() => GameMain.singleton.loginData != null);
             login.OnEnterGameClick();
-            var permission = ClientHarness.WaitScreen<PermissionUI>("PermissionUI");
-            Assert.True(((GameObject)ClientHarness.Field(permission, "cameDisObj")).activeSelf);
-            permission.OnClickOpenSet();
-            Assert.Contains("Activity.OpenPermissionSet()", JavaSide.calls);
-            login.OnEnterGameClick();
+            if (android)
+            {
+                var permission = ClientHarness.WaitScreen<PermissionUI>("PermissionUI");
+                Assert.True(((GameObject)ClientHarness.Field(permission, "cameDisObj")).activeSelf);
+                permission.OnClickOpenSet();
+                Assert.Contains("Activity.OpenPermissionSet()", JavaSide.calls);
+                login.OnEnterGameClick();
+            }
             var reg = ClientHarness.WaitScreen<RegisterUI>("RegisterUI");
             if (register != null)
                 register(reg);
@@ -219,7 +223,7 @@ namespace Game.Tests
         {
             Run("", server =>
             {
-                EnterLobbyOnAndroid(server, "Chatter");
+                EnterLobby(server, "Chatter");
                 Assert.Contains("UnityChatInterface.connect(" + Player.Me.baseInfo.account + ", " + Player.Me.baseInfo.token + ")", JavaSide.calls);
                 GameObject main = GameObject.Find("GameMain");
                 main.SendMessage("onUnReadCount", "2");
@@ -244,7 +248,7 @@ namespace Game.Tests
         {
             Run("", server =>
             {
-                EnterLobbyOnAndroid(server, "Pictured", register =>
+                EnterLobby(server, "Pictured", true, register =>
                 {
                     register.UploadIcon();
                     ClientHarness.WaitScreen<UploadImage>("UploadImage").UploadIconFile();
@@ -354,19 +358,58 @@ namespace Game.Tests
         {
             Run("-faceu " + Folder("face_cat/face.json"), server =>
             {
-                ClientHarness.Start(Config(server, true));
-                ClientHarness.WaitScreen<LoginUI>("LoginUI");
-                foreach (int id in new[] { 1, 2 })
+                EnterLobby(server, "Faces", false);
+                ClientHarness.Screen<MainUI>("MainUI").OnCreateGameClick();
+                ClientHarness.WaitScreen<RoomSetUI>("RoomSetUI").OnConfirmClick();
+                var ui = ClientHarness.WaitScreen<BattleMainUI>("BattleMainUI");
+                ui.OnFaceuClick();
+                var faces = ui.mengyan_ui.GetComponent<FaceUUI>();
+                ClientHarness.Until(() => faces.Content.childCount == 2);
+                foreach (FaceUItem item in faces.Content.Cast<Transform>().Select(t => t.GetComponent<FaceUItem>()).ToList())
                 {
-                    var item = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/liwumengyan/mengyanItem")).GetComponent<FaceUItem>();
-                    item.ID = id;
-                    item.init();
                     Assert.True(item.downLoadIcon.activeSelf);
                     item.OnFaceUClick();
                     ClientHarness.Until(() => !item.loadingIcon.activeSelf);
                 }
                 Assert.True(File.Exists(ResourceFaceU.root_path + "face_cat/face.json"));
                 Assert.False(ResourceFaceU.faceuPathExists("face_rabbit"));
+            });
+        }
+
+        [Fact]
+        public void BattleVideoRoomIsMadeOnThePhoneItsSoundPulledAndPushToTalkOpensTheMic()
+        {
+            Run("-rooms 1;1;0;0;0;0 -timeScale 0.01 -deal 1,2", server =>
+            {
+                EnterLobby(server, "Speaker");
+                ClientHarness.Screen<MainUI>("MainUI").OnCreateGameClick();
+                ClientHarness.WaitScreen<RoomSetUI>("RoomSetUI").OnConfirmClick();
+                var ui = ClientHarness.WaitScreen<BattleMainUI>("BattleMainUI");
+                var video = UnityVideoInterface.getInstance();
+                ClientHarness.Until(() => ui.scene.inVideoRoom);
+                Assert.Equal(ui.scene.curVideoRoomID, video.room);
+                Assert.Equal(video.sn, ui.mMyInfo.data.video_sn);
+
+                var bot = Bot.Enter(server, "wolf");
+                bot.game.player.PostSend("JoinRoom", int.Parse(ui.talk_ui.room_id.text), ui.talk_ui.password.text);
+                Bot.Until(() => bot.game.Last("EnterBattleScene") != null);
+                bot.Connect();
+                Assert.Equal(video.room, ((Game.Battles.Datas.SceneAsyncData)bot.Last("EnterSceneStart")[0]).video_room_id);
+                bot.player.Send("JoinVideoSuccessResult", "sn2");
+                bot.player.Send("BattleReady", true);
+                Bot.Until(() => video.pulled.Contains("sn2"));
+                ui.talk_ui.OnTalkPressDown();
+                Bot.Until(() => video.micOpen);
+                ui.talk_ui.OnTalkPressUp();
+                Bot.Until(() => !video.micOpen);
+
+                ui.talk_ui.OnReadyClick();
+                Bot.Until(() => ui.choose_ui.gameObject.activeSelf && ui.choose_ui.ui_res != null && ui.choose_ui.ui_res.id == 9);
+                ui.choose_ui.OnRBtnClick();
+                bot.player.Send("PoliceApply");
+                Bot.Until(() => ClientHarness.Screen<StartVedioUI>("StartVedioUI") != null);
+                foreach (var who in new[] { ui.mMyInfo.data, ui.mPlayerDic[2].data })
+                    Bot.Until(() => JavaSide.calls.Contains(string.Format("UnityVideoInterface.convertUser({0}, {1}, True)", who.video_uid, who.video_sn)));
             });
         }
     }
