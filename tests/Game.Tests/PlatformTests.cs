@@ -261,6 +261,10 @@ namespace Game.Tests
                 Assert.Equal(ScreenShot.GetPhoto(), stored);
                 var cache = (System.Collections.IDictionary)typeof(Resource360StoreHelper).GetField("texures", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
                 Assert.True(cache.Contains(Resource360StoreHelper.root_path + icon));
+                cache.Clear();
+                var img = new GameObject("head").AddComponent<RawImage>();
+                Resource360StoreHelper.GetIconTexure(img, 1, icon);
+                ClientHarness.Until(() => img.texture != null && cache.Contains(Resource360StoreHelper.root_path + icon));
             });
         }
 
