@@ -91,7 +91,7 @@ namespace Game.Tests
 
         class Server : IDisposable
         {
-            public Settings settings = new Settings { loginPort = FreePort(), gamePort = FreePort(), battlePort = FreePort() };
+            public Settings settings = new Settings { loginPort = ServerProcess.FreePort(), gamePort = ServerProcess.FreePort(), battlePort = ServerProcess.FreePort() };
             public Servers servers;
             List<Client> clients = new List<Client>();
 
@@ -100,15 +100,6 @@ namespace Game.Tests
                 if (set != null)
                     set(settings);
                 servers = new Servers(settings);
-            }
-
-            static int FreePort()
-            {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                return port;
             }
 
             public void Pump(Func<bool> done)

@@ -104,15 +104,6 @@ namespace Game.Tests
             return types;
         }
 
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         static TimeInfo Now(int later)
         {
             TimeMgr.singleton.Update();
@@ -131,7 +122,7 @@ namespace Game.Tests
             public TestClient receiver = new TestClient();
             public IMessageSender test;
             public Guid guid = Guid.NewGuid();
-            public int port = FreePort(), connected, closed;
+            public int port = ServerProcess.FreePort(), connected, closed;
 
             public Link(Action<ServerNetChannelSink> onNet = null)
             {
@@ -213,7 +204,7 @@ namespace Game.Tests
         [Fact]
         public void RelayPairsTwoSocketsByGuidAndPassesBytesBothWays()
         {
-            int port = FreePort();
+            int port = ServerProcess.FreePort();
             var relay = new ExchangeServer(4, 1024);
             relay.Start(port);
             Guid ga = Guid.NewGuid(), gb = Guid.NewGuid();
