@@ -40,7 +40,7 @@ namespace Game.Platform
                             break;
                         }
                     case 3: 
-                        platformSdk = new PlatAndroidBase();
+                        platformSdk = new PlatWeChatAndroid();
                         break;
                     default:
                         {

@@ -1,0 +1,9 @@
+namespace Game.Platform
+{
+    public class PlatWeChatAndroid : PlatAndroidBase
+    {
+        public PlatWeChatAndroid()
+        {
+        }
+    }
+}
