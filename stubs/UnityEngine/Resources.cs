@@ -4,8 +4,9 @@
  * Load<GameObject>(path) gives a GameObject named after the path's last part, carrying the
  * project's MonoBehaviour class of that name when one is loaded. Instantiate clones it (serialized
  * fields copied, references inside the tree moved to the copies) and fills each serialized field
- * still null, as Unity's loading never leaves one: a Component or GameObject field with a blank
- * child named after the field carrying that component, an array or List (also one the script
+ * still null, as Unity's loading never leaves one: a Component or GameObject field with the object
+ * named after the field that an earlier part line made (at any depth), else a blank child so named,
+ * carrying that component, an array or List (also one the script
  * made empty) with as many elements as the line "field count" in <path>.prefab.txt says (none
  * without one), a string with "", any
  * other (art, a [Serializable] class) with a new blank one. A line "path Class" there gives the
@@ -282,9 +283,9 @@ namespace UnityEngine
             if (type.IsAbstract) return null;
             if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
             {
-                GameObject go = new GameObject(name, false);
-                go.transform.SetParent(parent.transform);
-                return type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)go.AddComponent(type);
+                GameObject go = parent.GetComponentsInChildren<Transform>().Skip(1).FirstOrDefault(t => t.name == name)?.gameObject;
+                if (go == null) (go = new GameObject(name, false)).transform.SetParent(parent.transform);
+                return type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)(go.GetComponent(type) ?? go.AddComponent(type));
             }
             bool blank = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null;
             return blank ? Activator.CreateInstance(type, true) : null;
