@@ -1,7 +1,8 @@
 /*
  * Stands in for Unity's art, sound and scene components: textures, sprites, materials, clips,
  * animation, canvas, camera, terrain, webcam and asset bundles are blank placeholders that keep
- * the values set on them; nothing is drawn or played.
+ * the values set on them; nothing is drawn or played, but what an AudioSource plays is printed as
+ * "sound: Play(clip)" or "sound: PlayOneShot(clip)".
  */
 using System;
 
@@ -118,6 +119,7 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
+            Console.WriteLine("sound: Play({0})", clip?.name);
         }
 
         public void Stop()
@@ -128,6 +130,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
             isPlaying = true;
+            Console.WriteLine("sound: PlayOneShot({0})", clip?.name);
         }
     }
 
