@@ -222,6 +222,11 @@ namespace Game.Tests
             Assert.Equal(new byte[] { 1, 2, 3 }, Receive(b.Client, 3));
             b.Client.Send(new byte[] { 4, 5, 6, 7, 8 });
             Assert.Equal(new byte[] { 4, 5, 6, 7, 8 }, Receive(a.Client, 5));
+            a.Client.Send(new byte[] { 9 });
+            Assert.Equal(new byte[] { 9 }, Receive(b.Client, 1));
+            var burst = Enumerable.Range(0, 20000).Select(i => (byte)i).ToArray();
+            a.Client.Send(burst);
+            Assert.Equal(burst, Receive(b.Client, burst.Length));
             relay.Stop();
             a.Close();
             b.Close();

@@ -59,6 +59,7 @@ namespace Game.Net
 
         // the maximum number of connections the sample is designed to handle simultaneously 
         int mMaxConnections;
+        int mMaxRecieveBuffSize;
 
         // pool of reusable SocketAsyncEventArgs objects for write, read and accept socket operations
         SocketAsyncEventArgsPool mReadWritePool;
@@ -78,6 +79,7 @@ namespace Game.Net
             try
             {
                 mMaxConnections = maxConnections;
+                mMaxRecieveBuffSize = maxRecieveBuffSize;
                 // Allocates one large byte buffer which all I/O operations use a piece of.  This gaurds
                 // against memory fragmentation
                 mBufferManager = new BufferManager(maxRecieveBuffSize * maxConnections * 2, maxRecieveBuffSize);
@@ -321,6 +323,7 @@ namespace Game.Net
             if (e.SocketError == SocketError.Success)
             {
                 ExchangeClient client = e.UserToken as ExchangeClient;
+                e.SetBuffer(e.Offset, mMaxRecieveBuffSize);
                 bool isRcvAsync = client.Socket.ReceiveAsync(e);
                 if (!isRcvAsync)
                 {
