@@ -191,7 +191,7 @@ namespace Game.Tests
                 ClientHarness.Until(() => GameMain.singleton != null && GameMain.singleton != before);
                 ClientHarness.WaitScreen<SelectSdkUI>("SelectSdk").OnClickWeChatLogin();
                 ClientHarness.Until(() => PlatformMgr.singleton.curSDK != null);
-                Assert.IsType<PlatAndroidBase>(PlatformMgr.singleton.curSDK);
+                Assert.IsType<PlatWeChatAndroid>(PlatformMgr.singleton.curSDK);
                 Assert.Equal("SdkLogin()", JavaSide.calls.Last().Split('.')[1]);
             });
         }
