@@ -255,7 +255,10 @@ namespace GameServer
                     keys.AddRange(new[] { roleData[s.role - 1, 1], s.group == (int)PlayerGroup.Wolf ? BattleDataType.Wolf_Game_Win_Times : BattleDataType.GoodMan_Game_Win_Times });
                 if (won && (room.seats.Length == 9 || room.seats.Length == 12))
                     keys.Add(room.seats.Length == 9 ? BattleDataType.Win_9_Game_Times : BattleDataType.Win_12_Game_Times);
+                if (s.role == (int)PlayerType.Seer)
+                    keys.AddRange(room.Mine(s).data_list.Where(d => d.check_number > 0 && !d.is_good).Select(d => BattleDataType.Seer_Check_Wolf));
                 keys.ForEach(k => a.battleDatas[(int)k] = a.battleDatas.GetValueOrDefault((int)k) + 1);
+                a.battleDatas[(int)BattleDataType.Join_Game_Win_Rate] = a.battleDatas.GetValueOrDefault((int)BattleDataType.Join_Game_Win_Times) * 100 / a.battleDatas[(int)BattleDataType.Join_Game_All_Times];
                 int streak = a.battleDatas[(int)BattleDataType.Continuous_Win] = won ? a.battleDatas.GetValueOrDefault((int)BattleDataType.Continuous_Win) + 1 : 0;
                 a.battleDatas[(int)BattleDataType.Continuous_Max_Win] = Math.Max(streak, a.battleDatas.GetValueOrDefault((int)BattleDataType.Continuous_Max_Win));
                 var side = s.role == (int)PlayerType.Farmer ? RankingType.Ranking_Week_Farmer_Win : s.role == (int)PlayerType.Wolf ? RankingType.Ranking_Week_Wolf_Win : RankingType.Ranking_Week_God_Win;

@@ -287,6 +287,7 @@ namespace Game.Tests
                     Player.Me.SendR("AskRinking", (int)RankingType.Ranking_Week_God_Win).OnResult = r => ranks = r;
                     Bot.Until(() => datas != null && ranks != null && Player.Me.baseInfo.exp == 1);
                     Assert.Equal(1, ((Dictionary<int, int>)datas)[(int)BattleDataType.Witch_Win_Times]);
+                    Assert.Equal(100, ((Dictionary<int, int>)datas)[(int)BattleDataType.Join_Game_Win_Rate]);
                     Assert.Equal(new[] { "Tester", "bot 4" }, ((List<PlayerRanking>)ranks).Select(r => r.name).OrderBy(n => n, StringComparer.Ordinal));
                 }
                 finally
