@@ -107,6 +107,7 @@ namespace Game.Tests
 
                 Main.OnFriendClick();
                 var ui = ClientHarness.WaitScreen<FriendUI>("FriendUI");
+                Until(() => ui.friend_count.text == "在线好友 0/0");
                 ui.OnFriendBtnClick(1);
                 Row(ui, 1, "Bravo").OnAcceptBtnClick();
                 Row(ui, 1, "Charlie").OnRefuseBtnClick();

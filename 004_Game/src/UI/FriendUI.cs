@@ -148,6 +148,8 @@ namespace Game.UI
         {
             if (list == null || list.Count <= 0)
             {
+                onLineList.Clear();
+                UpdateFriendCount();
                 return;
             }
 
