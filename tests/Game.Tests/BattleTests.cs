@@ -356,6 +356,7 @@ namespace Game.Tests
                     var room = BotRoom(owner);
                     Player.Me.SendR("JoinRoom", room.number, room.password.ToString());
                     var ui = InRoom(2);
+                    Assert.False(ui.mBattleIcons.icon_list[1].Ready.activeSelf);
                     ui.talk_ui.OnReadyClick();
                     Bot.Until(() => owner.Last("PlayerBattleReady") != null);
                     Assert.Equal(new object[] { 2, true }, owner.Last("PlayerBattleReady"));
