@@ -82,7 +82,8 @@ namespace GameServer
             MyLog.Log("client {0} of account {1}: {2}", level, me == null ? "(not verified)" : me.account, log);
         }
 
-        // The player enters here; a connection it was in the game through before is told and closed.
+        // The player enters here; a connection it was in the game through before is told and closed,
+        // and a seat the player still holds leads it back to its room.
         void Enter()
         {
             var old = me.online;
@@ -103,6 +104,9 @@ namespace GameServer
             me.data.serverListData = world.rooms;
             login.PostSend("EnterGame", me.data);
             MyLog.Log("{0} entered the game", me.info.name);
+            var seat = world.battles.SeatOf(me);
+            if (seat != null)
+                world.battles.Enter(seat);
         }
 
         public override void Update(TimeInfo t)

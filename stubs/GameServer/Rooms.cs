@@ -122,7 +122,7 @@ namespace GameServer
         }
 
         // The game server sends the player to its seat's scene; a seat it had elsewhere is left.
-        void Enter(Seat s)
+        public void Enter(Seat s)
         {
             Seat old;
             if (seated.TryGetValue(s.a, out old) && old != s)
