@@ -30,6 +30,8 @@ namespace GameServer
         public Account a;
         public int pos, role, check;
         public bool ready, dead, left, quick;
+        // The stream number the player joined the room's video room with.
+        public string sn = "";
         public BattleLogic net;
         // Made when the client has loaded the scene; its calls are kept until the client has them.
         public NetQueueBaseObject queue;
@@ -45,7 +47,7 @@ namespace GameServer
             bool shown = to == this || (to != null && to.role == (int)PlayerType.Wolf && role == to.role);
             return new PlayerBattleAsyncData
             {
-                id = pos, info = a.info, pos = pos, ply_id = shown ? role : 0, dead = dead, is_ready = ready, video_sn = "",
+                id = pos, info = a.info, pos = pos, ply_id = shown ? role : 0, dead = dead, is_ready = ready, video_sn = sn,
                 video_uid = a.info.guid.ToString("N"), state = left ? PlayerBattleState.Leave_State : net != null ? PlayerBattleState.Game_State : PlayerBattleState.Offline_State,
             };
         }

@@ -159,7 +159,7 @@ namespace GameServer
         public void BattleStartMatch(bool start) { seat.room.StartMatch(seat, start); }
         public void CreateVideoRoomResult(string roomId) { seat.room.VideoRoom(roomId); }
         public void CreateVideoRoomResultError(string msg) { MyLog.LogWarning("video room of {0}: {1}", seat.a.info.name, msg); }
-        public void JoinVideoSuccessResult(string sn) { seat.room.Relay(seat, "SetJoinVideoSn", seat.pos, sn); }
+        public void JoinVideoSuccessResult(string sn) { seat.room.Relay(seat, "SetJoinVideoSn", seat.pos, seat.sn = sn); }
         #endregion
     }
 }

@@ -399,6 +399,7 @@ namespace Game.Tests
                 Bot.Until(() => bot.game.Last("EnterBattleScene") != null);
                 bot.Connect();
                 Assert.Equal(video.room, ((Game.Battles.Datas.SceneAsyncData)bot.Last("EnterSceneStart")[0]).video_room_id);
+                Assert.Equal(video.sn, ((Game.Battles.Datas.ScenePlayersData)bot.Last("EnterSceneEnd")[0]).PlayerDatas.Cast<Game.Battles.Datas.PlayerBattleAsyncData>().Single(p => p.pos == 1).video_sn);
                 bot.player.Send("JoinVideoSuccessResult", "sn2");
                 bot.player.Send("BattleReady", true);
                 Bot.Until(() => video.pulled.Contains("sn2"));
