@@ -21,12 +21,73 @@ using Xunit;
 
 namespace Game.Tests
 {
+    // A player as a raw client of the game server: records the calls the server makes on it (tunnel
+    // answers go to their helper) and sends on a queue chained behind the connection as the
+    // client's Player does.
+    public class RawClient : DispatchProxy
+    {
+        public List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
+        public ClientNet net;
+        public IMessageSender login, player, friend;
+        public TranseSenderHelper tunnel;
+        public Guid guid;
+        RawClient owner;
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            owner.calls.Add(new KeyValuePair<string, object[]>(method.Name, args));
+            if (method.Name.StartsWith("World"))
+                owner.tunnel.Result(null, (Guid)args[0], (SysBuffer)args[1]);
+            return null;
+        }
+
+        public static RawClient Connect(int port)
+        {
+            var c = (RawClient)Create<IDisposable, RawClient>();
+            var types = new RemotingTypeCatchMgr();
+            types.RegAssembly(typeof(IPlayer).Assembly);
+            c.net = new ClientNet(new ArrayPool<byte>(2048), types, "game");
+            c.net.AddReciver(typeof(NetInterface.IClientPlayerNet), c.Receiver<NetInterface.IClientPlayerNet>());
+            c.login = c.net.AddSender(typeof(NetInterface.IServerPlayerNet));
+            var service = c.net.AddSender(typeof(IServerService));
+            c.net.onConnected += n => service.PostSend("UseService", "Player", Guid.NewGuid(), new Dictionary<string, string>());
+            var queue = new NetQueueBaseObject(new ArrayPool<byte>(2048), types, eNetQueueType.SendRecive);
+            queue.AddReciver(typeof(IClientPlayer), c.Receiver<IClientPlayer>());
+            c.player = queue.AddSender(typeof(IPlayer));
+            c.friend = queue.AddSender(typeof(IWorldFriendFromServer));
+            c.tunnel = new TranseSenderHelper(types);
+            c.net.Next = queue;
+            c.net.Connect("127.0.0.1", port);
+            return c;
+        }
+
+        object Receiver<T>()
+        {
+            object proxy = Create<T, RawClient>();
+            ((RawClient)proxy).owner = this;
+            return proxy;
+        }
+
+        public object[] Last(string name)
+        {
+            return calls.LastOrDefault(c => c.Key == name).Value;
+        }
+
+        public IAsyncCall Tunnel(IMessageSender to, string name, params object[] args)
+        {
+            var call = to.Make(name, args);
+            var info = tunnel.MakeSend(call);
+            player.PostSend("SendToWorldFriend", info.guid, info.buff);
+            return call;
+        }
+    }
+
     // A player as a raw client: logs in on the game server, follows EnterBattleScene to the battle
     // server and records what both call on it.
     public class Bot : DispatchProxy
     {
         public static List<Bot> all = new List<Bot>();
-        public GameServerTests.Client game;
+        public RawClient game;
         public ClientNet battle;
         public NetQueueBaseObject queue;
         public IMessageSender verify, player;
@@ -72,7 +133,7 @@ namespace Game.Tests
             var login = JsonSerializer.Deserialize<LoginData_V1>(answer.Result, options);
             var bot = (Bot)Create<IDisposable, Bot>();
             bot.owner = bot;
-            bot.game = new GameServerTests.Client(login.port);
+            bot.game = RawClient.Connect(login.port);
             bot.game.net.onConnected += n => bot.game.login.PostSend("Verify", login.account, login.check, 0, new DevicesData());
             all.Add(bot);
             Until(() => bot.game.Last("RequestCreatePlayer") != null);

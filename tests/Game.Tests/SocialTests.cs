@@ -13,7 +13,7 @@ using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Raw = Game.Tests.GameServerTests.Client;
+using Raw = Game.Tests.RawClient;
 
 namespace Game.Tests
 {
@@ -29,7 +29,7 @@ namespace Game.Tests
             var arg = new GameToLoginDataV2 { config = new List<KVInfo> { new KVInfo { key = "account", v = account } }, systemType = "PC" };
             string url = string.Format("http://127.0.0.1:{0}/api/Login_V2?arg={1}", server.loginPort, Uri.EscapeDataString(JsonSerializer.Serialize(arg, options)));
             var data = JsonSerializer.Deserialize<LoginData_V1>(new HttpClient().GetStringAsync(url).Result, options);
-            var raw = new Raw(data.port);
+            var raw = Raw.Connect(data.port);
             others.Add(raw);
             raw.net.onConnected += n => raw.login.PostSend("Verify", data.account, data.check, 0, new DevicesData());
             Until(() => raw.Last("RequestCreatePlayer") != null);
