@@ -1,6 +1,7 @@
 /*
  * The lobby's screens run from the client against the servers' stand-in: the area list and its
- * choice, the announcements, the daily gift pack with its timer, the settings and the guide.
+ * choice, the announcements, the daily gift packs with their timer and count, the settings and
+ * the guide.
  */
 using System.IO;
 using System.Linq;
@@ -99,8 +100,9 @@ namespace Game.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "packs-" + System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "giftpack.txt"), "id\ttime\tpackid\n0\t0\t1\n1\t300\t2");
-            InLobby("-giftPackTable " + Path.Combine(dir, "giftpack"), "Giver", () =>
+            File.WriteAllText(Path.Combine(dir, "giftpack.txt"), "id\ttime\tpackid\n0\t0\t1\n1\t0\t2\n2\t0\t1");
+            File.WriteAllText(Path.Combine(dir, "value.txt"), "id\tvalue\n63\t2");
+            InLobby("-giftPackTable " + Path.Combine(dir, "giftpack") + " -valueTable " + Path.Combine(dir, "value"), "Giver", () =>
             {
                 // The shipped first pack waits a minute: the lobby counts down and the button is off.
                 ClientHarness.Until(() => Text(Main, "txtGiftTime").StartsWith("00:"));
@@ -120,6 +122,14 @@ namespace Game.Tests
                 ClientHarness.Until(() => ClientHarness.Screen<TipUI>("TipUI") != null);
                 Assert.Equal("获得玫瑰 x5", ClientHarness.Screen<TipUI>("TipUI").rootTrans.GetComponentInChildren<TipItem>().text.text);
                 Assert.Null(ClientHarness.Screen<GiftUI>("GiftUI"));
+
+                // The packs come in table order up to the day's count: the second is the last today.
+                TableMgr.singleton.giftpack_table.GetPacks(1).time = 0;
+                TableMgr.singleton.values.get_gift_pack_day_count = 2;
+                Main.OnClickGift();
+                ClientHarness.WaitScreen<GiftUI>("GiftUI").OnClickGet();
+                ClientHarness.Until(() => !Active(Main, "objGift"));
+                Assert.Equal(new[] { 2, -1 }, new[] { Player.Me.data.giftPack.getDayCount, Player.Me.data.giftPack.nextGiftPack });
             });
             Directory.Delete(dir, true);
         }
