@@ -218,7 +218,7 @@ namespace Game.Tests
             return ClientHarness.Screen<T>(name);
         }
 
-        static bool Tipped(int id)
+        internal static bool Tipped(int id)
         {
             var tips = ClientHarness.Screen<TipUI>("TipUI");
             return tips != null && tips.rootTrans.GetComponentsInChildren<TipItem>().Any(t => t.text.text == ClientString.singleton.GetClientString(id));

@@ -1,10 +1,12 @@
 /*
  * The social screens run from the client against the servers' stand-in, the other players being
- * protocol clients: friends (requests, agree, ignore, search, remove), streamers (support, the
- * refusal for a listed one, joining the room), the profile (rename, head icon) and the rankings.
+ * protocol clients: friends (requests, agree, the limit, ignore, remove, search), streamers
+ * (support, the refusal for a listed one, joining the room), the profile (rename, head icon) and
+ * the rankings.
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
@@ -94,9 +96,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FriendRequestsAreAgreedOrIgnoredPlayersFoundAndAskedAndFriendsRemoved()
+        public void FriendRequestsAreAgreedUpToTheLimitOrIgnoredFriendsRemovedAndPlayersFoundAndAsked()
         {
-            Run("", null, "Keeper", server =>
+            string dir = Path.Combine(Path.GetTempPath(), "friends-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "value.txt"), "id\tvalue\n42\t1");
+            Run("-valueTable " + Path.Combine(dir, "value"), null, "Keeper", server =>
             {
                 Guid me = Player.Me.guid;
                 Raw bravo = Other(server, "b", "Bravo"), charlie = Other(server, "c", "Charlie");
@@ -109,18 +114,28 @@ namespace Game.Tests
                 var ui = ClientHarness.WaitScreen<FriendUI>("FriendUI");
                 ui.OnFriendBtnClick(1);
                 Row(ui, 1, "Bravo").OnAcceptBtnClick();
-                Row(ui, 1, "Charlie").OnRefuseBtnClick();
-                Until(() => Player.Me.friendDic.ContainsKey(bravo.guid) && Player.Me.friend_Receive_Apply.Count == 0 && charlie.Last("DeleteApplyFriend") != null);
+                Until(() => Player.Me.friendDic.ContainsKey(bravo.guid));
                 Assert.Equal(FriendApplyState.IsFriend, ((FriendInfo)bravo.Last("AddPlayerToFriend")[0]).state);
+                // One friend is the limit: another request can't be agreed, only ignored.
+                Row(ui, 1, "Charlie").OnAcceptBtnClick();
+                Until(() => BattleTests.Tipped(50085));
+                Row(ui, 1, "Charlie").OnRefuseBtnClick();
+                Until(() => Player.Me.friend_Receive_Apply.Count == 0 && charlie.Last("DeleteApplyFriend") != null);
+                Assert.Null(charlie.Last("AddPlayerToFriend"));
 
                 ui.OnFriendBtnClick(0);
                 Until(() => ui.content_list[0].GetComponentsInChildren<FriendItem>().Length == 1);
                 Assert.True(Row(ui, 0, "Bravo").Online.activeSelf);
                 Assert.Equal("在线好友 1/1", ui.friend_count.text);
+                Row(ui, 0, "Bravo").OnInfoBtnClick();
+                var info = ClientHarness.WaitScreen<PlayerInfoUI>("PlayerInfoUI");
+                Assert.True(info.delFriendBtn.activeSelf);
+                info.OnDelClick();
+                Until(() => Player.Me.friendDic.Count == 0 && bravo.Last("ReturnRemoveFriend") != null);
 
                 // Search: a random pick of those not yet friends, then by id; asking one.
                 ui.OnFriendBtnClick(2);
-                Until(() => ui.content_list[2].GetComponentsInChildren<FriendItem>().Length == 1);
+                Until(() => ui.content_list[2].GetComponentsInChildren<FriendItem>().Length == 2);
                 var picked = Row(ui, 2, "Charlie");
                 ui.search_input.text = "#" + ((PlayerAsyncData)charlie.Last("EnterGame")[0]).baseInfo.user_id;
                 ui.OnSearchClick();
@@ -130,15 +145,8 @@ namespace Game.Tests
                 ui.search_input.text = "Nobody";
                 ui.OnSearchClick();
                 Assert.Equal(MSGTipID.NotFindPlayerTip, ClientHarness.WaitScreen<MessageBox>("MessageBox").msgId);
-
-                ui.OnFriendBtnClick(0);
-                Until(() => ui.content_list[0].GetComponentsInChildren<FriendItem>().Length == 1);
-                Row(ui, 0, "Bravo").OnInfoBtnClick();
-                var info = ClientHarness.WaitScreen<PlayerInfoUI>("PlayerInfoUI");
-                Assert.True(info.delFriendBtn.activeSelf);
-                info.OnDelClick();
-                Until(() => Player.Me.friendDic.Count == 0 && bravo.Last("ReturnRemoveFriend") != null);
             });
+            Directory.Delete(dir, true);
         }
 
         [Fact]
