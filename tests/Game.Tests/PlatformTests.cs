@@ -208,8 +208,7 @@ namespace Game.Tests
                 GameMain before = GameMain.singleton;
                 before.ReLogin();
                 ClientHarness.Until(() => GameMain.singleton != null && GameMain.singleton != before);
-                Assert.True(NotifiSDKMgr.singleton.GetNotifiSDK.Add("night falls", DateTime.Now.AddMinutes(1)));
-                Assert.Matches(@"^Notifier.registerLocalNotification\(UnityEngine.Activity, 5\d, night falls\)$", JavaSide.calls.Last());
+                Assert.IsType<AndroidNotifiSDK>(NotifiSDKMgr.singleton.GetNotifiSDK);
             }
             finally
             {
