@@ -1,6 +1,7 @@
 /*
  * Logging in against the servers' stand-in: the login service, the forced update, verify and
- * create, the client's error report and the reconnect after the game server comes back.
+ * create, the client's error report, changing the account and the reconnect after the game server
+ * comes back.
  */
 using Game.NetObject;
 using Game.UI;
@@ -64,6 +65,42 @@ namespace Game.Tests
                     login.OnEnterGameClick();
                     ClientHarness.Wait(1);
                     Assert.Null(ClientNetMgr.singleton.channel);
+                }
+                finally
+                {
+                    ClientHarness.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void ChangedAccountIsANewOneThatCannotTakeTheFirstPlayersName()
+        {
+            using (var server = new ServerProcess())
+            {
+                try
+                {
+                    ClientHarness.EnterLobby(server, "First");
+                    string first = Player.Me.baseInfo.account;
+                    ClientHarness.Screen<MainUI>("MainUI").OnSystemClick();
+                    ClientHarness.WaitScreen<SystemSetUI>("SystemSetUI").OnQuitClick();
+                    var login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
+                    ClientHarness.Until(() => GameMain.singleton.loginData != null);
+                    login.OnChangeAccountClick();
+                    login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
+                    ClientHarness.Until(() => GameMain.singleton.loginData != null);
+                    login.OnEnterGameClick();
+                    var register = ClientHarness.WaitScreen<RegisterUI>("RegisterUI");
+                    var name = (InputField)ClientHarness.Field(register, "inputName");
+                    var tip = (Text)ClientHarness.Field(register, "txtTip");
+                    name.text = "First";
+                    register.OnOkClick();
+                    ClientHarness.Until(() => tip.text == ClientString.singleton.GetClientString(30014));
+                    name.text = "Second";
+                    register.OnOkClick();
+                    ClientHarness.WaitScreen<MainUI>("MainUI");
+                    Assert.Equal("Second", Player.Me.baseInfo.name);
+                    Assert.NotEqual(first, Player.Me.baseInfo.account);
                 }
                 finally
                 {
