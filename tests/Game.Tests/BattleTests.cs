@@ -498,6 +498,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BattleSettingsSwitchTheSoundAndTheRolesShownTellTheRoomTheModeAndQuit()
+        {
+            using (var server = new ServerProcess(Small))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    var bot = Join(server, ui, 1)[0];
+                    ui.OnSystemClick();
+                    var set = Wait<BattleSystemUI>("BattleSystemUI");
+                    Assert.False(set.exit_btn.interactable);
+                    set.OnClickSound();
+                    Assert.Equal(0f, set.SoundSlider.value);
+                    Assert.False(GameMain.singleton.audioOpen);
+                    Assert.True(ui.mBattleIcons.icon_list[0].RoleRoot.activeSelf);
+                    set.OnClickRole();
+                    Assert.Equal(0f, set.RoleSlider.value);
+                    Assert.False(ui.mBattleIcons.icon_list[0].RoleRoot.activeSelf);
+                    set.OnModeClick(2);
+                    Bot.Until(() => bot.Last("PlayerChangeGameMode") != null);
+                    Assert.Equal(new object[] { 1, 2 }, bot.Last("PlayerChangeGameMode"));
+                    set.OnQuitClick();
+                    ClientHarness.WaitScreen<LoginUI>("LoginUI");
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
         public void GiftGoesToTheSpeakerAndTheRoomSeesIt()
         {
             string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
