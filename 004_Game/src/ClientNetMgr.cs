@@ -4,7 +4,8 @@
  * IClientPlayerNet: a failed verify, a request to create the player, the create result, each
  * broadcast to the screens; or the player's data, which creates Player.Me, chains its message
  * queue behind this connection and, on the first login, opens the lobby. A lost connection is made
- * again at the reconnect interval, and the verify runs again.
+ * again at the reconnect interval, and the verify runs again; a check refused then (the servers
+ * restarted) goes back through log-in for a new one.
  */
 using System;
 using System.Collections.Generic;
@@ -82,7 +83,10 @@ namespace Game
 
         public void VerifyCallBack(VerifyError error)
         {
-            UIMgr.singleton.BoradCast("VerifyCallBackUI", error);
+            if (error == VerifyError.CheckFail && Player.Me != null)
+                GameMain.singleton.ReLogin();
+            else
+                UIMgr.singleton.BoradCast("VerifyCallBackUI", error);
         }
 
         public void RequestCreatePlayer()

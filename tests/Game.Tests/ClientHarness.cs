@@ -171,6 +171,12 @@ namespace Game.Tests
         public static void EnterLobby(ServerProcess server, string name)
         {
             Start(PcConfig(server));
+            Enter(name);
+        }
+
+        // From the login screen, as EnterLobby.
+        public static void Enter(string name)
+        {
             var login = WaitScreen<LoginUI>("LoginUI");
             Until(() => GameMain.singleton.loginData != null);
             login.OnEnterGameClick();

@@ -1,6 +1,6 @@
 /*
  * Logging in against the servers' stand-in: the login service, the forced update, verify and
- * create, the client's error report and the reconnect after the game server comes back.
+ * create, the client's error report and the log-in again after the game server restarts.
  */
 using Game.NetObject;
 using Game.UI;
@@ -73,7 +73,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LostGameServerIsConnectedAgainOnceItIsBack()
+        public void RestartedGameServerIsLoggedInAgainAndTheLobbyWorks()
         {
             using (var server = new ServerProcess())
             {
@@ -83,7 +83,11 @@ namespace Game.Tests
                     server.Stop();
                     ClientHarness.Until(() => !ClientNetMgr.singleton.IsConnected);
                     server.Start();
-                    ClientHarness.Until(() => ClientNetMgr.singleton.IsConnected, 15);
+                    // The restarted servers refuse the old check: the client logs in again for a
+                    // new one, and the lobby's calls are answered.
+                    ClientHarness.WaitScreen<LoginUI>("LoginUI", 20);
+                    ClientHarness.Enter("Comeback");
+                    ClientHarness.WaitScreen<AnnouncementUI>("AnnouncementUI");
                 }
                 finally
                 {
