@@ -433,7 +433,7 @@ namespace Game.Net
 					return;
 				
 				_dataOffset   = 0;
-				_dataCount    = arg.BytesTransferred;
+				_dataCount    = arg.SocketError == SocketError.Success ? arg.BytesTransferred : 0;
 				// 소켓 닫혔는지 체크
                 if (_dataCount <= 0)
 				{
