@@ -17,7 +17,7 @@ namespace GameServer
 {
     public class Account
     {
-        public string account, check;
+        public string account, check, drabeviaid;
         public int checkTime, giftDay, rankWeek = Week, supportCount;
         // Null until the player is created.
         public PlayerAsyncData data;
@@ -124,6 +124,8 @@ namespace GameServer
             if (!accounts.TryGetValue(name, out a))
                 accounts[name] = a = new Account { account = name };
             a.check = Guid.NewGuid().ToString("N");
+            if (platforms.GetItemByID(arg.platformid) is Platform_TableItem p && p.plat_type == (int)PlatformType.DrabeVia)
+                a.drabeviaid = name;
             a.checkTime = TimeMgr.singleton.second;
             MyLog.Log("login: account {0} (platform {1}, {2}, version {3})", name, arg.platformid, arg.systemType, arg.exeVersion);
             return new LoginData_V1
@@ -171,7 +173,7 @@ namespace GameServer
                 baseInfo = new PlayerInfo
                 {
                     account = a.account, guid = Guid.NewGuid(), name = name, user_id = nextUserId++, customIcon = customIcon,
-                    icon_id = iconId, level = 1, game_mode = (int)GameModeType.GameMode_Video, token = Guid.NewGuid().ToString("N"),
+                    icon_id = iconId, level = 1, game_mode = (int)GameModeType.GameMode_Video, token = Guid.NewGuid().ToString("N"), drabeviaid = a.drabeviaid,
                 },
                 giftPack = new GiftPackData { lastGetTime = TimeMgr.singleton.second },
             };

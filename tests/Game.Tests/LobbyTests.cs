@@ -1,6 +1,7 @@
 /*
- * The lobby's screens run from the client against the servers' stand-in: the area list and its
- * choice, the announcements, the daily gift pack with its timer, the settings and the guide.
+ * The lobby's screens run from the client against the servers' stand-in: the header, the area
+ * list and its choice, the announcements, the daily gift pack with its timer, the settings and
+ * the guide.
  */
 using System.IO;
 using System.Linq;
@@ -50,6 +51,34 @@ namespace Game.Tests
         }
 
         static MainUI Main { get { return ClientHarness.Screen<MainUI>("MainUI"); } }
+
+        [Fact]
+        public void HeaderShowsThePlayerAndThePassportPlayersActivity()
+        {
+            using (var server = new ServerProcess("-activityStart 2020-01-01 -activityEnd 2100-01-01"))
+            {
+                try
+                {
+                    ClientHarness.Start(PlatformTests.Config(server, false));
+                    ClientHarness.WaitScreen<SelectSdkUI>("SelectSdk").OnClickDrabeViaLogin();
+                    var passport = ClientHarness.WaitScreen<HuJiaoPwdLoginUI>("HuJiaoPwdLogin");
+                    PlatformTests.Type(passport, "txtMobile", "13800138000");
+                    PlatformTests.Type(passport, "txtPassward", "123456");
+                    passport.OnClickMobileLogin();
+                    ClientHarness.Enter("Header");
+                    Assert.Equal(new[] { "Header", "1" }, new[] { Text(Main, "txtName"), Text(Main, "txtLv") });
+                    // Level 1 takes three wins (Rolelevel), none yet.
+                    Assert.Equal(new[] { false, false, false }, Main.GetComponentsInChildren<ExpIcon>().Select(e => e.star.activeSelf));
+                    ClientHarness.Until(() => Text(Main, "txtGiftTime").StartsWith("00:"));
+                    Assert.False(Active(Main, "objFriendMsg"));
+                    ClientHarness.Until(() => Active(Main, "AnchorActivity"));
+                }
+                finally
+                {
+                    ClientHarness.Stop();
+                }
+            }
+        }
 
         [Fact]
         public void AreasAreListedUnderTheirTitleWithTheirLevelAndAChoiceMovesThePlayer()

@@ -19,7 +19,7 @@ namespace Game.Tests
     [Collection("net")]
     public class PlatformTests
     {
-        static string Config(ServerProcess server, bool pc)
+        internal static string Config(ServerProcess server, bool pc)
         {
             string url = "http://127.0.0.1:" + server.loginPort + "/", passport = url + "passport/user/";
             return string.Format("<Config><isPc>{0}</isPc><LoginUrl>{1}</LoginUrl><IconStoreUrl>{1}</IconStoreUrl><FaceUUrl>{1}faceu/</FaceUUrl>"
@@ -44,7 +44,7 @@ namespace Game.Tests
             lock (server.output) return server.output.Last(l => l != null && l.Contains(text)).Split(text)[1].Trim();
         }
 
-        static void Type(View view, string field, string text)
+        internal static void Type(View view, string field, string text)
         {
             ((InputField)ClientHarness.Field(view, field)).text = text;
         }
