@@ -390,8 +390,8 @@ namespace Game.Tests
                     Wait<QuicklyLoadingUI>("QuicklyLoadingUI");
                     var bots = Enumerable.Range(2, 3).Select(i => Bot.Enter(server, "bot " + i)).ToList();
                     bots.ForEach(b => b.game.player.PostSend("JoinBattle", 1));
-                    Bot.Until(() => bots[1].game.Last("QuicklyCount") != null);
-                    Assert.Equal(3, bots[1].game.Last("QuicklyCount")[0]);
+                    // The bots' calls come on three connections, in any order: the second queued counts 3.
+                    Bot.Until(() => bots.Any(b => b.game.Last("QuicklyCount") is object[] c && Equals(c[0], 3)));
                     var ui = InRoom(4);
                     Assert.Null(ClientHarness.Screen<QuicklyLoadingUI>("QuicklyLoadingUI"));
                     ui.OnTalkExitClick();
