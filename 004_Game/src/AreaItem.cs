@@ -86,7 +86,7 @@ public class AreaItem : UIItemWidget
         }
     }
 
-    public int GetAreaLegalAreaId(int nLevel,int ncomplain)
+    public static int GetAreaLegalAreaId(int nLevel,int ncomplain)
     {
         int id = -1;
         int defaultLevel = -1;

@@ -387,7 +387,8 @@ namespace Game.Tests
                     ClientHarness.EnterLobby(server, "Tester");
                     var main = ClientHarness.Screen<MainUI>("MainUI");
                     main.OnJoinGameClick();
-                    Wait<QuicklyLoadingUI>("QuicklyLoadingUI");
+                    // No area picked yet: the match is in the one the area list shows the player.
+                    Assert.StartsWith("4人局", LobbyTests.Text(Wait<QuicklyLoadingUI>("QuicklyLoadingUI"), "txtDesc"));
                     var bots = Enumerable.Range(2, 3).Select(i => Bot.Enter(server, "bot " + i)).ToList();
                     bots.ForEach(b => b.game.player.PostSend("JoinBattle", 1));
                     // The bots' calls come on three connections, in any order: the second queued counts 3.

@@ -201,8 +201,9 @@ namespace Game.UI
                 Singleton<UIMgr>.singleton.Open("QuicklyCdUI");
                 return;
             }
-            Singleton<UIMgr>.singleton.Open("QuicklyLoadingUI", new QuicklyLoadingData { showBtn = true, roomid = Player.Me.data.areaid });
-            Player.Me.SendR("JoinBattle", Player.Me.data.areaid);
+            int areaid = Player.Me.data.manual ? Player.Me.data.areaid : global::AreaItem.GetAreaLegalAreaId(Player.Me.data.baseInfo.level, Player.Me.data.baseInfo.complain);
+            Singleton<UIMgr>.singleton.Open("QuicklyLoadingUI", new QuicklyLoadingData { showBtn = true, roomid = areaid });
+            Player.Me.SendR("JoinBattle", areaid);
         }
 
         public void onTestBtnClick()
