@@ -22,6 +22,7 @@ namespace Game.Tests
                 {
                     ClientHarness.Start(ClientHarness.PcConfig(server));
                     var login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
+                    Assert.False(((GameObject)ClientHarness.Field(login, "downObj")).activeSelf);
                     ClientHarness.Until(() => GameMain.singleton.loginData != null);
                     login.OnEnterGameClick();
                     var register = ClientHarness.WaitScreen<RegisterUI>("RegisterUI");
