@@ -267,6 +267,13 @@ namespace Game.UI
                     {
                         MainLogic.singleton.AddRun(() =>
                         {
+                            if (allFileData.GetVertionIndex(Singleton<GameConfig>.singleton.config.MinResourceVersion) < 0)
+                            {
+                                MyLog.LogError("CheckDoowload {0} has no MinResourceVersion, use exe res", version);
+                                downloadMgr = null;
+                                clickDown = true;
+                                return;
+                            }
                             if (downloadMgr.TotolDownloadSize > 0)
                             {
                                 MessgeBoxRequest request1 = new MessgeBoxRequest(4);
