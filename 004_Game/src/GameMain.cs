@@ -692,13 +692,15 @@ namespace Game
         public void SendDrabeViaSms()
         {
             drabevia_sms_send_time = TableMgr.singleton.values.drabevia_sms_login_time;
-            TimeBaseMgr.IEventHandle handle = TimeMgr.singleton.AddEvent(1, (TimeInfo t) =>
+            TimeMgr.singleton.RemoveEvent(drabevia_sms_handle);
+            drabevia_sms_handle = TimeMgr.singleton.AddEvent(1, (TimeInfo t) =>
             {
                 UIMgr.singleton.BoradCast("DrabeViaSmsLogin",drabevia_sms_send_time--);
             });
         }
 
         public int drabevia_sms_send_time = 0 ; //验证码间隔时间
+        TimeBaseMgr.IEventHandle drabevia_sms_handle; //验证码倒计时
         public void CurSDK_onLoginCallback(IPlatformSDK obj)
         {
             MyLog.Log.Invoke("sdk login callback CurSDK_onLoginCallback");
