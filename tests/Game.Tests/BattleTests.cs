@@ -636,7 +636,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LostBattleConnectionReconnectsAndGetsWhatItMissed()
+        public void LostBattleConnectionReconnectsAndARestartedClientIsLedBackIntoItsSeat()
         {
             using (var server = new ServerProcess("-rooms 1;1;1;1;0;0 -timeScale 0.2 -deal 3,1,2,4"))
             {
@@ -652,6 +652,15 @@ namespace Game.Tests
                     Choose(ui, 2);
                     ui.mBattleIcons.icon_list[2].OnClick();
                     Bot.Until(() => ClientHarness.Screen<CheckUI>("checkUI") != null);
+                    Assert.Equal(new object[] { 1, true }, bots[0].Last("PlayerOnLine"));
+                    // A client started again on its data folder is led back into its seat.
+                    int seen = bots[0].calls.Count(c => c.Key == "PlayerOnLine");
+                    ClientHarness.Stop();
+                    ClientHarness.Start(ClientHarness.PcConfig(server), true);
+                    var login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
+                    Bot.Until(() => GameMain.singleton.loginData != null);
+                    login.OnEnterGameClick();
+                    Bot.Until(() => Battle() != null && bots[0].calls.Count(c => c.Key == "PlayerOnLine") == seen + 2, 20);
                     Assert.Equal(new object[] { 1, true }, bots[0].Last("PlayerOnLine"));
                 }
                 finally

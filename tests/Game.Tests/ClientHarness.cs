@@ -76,10 +76,11 @@ namespace Game.Tests
     {
         static string sData;
 
-        // Starts a client whose Config.xml is the given text (none: the file doesn't parse).
-        public static void Start(string config)
+        // Starts a client whose Config.xml is the given text (none: the file doesn't parse); again:
+        // on the data folder of the client before.
+        public static void Start(string config, bool again = false)
         {
-            string root = Path.Combine(Path.GetTempPath(), "client-" + Guid.NewGuid().ToString("N"));
+            string root = again ? Path.GetDirectoryName(sData) : Path.Combine(Path.GetTempPath(), "client-" + Guid.NewGuid().ToString("N"));
             sData = Path.Combine(root, "data");
             Directory.CreateDirectory(sData);
             Directory.CreateDirectory(Path.Combine(root, "StreamingAssets"));
