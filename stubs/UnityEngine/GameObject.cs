@@ -71,13 +71,13 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            return GetComponentsInChildren<T>().FirstOrDefault();
+            return activeInHierarchy ? GetComponentsInChildren<T>().FirstOrDefault() : default(T);
         }
 
+        // As Unity: the object it is called on is always searched, a child by its own active state.
         internal T[] GetComponentsInChildren<T>()
         {
-            if (!activeInHierarchy) return new T[0];
-            return mComponents.OfType<T>().Concat(transform.mChildren.ToArray()
+            return mComponents.OfType<T>().Concat(transform.mChildren.ToArray().Where(t => t.gameObject.activeSelf)
                 .SelectMany(t => t.gameObject.GetComponentsInChildren<T>())).ToArray();
         }
 
