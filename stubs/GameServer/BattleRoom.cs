@@ -9,7 +9,7 @@
  * and end the day; until a side is gone (no wolf alive, or no villager or no god alive) or
  * battle_max_day days have passed (nobody wins). Each stage waits for the players it asked, or
  * for its time (Process table, skill time_limit, night_max_time, player_talk_time,
- * vote_result_time for the vote's result and who is out) times Settings.timeScale. The players
+ * vote_result_time for the vote's result and who is out or shot) times Settings.timeScale. The players
  * are called on IClientBattleScene and IClientBattlePlayer through their seat's ensured queue.
  */
 using System;
@@ -429,6 +429,7 @@ namespace GameServer
             foreach (var s in taken)
             {
                 s.role = roles[s.pos - 1];
+                s.ready = false;
                 record.player_dic[s.pos] = new BattleRecordPlayer { ply_id = s.role, icon_id = s.a.info.icon_id, name = s.a.info.name, customIcon = s.a.info.customIcon, guid = s.a.info.guid };
             }
             police = guarded = -1;
@@ -635,6 +636,7 @@ namespace GameServer
                     today.skill_kill_number = shot.pos;
                     Die(new List<Seat> { shot });
                     dead = dead.Append(shot).ToList();
+                    yield return For(values.vote_result_time);
                 }
             }
             var chief = At(police);

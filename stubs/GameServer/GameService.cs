@@ -42,6 +42,7 @@ namespace GameServer
         IMessageSender login;
         public IMessageSender client;
         TranseSenderHelper tunnel;
+        bool leadBack;
 
         public PlayerLogic(World _world)
         {
@@ -83,7 +84,7 @@ namespace GameServer
         }
 
         // The player enters here; a connection it was in the game through before is told and closed,
-        // and a seat the player still holds leads it back to its room.
+        // and a seat the player still holds leads it back to its room once its lobby is up.
         void Enter()
         {
             var old = me.online;
@@ -104,9 +105,7 @@ namespace GameServer
             me.data.serverListData = world.rooms;
             login.PostSend("EnterGame", me.data);
             MyLog.Log("{0} entered the game", me.info.name);
-            var seat = world.battles.SeatOf(me);
-            if (seat != null)
-                world.battles.Enter(seat);
+            leadBack = true;
         }
 
         public override void Update(TimeInfo t)
@@ -223,6 +222,11 @@ namespace GameServer
         public void SendToWorld(Guid guid, SysBuffer buff)
         {
             client.PostSend("WorldResult", guid, tunnel.Call(this, false, buff));
+            // The lobby's first call (MainUI's DateIsValid): the battle scene comes after the lobby.
+            var seat = leadBack ? world.battles.SeatOf(me) : null;
+            leadBack = false;
+            if (seat != null)
+                world.battles.Enter(seat);
         }
 
         public void SendToWorldFriend(Guid guid, SysBuffer buff)
