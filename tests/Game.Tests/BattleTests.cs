@@ -325,12 +325,14 @@ namespace Game.Tests
                     Choose(ui, 9).OnRBtnClick();
                     bots[2].player.Send("PoliceApply");
                     bots[2].player.Send("PoliceGiveUp");
+                    bots[0].player.Send("PoliceApply");
                     Bot.Until(() => ui.mPlayerDic[4].icon.GiveupPolice.activeSelf);
                     Choose(ui, 22).OnRBtnClick();
+                    Answer(bots[1], "PlayerVote", 1, 7, 1);
                     Choose(ui, 16).OnRBtnClick();
                     Assert.True(ui.mMyInfo.police && !ui.mPlayerDic[3].dead);
                     Choose(ui, 21).OnMBtnClick();
-                    Bot.Until(() => bots[1].Last("PlayerVote") != null);
+                    Bot.Until(() => bots[1].calls.Count(c => c.Key == "PlayerVote") == 2);
                     Assert.Equal(new List<int> { 1, 2, 4 }, bots[1].Last("PlayerVote")[1]);
                     bots[0].player.Send("UseSkill", 9, 1);
                     bots[1].player.Send("UseSkill", 9, 2);
@@ -662,6 +664,9 @@ namespace Game.Tests
                     login.OnEnterGameClick();
                     Bot.Until(() => Battle() != null && bots[0].calls.Count(c => c.Key == "PlayerOnLine") == seen + 2, 20);
                     Assert.Equal(new object[] { 1, true }, bots[0].Last("PlayerOnLine"));
+                    ClientHarness.Wait(1);
+                    Assert.DoesNotContain(UIMgr.singleton.mWindows, w => w.name == "MainUI" || w.name == "AnnouncementUI");
+                    Assert.All(Battle().mBattleIcons.icon_list.Skip(1), i => Assert.False(i.Dead.gameObject.activeSelf || i.Ready.activeSelf));
                 }
                 finally
                 {
@@ -741,6 +746,28 @@ namespace Game.Tests
                     Assert.Equal(new object[] { (int)PlayerGroup.Wolf, 0, 5 }, new object[] { bots[0].Last("BattleOver")[0], record.data_list[0].out_number, record.data_list[1].guard_number });
                     Assert.Null(bots[2].Last("StartHunter"));
                     Assert.True(ui.mPlayerDic[1].dead && !ui.mPlayerDic[3].dead);
+                }
+                finally
+                {
+                    Bot.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void HunterKilledAtNightShootsAndTheShotStandsBeforeTheLastWords()
+        {
+            using (var server = new ServerProcess("-rooms 2;1;1;1;0;0 -timeScale 0.05 -deal 1,2,3,5,1"))
+            {
+                try
+                {
+                    var ui = CreateRoom(server);
+                    var bots = Join(server, ui, 4);
+                    ui.talk_ui.OnReadyClick();
+                    Answer(bots[0], "StartWolfKill", 1, 1, 4);
+                    Answer(bots[2], "StartHunter", 1, 5, 5);
+                    Bot.Until(() => ui.mPlayerDic[5].dead);
+                    Assert.True(ui.player_rst_ui.gameObject.activeSelf && !ui.mPlayerDic[1].dead);
                 }
                 finally
                 {
