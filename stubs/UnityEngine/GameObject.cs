@@ -74,11 +74,12 @@ namespace UnityEngine
             return activeInHierarchy ? GetComponentsInChildren<T>().FirstOrDefault() : default(T);
         }
 
-        // As Unity: the object it is called on is always searched, a child by its own active state.
-        internal T[] GetComponentsInChildren<T>()
+        // As Unity: the object it is called on is always searched, a child by its own active state
+        // unless includeInactive.
+        internal T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return mComponents.OfType<T>().Concat(transform.mChildren.ToArray().Where(t => t.gameObject.activeSelf)
-                .SelectMany(t => t.gameObject.GetComponentsInChildren<T>())).ToArray();
+            return mComponents.OfType<T>().Concat(transform.mChildren.ToArray().Where(t => includeInactive || t.gameObject.activeSelf)
+                .SelectMany(t => t.gameObject.GetComponentsInChildren<T>(includeInactive))).ToArray();
         }
 
         public void SetActive(bool value)

@@ -283,7 +283,7 @@ namespace UnityEngine
             if (type.IsAbstract) return null;
             if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
             {
-                GameObject go = parent.GetComponentsInChildren<Transform>().Skip(1).FirstOrDefault(t => t.name == name)?.gameObject;
+                GameObject go = parent.GetComponentsInChildren<Transform>(true).Skip(1).FirstOrDefault(t => t.name == name)?.gameObject;
                 if (go == null) (go = new GameObject(name, false)).transform.SetParent(parent.transform);
                 return type == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(type) ? go.transform : (object)(go.GetComponent(type) ?? go.AddComponent(type));
             }
