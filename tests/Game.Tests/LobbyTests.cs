@@ -199,10 +199,17 @@ namespace Game.Tests
 
                 ui.characterPanel.GetComponent<StudyShow>().OnCloseClick();
                 Assert.True(ui.originPanel.activeSelf);
-                ui.OnJudgeClick();
-                var judge = ui.judgePanel.GetComponent<StudyShow>().parentPanel.transform.GetComponentInChildren<OtherStudyShow>();
-                Assert.Equal("胜负判定", judge.CharacterTypeTxt.text);
-                Assert.Equal(new[] { "所有狼人出局", "所有村民出局，或所有神职出局" }, judge.parentPanel.transform.Cast<Transform>().Select(c => c.Find("DecTxt").GetComponent<Text>().text));
+                Assert.False(ui.judgePanel.activeSelf);
+                // A second open reuses the judge page's cards after the hidden template.
+                for (int i = 0; i < 2; i++)
+                {
+                    ui.OnJudgeClick();
+                    var judge = ui.judgePanel.GetComponent<StudyShow>().parentPanel.transform.GetComponentInChildren<OtherStudyShow>();
+                    Assert.Equal("胜负判定", judge.CharacterTypeTxt.text);
+                    Assert.Equal(new[] { "", "所有狼人出局", "所有村民出局，或所有神职出局" }, judge.parentPanel.transform.Cast<Transform>().Select(c => c.Find("DecTxt").GetComponent<Text>().text));
+                    Assert.False(judge.parentPanel.transform.GetChild(0).gameObject.activeSelf);
+                    ui.judgePanel.GetComponent<StudyShow>().OnCloseClick();
+                }
             });
         }
     }
