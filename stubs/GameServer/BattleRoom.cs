@@ -472,6 +472,9 @@ namespace GameServer
                 s.scene.Send("BattleOver", win, Mine(s));
             battles.Result(this, taken.ToList(), win);
             yield return For(Time(S.Stage_Battle_End));
+            // Only now, so that the win screen counts this win on the exp from before it.
+            foreach (var s in taken.Where(s => s.a.online != null))
+                s.a.online.client.PostSend("PlayerExpLv", s.a.info.exp, s.a.info.level);
             foreach (var s in taken.Where(s => s.left).ToList())
                 Remove(s);
             foreach (var s in taken)

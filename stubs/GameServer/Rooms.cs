@@ -238,7 +238,7 @@ namespace GameServer
 
         // A round's end: each player's record, battle data, wins and losses by role and ranking,
         // and a level's worth of wins (Rolelevel victory) a level up. Who left before the end
-        // gets the record in the lobby.
+        // gets the record in the lobby; the new exp and level go out after the end stage.
         public void Result(BattleRoom room, List<Seat> played, int win)
         {
             foreach (var s in played)
@@ -272,7 +272,6 @@ namespace GameServer
                 }
                 if (a.online == null)
                     continue;
-                a.online.client.PostSend("PlayerExpLv", a.info.exp, a.info.level);
                 if (s.left)
                     a.online.client.PostSend("BattleEndRecord", room.Mine(s));
             }

@@ -345,10 +345,12 @@ namespace Game.Tests
                     Assert.True(ui.mPlayerDic[2].dead);
                     Assert.True(ClientHarness.Screen<WinloseUI>("winlose").win.activeSelf);
                     Assert.Equal(new[] { "3.5", "1" }, counts.Select(c => c.Substring(0, c.Length - 1)));
+                    Assert.Equal("再赢2场升到2级", ClientHarness.Screen<WinloseUI>("winlose").uplv.text);
+                    Bot.Until(() => Player.Me.baseInfo.exp == 1);
                     object datas = null, ranks = null;
                     Player.Me.SendR("GetBattleDatas").OnResult = r => datas = r;
                     Player.Me.SendR("AskRinking", (int)RankingType.Ranking_Week_God_Win).OnResult = r => ranks = r;
-                    Bot.Until(() => datas != null && ranks != null && Player.Me.baseInfo.exp == 1);
+                    Bot.Until(() => datas != null && ranks != null);
                     Assert.Equal(1, ((Dictionary<int, int>)datas)[(int)BattleDataType.Witch_Win_Times]);
                     Assert.Equal(100, ((Dictionary<int, int>)datas)[(int)BattleDataType.Join_Game_Win_Rate]);
                     Assert.Equal(new[] { "Tester", "bot 4" }, ((List<PlayerRanking>)ranks).Select(r => r.name).OrderBy(n => n, StringComparer.Ordinal));
