@@ -148,7 +148,16 @@ namespace Game.NetObject
             }
             else
             {
-                mAllMsgs.Clear();
+                while (mAllMsgs.Count > 0)
+                {
+                    var msg = mAllMsgs.Dequeue();
+                    var call = msg as MessageCall;
+                    if (call != null)
+                    {
+                        call.SetResult(null);
+                    }
+                    MessageAlloc.DestroyMessage(msg);
+                }
                 return false;
             }
         }
