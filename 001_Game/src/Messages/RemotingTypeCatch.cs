@@ -21,11 +21,11 @@ namespace Game.Messages
         long value;
         public void Add(long a)
         {
-            value += a;
+            System.Threading.Interlocked.Add(ref value, a);
         }
         public void AddOne()
         {
-            ++value;
+            System.Threading.Interlocked.Increment(ref value);
         }
         public long Fatch()
         {
