@@ -186,7 +186,13 @@ namespace Game.Period
                                         _t.Now.Hour - m_StartPointDesc.hour,
                                         _t.Now.Minute - m_StartPointDesc.min,
                                         _t.Now.Second - m_StartPointDesc.second);
-            return _t.secondL - (long)(t1.TotalSeconds);
+            long begin = _t.secondL - (long)(t1.TotalSeconds);
+            long week = (long)TimeSpan.FromDays(7).TotalSeconds;
+            if (begin > _t.secondL && _t.secondL <= begin - week + m_KeepTime)
+            {
+                begin -= week;
+            }
+            return begin;
         }
         public override bool CanStart(TimeInfo last, TimeInfo cur)
         {
@@ -214,7 +220,7 @@ namespace Game.Period
             {
                 return false;
             }
-            if (m_LoopInterval < 0)
+            if (m_LoopInterval <= 0)
             {
                 return false;
             }
