@@ -284,9 +284,11 @@ namespace Game.Period
         }
         public DateTime MackPointTimeUseTM(TimeInfo _t)
         {
-            return new DateTime(year >= 0 ? year : _t.Now.Year,
-                                month >= 0 ? month : _t.Now.Month,
-                                day >= 0 ? day : _t.Now.Day,
+            int _year = year >= 0 ? year : _t.Now.Year;
+            int _month = month >= 0 ? month : _t.Now.Month;
+            return new DateTime(_year,
+                                _month,
+                                Math.Min(day >= 0 ? day : _t.Now.Day, DateTime.DaysInMonth(_year, _month)),
                                 hour >= 0 ? hour : _t.Now.Hour,
                                 min >= 0 ? min : _t.Now.Minute,
                                 second >= 0 ? second : _t.Now.Second);
