@@ -166,10 +166,7 @@ namespace Game.Period
             }
             foreach (ITimerEventResponder r in m_WillDeleteResponders)
             {
-                if (!m_EventResponderTable.Remove(r))
-                {
-                    return;
-                }
+                m_EventResponderTable.Remove(r);
             }
             m_WillDeleteResponders.Clear();
         }
