@@ -24,9 +24,10 @@ namespace Game
             // Rows must be loaded by the base before they can be turned into schedules.
             base.FillData();
 
-            // The map is not cleared here, so a second fill with the same IDs makes Dictionary.Add
-            // throw.
+            // The list and the map are both cleared, so a second fill with the same IDs starts
+            // afresh.
             m_LoopItems.Clear();
+            m_LoopItemMap.Clear();
             foreach (Refresh_TableItem kItem in this.getEnumerator())
             {
                 int year = kItem.year;
@@ -98,10 +99,18 @@ namespace Game
             // = 1.
             long tdiff_now = (_tNow - _tbegin);
             long tdiff_last = (_tLast - _tbegin);
-            long tcount_now = tdiff_now / _tcycle;
-            long tcount_last = tdiff_last / _tcycle;
+            long tcount_now = FloorDiv(tdiff_now, _tcycle);
+            long tcount_last = FloorDiv(tdiff_last, _tcycle);
 
             return tcount_now - tcount_last;
+        }
+
+        private static long FloorDiv(long a, long b)
+        {
+            long q = a / b;
+            if (a % b != 0 && ((a < 0) != (b < 0)))
+                q--;
+            return q;
         }
 
         /// <summary>
@@ -240,8 +249,9 @@ namespace Game
                 // Example: origin 2020-01, now 2020-03 gives diff 2, plus 1 once the day and time
                 // in March have been reached.
                 int diff = (_tNow.now.Year - mStartTime.Year) * 12 + (_tNow.now.Month - mStartTime.Month);
-                // Any month shorter than the stored day makes this constructor throw.
-                DateTime now = new DateTime(_tNow.now.Year, _tNow.now.Month, mStartTime.Day,
+                // In a month shorter than the stored day, that month's last day is used.
+                DateTime now = new DateTime(_tNow.now.Year, _tNow.now.Month,
+                    Math.Min(mStartTime.Day, DateTime.DaysInMonth(_tNow.now.Year, _tNow.now.Month)),
                     mStartTime.Hour, mStartTime.Minute, mStartTime.Second);
                 if (_tNow.now >= now)
                     return diff + 1;
@@ -257,7 +267,8 @@ namespace Game
                 month--;
                 int diff = year * 12 + month;
                 diff += iNexCycleCount;
-                DateTime now = new DateTime(_tNow.now.Year, _tNow.now.Month, mStartTime.Day,
+                DateTime now = new DateTime(_tNow.now.Year, _tNow.now.Month,
+                    Math.Min(mStartTime.Day, DateTime.DaysInMonth(_tNow.now.Year, _tNow.now.Month)),
                     mStartTime.Hour, mStartTime.Minute, mStartTime.Second);
                 // Before this month's occurrence, the current cycle started in the previous month.
                 if (_tNow.now < now)
@@ -265,7 +276,7 @@ namespace Game
                 year = diff / 12;
                 month = diff % 12;
                 month++;
-                return new TimeInfo(new DateTime(year, month, mStartTime.Day,
+                return new TimeInfo(new DateTime(year, month, Math.Min(mStartTime.Day, DateTime.DaysInMonth(year, month)),
                     mStartTime.Hour, mStartTime.Minute, mStartTime.Second));
 
             }
