@@ -110,6 +110,13 @@ namespace Game
                     server.OnCreateLogic(logic);
                 }
             }
+			void UnregLogic (ServerServiceLogic l)
+			{
+				ServerServiceLogic cur;
+				if (server._logics.TryGetValue (l.guid, out cur) && cur == l) {
+					server._logics.Remove (l.guid);
+				}
+			}
 			public override void OnChannelError (Net.IChannel socket, Exception e)
 			{
 				base.OnChannelError (socket, e);
@@ -128,6 +135,7 @@ namespace Game
                 base.OnClose();
                 if(logic != null)
                 {
+					UnregLogic (logic);
 					logic.Close ();
                     logic = null;
                 }
