@@ -14,9 +14,10 @@ namespace Game
 		{
 			string sRes = string.Empty;
 			int iLastDot = sPath.LastIndexOf('.');
+			int iLastSep = sPath.LastIndexOfAny(new char[] { '/', '\\' });
 			// A dot at index 0 does not count as an extension, so ".cfg" comes back unchanged,
 			// while "a/b.txt" becomes "a/b".
-			if(iLastDot >0)
+			if(iLastDot >0 && iLastDot > iLastSep)
 			{
 				sRes = sPath.Remove(iLastDot);
 			}
@@ -42,8 +43,11 @@ namespace Game
 		
 		public static string GetMD5(byte[] buffer)
 		{
-			MD5 lmd5 = new MD5CryptoServiceProvider();
-			byte[] md5data = lmd5.ComputeHash(buffer);
+			byte[] md5data;
+			using (MD5 lmd5 = new MD5CryptoServiceProvider())
+			{
+				md5data = lmd5.ComputeHash(buffer);
+			}
 		 
 			//转成MD5串
 			StringBuilder _sb = new StringBuilder();
@@ -60,7 +64,8 @@ namespace Game
 		public static byte[] GetHMAC_SHA1(string secret, string  contont)
 		{
 
-		    var mac = new HMACSHA1();
+		    using (var mac = new HMACSHA1())
+		    {
 
 		    mac.Key = Encoding.UTF8.GetBytes(secret);
 
@@ -69,6 +74,7 @@ namespace Game
 		    var digest = mac.ComputeHash(inBytes);
 
 		    return digest;
+		    }
 		}
 	}
 }
