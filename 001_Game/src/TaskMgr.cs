@@ -299,6 +299,11 @@ namespace Game
         public void Dispose()
         {
             NotifyStop();
+            while (!IsAllStoped())
+            {
+                Thread.Sleep(100);
+                taskEvent.Set();
+            }
 
             if (mEvent != null)
             {
