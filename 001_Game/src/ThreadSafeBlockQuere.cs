@@ -76,7 +76,7 @@ namespace Game
             {
                 if(clearData)
                 {
-                    for(int i=0; i<curKey; i++)
+                    for(int i=0; i<nodeCount; i++)
                     {
                         values[i].flag = false;
                         values[i].data = default(T);
