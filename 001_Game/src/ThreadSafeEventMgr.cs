@@ -28,8 +28,9 @@ namespace Game
 
             public void SetResult(object ret)
             {
-                hasResult = true;
                 result = ret;
+                Thread.MemoryBarrier();
+                hasResult = true;
             }
         }
 
