@@ -51,7 +51,7 @@ public static Int64Flag make(bool initValues)
 {
 	Int64Flag newFlag;
 	if (initValues){
-	newFlag.mValue=0xFFFFFFFF;}
+	newFlag.mValue=0xFFFFFFFFFFFFFFFF;}
 	else{
 		newFlag.mValue=0;
 	}
