@@ -90,7 +90,7 @@ public class BackgroundAudioManager : Singleton<BackgroundAudioManager>
 
         if (!GameMain.singleton.soundOpen)
             return;
-        StopSound();
+        soundSource.Stop();
         soundSource.pitch = 1f;
         soundSource.Play();
     }
