@@ -73,7 +73,7 @@ namespace Game.Battles.Objects
 
 		public override int GetHashCode()
 		{
-			return scene.GetHashCode() ^ id;
+			return (scene != null ? scene.GetHashCode() : 0) ^ id;
 		}
 
 		public int CompareTo(SafeObject<T> other)
@@ -82,6 +82,10 @@ namespace Game.Battles.Objects
 			if(res != 0)
 			{
 				return res;
+			}
+			if (scene == null || other.scene == null)
+			{
+				return (scene == null ? 0 : 1) - (other.scene == null ? 0 : 1);
 			}
 			return scene.guid.CompareTo(other.scene.guid);
 		}
