@@ -1,6 +1,7 @@
 /*
  * Stands in for Unity's WWW: reads a file path (plain or file://) at once and an http(s) URL for
- * real in the background; isDone tells when it ended; after a failure bytes is empty.
+ * real in the background; isDone tells when it ended; after a failure bytes is empty. Dispose has
+ * nothing native to free.
  * Textures come back as blank placeholders and there are no asset bundles.
  */
 using System;
@@ -10,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient sHttp = new HttpClient();
         volatile bool mDone;
@@ -40,6 +41,10 @@ namespace UnityEngine
         public string text { get { return new StreamReader(new MemoryStream(bytes)).ReadToEnd(); } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
         public AssetBundle assetBundle { get { return null; } }
+
+        public void Dispose()
+        {
+        }
 
         public static string EscapeURL(string s)
         {

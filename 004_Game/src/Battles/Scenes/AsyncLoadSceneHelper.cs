@@ -41,6 +41,7 @@ namespace Game.Battles.Scenes
                     WWW www = new WWW(path);
                     yield return www;
                     AssetBundle bundle = www.assetBundle;
+                    www.Dispose();
                     MyLog.Log("www path assetBundle end");
                     mAssessBundles.Add(Singleton<_ResourceMgr>.singleton.assetBundleMgr.Create(item.bundle, bundle));
                 }
