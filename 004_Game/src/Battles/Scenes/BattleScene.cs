@@ -62,7 +62,7 @@ namespace Game.Battles.Scenes
         {
             foreach (var item in audioStartCommands.Values)
             {
-                if (item.isEnd)
+                if (!item.isEnd)
                     item.ToCancel();
             }
             audioStartCommands.Clear();
@@ -462,7 +462,7 @@ namespace Game.Battles.Scenes
                 StartAudio cmd = null;
                 if (audioStartCommands.TryGetValue(ply.guid, out cmd)) 
                 {
-                    if (cmd.isEnd)
+                    if (!cmd.isEnd)
                     {
                         cmd.ToCancel();
                     }
@@ -543,7 +543,7 @@ namespace Game.Battles.Scenes
                 audioinfo.end_time = end_time;
                 Log.Invoke("PlayAudio restart guid:{0},end_time:{1}", plyGuid, end_time);
             }
-            UIMgr.singleton.BoradCast("PlayerStartAudio", guid);
+            UIMgr.singleton.BoradCast("PlayerStartAudio", plyGuid);
             Log.Invoke("Send PlayerStartAudio success");
         }
         public override void StopAudio(System.Guid plyGuid)
