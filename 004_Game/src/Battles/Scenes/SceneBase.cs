@@ -256,7 +256,7 @@ namespace Game.Battles.Scenes
 					var ch = objCreater.CreateCharacter(data);
 					if (ch == null)
 					{
-						return;
+						continue;
 					}
 					if (data is PlayerBattleAsyncData)
 					{
