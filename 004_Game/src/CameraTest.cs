@@ -33,6 +33,10 @@ public class CameraTest : MonoBehaviour
         if (Application.HasUserAuthorization(UserAuthorization.WebCam))
         {
             WebCamDevice[] devices = WebCamTexture.devices;
+            if (devices.Length == 0)
+            {
+                yield break;
+            }
             cameraName = devices[0].name;
             cameraTexture = new WebCamTexture(cameraName, 400, 300, 15);
             cameraTexture.Play();
@@ -46,6 +50,14 @@ public class CameraTest : MonoBehaviour
         if (isPlay)
         {
             GUI.DrawTexture(new Rect(0, 0, 400, 300), cameraTexture, ScaleMode.ScaleToFit);
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (cameraTexture != null)
+        {
+            cameraTexture.Stop();
         }
     }
 

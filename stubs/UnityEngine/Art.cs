@@ -71,6 +71,10 @@ namespace UnityEngine
         public void Play()
         {
         }
+
+        public void Stop()
+        {
+        }
     }
 
     public struct WebCamDevice
