@@ -115,6 +115,10 @@ namespace Game
                 MyLog.Log("config:bytes legtn {0},[{1}]", www.bytes.Length, www.bytes);
                 MyLog.LogError("read:{0} error! msg:{1}", _path, ex);
             }
+            finally
+            {
+                www.Dispose();
+            }
 
             // loadEnd is called after both success and failure.
             if (loadEnd != null) loadEnd();
