@@ -30,12 +30,15 @@ namespace Game
 						req.Method = "GET";
 						req.Accept = "*/*";
 						req.KeepAlive = true;
-						HttpWebResponse rsp = (HttpWebResponse)req.GetResponse();
-						Stream myResponseStream = rsp.GetResponseStream();
-						StreamReader myStreamReader = new StreamReader(myResponseStream);
-						retStr = myStreamReader.ReadToEnd();
-						var version = JsonUtility.FromJson<T>(retStr);
-						rsp.Close();
+						T version;
+						using (HttpWebResponse rsp = (HttpWebResponse)req.GetResponse())
+						{
+							Stream myResponseStream = rsp.GetResponseStream();
+							StreamReader myStreamReader = new StreamReader(myResponseStream);
+							retStr = myStreamReader.ReadToEnd();
+							version = JsonUtility.FromJson<T>(retStr);
+							rsp.Close();
+						}
 						MainLogic.singleton.AddRun(() =>
 						{
 							callBack(version);
