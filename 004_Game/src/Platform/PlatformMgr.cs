@@ -50,6 +50,12 @@ namespace Game.Platform
             }
             callBack();
 
+            if (platformSdk == null)
+            {
+                MyLog.LogError("init Platform Error! no sdk for platform {0}", plat_id);
+                return;
+            }
+
             platformSdk.SdkInit(item);
 
 			platformSdk.SdkLogin();
