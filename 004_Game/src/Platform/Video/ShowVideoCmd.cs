@@ -55,7 +55,7 @@ namespace Game.Platform.Video
             TryStart();
             if (ui.video_big_ui && video != null && video.HasAvailableFrame())
             {
-                if (ui.video_loading_ui.gameObject.activeSelf)
+                if (ui.video_loading_ui && ui.video_loading_ui.gameObject.activeSelf)
                 {
                     ui.video_loading_ui.SetActive(false);
                 }
@@ -68,6 +68,10 @@ namespace Game.Platform.Video
                 int width = video.GetWidth();
                 if (tex == null || tex.width != width || tex.height != height)
                 {
+                    if (tex != null)
+                    {
+                        UnityEngine.Object.Destroy(tex);
+                    }
                     tex = Texture2D.CreateExternalTexture(width, height, GetFormat(), false, true, System.IntPtr.Zero);
                     ui.video_big_ui.texture = tex;
                     Log.Invoke("use remote video ({0},{1})", width, height);
