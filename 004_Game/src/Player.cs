@@ -604,8 +604,6 @@ public class Player : BasePlayer, IClientPlayer
             unreadMsgDic[id] = u;
             MyLog.Log("UpdateUnreadMsg account:{0} count:{1}",u.uid,u.count);
         }
-        if (unreadMsgDic.Count <= 0)
-            return; 
         UI.Window window = UIMgr.singleton.Find("FriendUI");
         if (window != null)
         {
