@@ -94,7 +94,9 @@ namespace Game
                         var offset = 0;
                         while (offset < buffer.Length)
                         {
-                            offset += stream.Read(buffer, offset, (buffer.Length - offset));
+                            var read = stream.Read(buffer, offset, (buffer.Length - offset));
+                            if (read <= 0) throw new EndOfStreamException();
+                            offset += read;
                         }
                         var state = response.StatusCode;
                         MyLog.Log("Request360ByteData state:{0},headers:{1}", state, response.Headers);
@@ -125,8 +127,10 @@ namespace Game
                 // onResult is never called.
                 while (!hasFinish && GameMain.singleton.isRun)
                 {
+                    bool called = false;
                     Request360ByteData(path, (buff) =>
                     {
+                        called = true;
                         if (buff != null)
                         {
                             hasFinish = true;
@@ -143,6 +147,7 @@ namespace Game
                             System.Threading.Thread.Sleep(1000);
                         }
                     },get_url);
+                    if (!called) System.Threading.Thread.Sleep(1000);
                 }
             });
         }
