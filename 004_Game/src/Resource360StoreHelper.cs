@@ -115,7 +115,7 @@ namespace Game
             Texture2D tex;
             MyLog.Log("GetTexure path:{0} ", path);
             // A cache hit calls back synchronously. A miss calls back later through the retrying
-            // download, and only if the bytes decode.
+            // download, with null when the bytes are missing or do not decode.
             if (texures.TryGetValue(path, out tex))
             {
                 if (callback != null) callback(tex);
@@ -129,10 +129,11 @@ namespace Game
                     // The 128x128 size is only a starting value: LoadImage resizes the texture to
                     // the image's real dimensions.
                     tex = new Texture2D(_texWidth, _texHeight, TextureFormat.ARGB32, false);
-                    // When decoding fails, nothing is cached and the callback is not called.
+                    // When decoding fails, nothing is cached and the callback receives null.
                     if (!tex.LoadImage(buffer))
                     {
                         MyLog.LogError("GetTexure path:{0}", path);
+                        if (callback != null) callback(null);
                     }
                     else
                     {
@@ -140,6 +141,7 @@ namespace Game
                         if (callback != null) callback(tex);
                     }
                 }
+                else if (callback != null) callback(null);
             }, get_url);
         }
         static void _PutTexture(string path, byte[] buffer, Action<Texture2D>callback)
@@ -156,8 +158,8 @@ namespace Game
                         tex = new Texture2D(texWidth, texHeight, TextureFormat.ARGB32, false);
                         // Passing true to LoadImage drops the CPU copy of the pixels after upload,
                         // so the texture cannot be read back with GetPixels.
-                        tex.LoadImage(buffer,true);
-                        texures[path] = tex;
+                        if (tex.LoadImage(buffer,true)) texures[path] = tex;
+                        else tex = null;
                     }
                     catch (Exception ex)
                     {
