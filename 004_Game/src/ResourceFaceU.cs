@@ -68,8 +68,9 @@ namespace Game
                 using (HttpWebResponse response = httpWebRequest.GetResponse() as HttpWebResponse)
                 {
                     byte[] buff = new byte[16384];
-                    // Exactly Content-Length bytes are copied, in chunks of at most 16384: 40000
-                    // bytes are read as 16384, 16384 and 7232.
+                    // When Content-Length is known, exactly that many bytes are copied, in chunks of
+                    // at most 16384: 40000 bytes are read as 16384, 16384 and 7232. Otherwise the
+                    // stream is read to its end.
                     long length = response.ContentLength;
                     Stream stream = response.GetResponseStream();
                     var tempPath = temp_path + faceID + ".zip";
@@ -79,13 +80,18 @@ namespace Game
                         Directory.CreateDirectory(temp_path);
                     }
                     Debug.Log("faceU temp path:" + tempPath);
-                    using (FileStream fs = File.OpenWrite(tempPath))
+                    using (FileStream fs = File.Create(tempPath))
                     {
-                        while (length > 0)
+                        while (length != 0)
                         {
-                            int readCount = stream.Read(buff, 0, (int)Math.Min(length, buff.Length));
+                            int readCount = stream.Read(buff, 0, length > 0 ? (int)Math.Min(length, buff.Length) : buff.Length);
+                            if (readCount <= 0)
+                            {
+                                if (length > 0) throw new IOException("Connection closed before the whole archive arrived");
+                                break;
+                            }
                             fs.Write(buff, 0, readCount);
-                            length -= readCount;
+                            if (length > 0) length -= readCount;
                         }
                     }
                     MangeZip mgZip = new MangeZip();
