@@ -55,6 +55,7 @@ namespace Game.UI
 
         int my_pos = -1;
         int opt_pos = -1;
+        int confirm_ver = 0;
 
         void Start()
         {
@@ -170,6 +171,7 @@ namespace Game.UI
 
             choose_list.Clear();
             this.not_choose_pos = not_pos;
+            confirm_ver++;
 
             ResetIcon();
 
@@ -281,9 +283,13 @@ namespace Game.UI
             opt_pos = pos;
             if (choose_ui != null && choose_ui.ui_res != null && choose_ui.ui_res.confirm == 1)
             {
+                int ver = ++confirm_ver;
                 choose_ui.OnRightBtnClick += delegate
                 {
-                    SendUseSkill(opt_pos);
+                    if (ver == confirm_ver)
+                    {
+                        SendUseSkill(opt_pos);
+                    }
                 };
             }
             else
