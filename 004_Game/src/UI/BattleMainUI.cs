@@ -894,6 +894,7 @@ namespace Game.UI
                     mBattleIcons.ResetIcon();
                 };
 
+                if (!bSkillRightBtn)
                 choose_ui.OnLeftBtnClick += () =>
                 {
                     if (skill_id >= 0 && Singleton<SceneMgr>.singleton.curScene != null)
