@@ -92,7 +92,7 @@ namespace Game.UI
                     return GetBattleRate((int)BattleDataType.JiaBanHouDianLiangZhi, (int)BattleDataType.JiaBanDianLiangZheKou);
                 // Here the denominator is the attempt count minus the WrDama count, and a missing
                 // WrDama counts as 0. For example, 3 over 10 minus 4 gives 3/6, which shows "50%".
-                // Either of the first two counts missing, or an attempt count of 0, gives "0%".
+                // Either of the first two counts missing, or a denominator of 0, gives "0%".
                 case BattleDataType.WrDamaPaiZhongLv:
                     int iii0;
                     if (!mBattleDatas.TryGetValue((int)BattleDataType.WrDamaZhong, out iii0))
@@ -109,7 +109,7 @@ namespace Game.UI
                     {
                         jjj = 0;
                     }
-                    if (iii != 0)
+                    if (iii != 0 && iii != jjj)
                     {
                         float rate = (((float)iii0 / ((float)(iii -jjj))) * 100f);
                         if (rate - (int)rate > 0)
@@ -142,7 +142,7 @@ namespace Game.UI
                     {
                         kkk = 0;
                     }
-                    if (kk != 0)
+                    if (kk != 0 && kk != kkk)
                     {
                         float rate = (((float)k / ((float)(kk - kkk))) * 100f);
                         if (rate - (int)rate > 0)
@@ -163,7 +163,7 @@ namespace Game.UI
                 case BattleDataType.JcJiJiaGongRate:
                     return GetBattleRate((int)BattleDataType.JcJiJiaGong, (int)BattleDataType.JcJiJia);
                 case BattleDataType.ByFaSaoRate:
-                    return GetBattleRate((int)BattleDataType.ByFaSao, (int)BattleDataType.ByFaSaoChengGong);
+                    return GetBattleRate((int)BattleDataType.ByFaSaoChengGong, (int)BattleDataType.ByFaSao);
                 case BattleDataType.ZhuaJiChengGongRate:
                     return GetBattleRate((int)BattleDataType.KzKouZhuaChengGongcishu, (int)BattleDataType.KzkouZHuaCishu);
                 case BattleDataType.XiaWuYinMiaoRate:
