@@ -32,7 +32,8 @@ namespace Game.UI
 
         public void init()
         {
-            FaceUCore.tempFaceUText = null;
+            if (FaceUCore.curChoiceFaceU == null)
+                FaceUCore.tempFaceUText = null;
             FaceUConfig FaceU = TableMgr.singleton._FaceU_Config.GetItemByID(ID);
             this.faceUID = FaceU.faceu;
             this.existPath = ResourceFaceU.faceuPathExists(faceUID);
@@ -49,6 +50,8 @@ namespace Game.UI
             {
                 selectImage.SetActive(true);
                 showName.text = todo_language_2;             
+                FaceUCore.tempFaceUText = showName;
+                FaceUCore.tempFaceSelect = selectImage;
 
             }
             else 
