@@ -29,6 +29,7 @@ namespace Game.UI
         Button btnLogin;
 
         mobileCode_TableItem_s mobileCode;
+        Texture2D captchaTexture;
         int mobileAreaId = 0;
         string mobile = string.Empty;
         protected override void CreateImp(object val)
@@ -135,9 +136,14 @@ namespace Game.UI
 
         public IEnumerator Loadimage(string url)
         {
-            WWW www = new WWW(url);
-            yield return www;
-            imageCode.texture = www.texture;
+            using (WWW www = new WWW(url))
+            {
+                yield return www;
+                if (captchaTexture != null)
+                    Destroy(captchaTexture);
+                captchaTexture = www.texture;
+                imageCode.texture = captchaTexture;
+            }
         }
 
         /// <summary>
