@@ -83,6 +83,8 @@ namespace Game.UI
                 Singleton<MessageBoxMgr>.singleton.ShowSimpleMsgbox(25);
                 return;
             }
+            if (mobileCode == null)
+                return;
             mobile = string.Format("{0}{1}", mobileCode.code, txtMobile.text);
             string ret = Singleton<DrabeViaTool>.singleton.GetMobiCode(mobile);
             if (!string.IsNullOrEmpty(ret))
@@ -111,6 +113,8 @@ namespace Game.UI
                 Singleton<MessageBoxMgr>.singleton.ShowSimpleMsgbox(30);
                 return;
             }
+            if (mobileCode == null)
+                return;
 
             mobile = string.Format("{0}{1}", mobileCode.code, txtMobile.text);
             string ret = string.Empty;
