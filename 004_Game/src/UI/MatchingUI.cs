@@ -58,7 +58,7 @@ namespace Game.UI
 					Close ();
 				}
 			}
-			if (wait_time <= TableMgr.singleton.values.ready_time && isPlayerAudio == false) {
+			if (wait_time > 0 && wait_time <= TableMgr.singleton.values.ready_time && isPlayerAudio == false) {
 				isPlayerAudio = true;
 				PlayerAudio ();
 			}
