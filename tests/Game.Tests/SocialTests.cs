@@ -242,6 +242,12 @@ namespace Game.Tests
                 var info = (ChatPlayerInfo)Ask("GetPlayerInfo");
                 Assert.Equal(new object[] { 3, "Renamed" }, new object[] { info.info.icon_id, info.info.name });
                 Assert.Equal(3, Player.Me.baseInfo.icon_id);
+
+                // The view holds the new name, so the first one may be taken back in it.
+                ui.OnClickChangeName();
+                ui.name_input.text = "Profiler";
+                ui.OnChangeNameConfirm();
+                Until(() => Player.Me.baseInfo.name == "Profiler");
             });
         }
 

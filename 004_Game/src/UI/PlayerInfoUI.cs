@@ -94,6 +94,7 @@ namespace Game.UI
                     if (isSucess)
                     {
                         playerNameTxt.text = Player.Me.data.baseInfo.name;
+                        player_info.info.name = Player.Me.data.baseInfo.name;
                         change_name_ui.SetActive(false);
                     }
                     else
