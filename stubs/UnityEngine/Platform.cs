@@ -5,7 +5,8 @@
  * On Android the Java side is the plain classes of JavaSide.cs, found by the Java class name: a
  * call runs the static or instance method of that name and argument count (none: it throws, as
  * Java's NoSuchMethodError), a static field reads that field, and a Java object given back comes
- * wrapped as an AndroidJavaObject. Analytics events are dropped.
+ * wrapped as an AndroidJavaObject; Dispose has no Java reference to free. Analytics events are
+ * dropped.
  */
 using System;
 using System.Collections.Generic;
@@ -14,7 +15,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly string mName;
         // The Java object's stand-in; null for a class.
@@ -73,6 +74,10 @@ namespace UnityEngine
         {
             FieldInfo f = javaType == null ? null : javaType.GetField(fieldName, BindingFlags.Public | BindingFlags.Static);
             return f == null ? default(T) : Java<T>(f.GetValue(null));
+        }
+
+        public void Dispose()
+        {
         }
 
         public override string ToString()

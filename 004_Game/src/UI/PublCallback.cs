@@ -10,6 +10,7 @@ namespace Game.UI
             //画面截图
             AndroidJavaClass _jclass = new AndroidJavaClass("com.welnodor.screenshot.ScreenShot");
 			byte[] yuvbytes = AndroidMgr.SafeCall<byte[]>(ArrayPool<byte>.zero, _jclass, "GetPhoto");
+			_jclass.Dispose();
             MyLog.Log("ImageScreenShot ressult:{0}", yuvbytes.Length);
             Singleton <UIMgr>.singleton.BoradCast("ImageScreenShot", yuvbytes);
         }
