@@ -14,6 +14,7 @@ namespace Game.UI
     public class RankingsUI : View
     {
         List<PlayerRanking> mRankingDatas;
+        int mRequestSeq;
         public Transform content;
         public List<GameObject> btn_list = new List<GameObject>();
         public List<SelectImage> big_btn_list = new List<SelectImage>();
@@ -29,8 +30,11 @@ namespace Game.UI
 
         void GetRankingData(RankingType type)
         {
+            int seq = ++mRequestSeq;
             Player.Me.SendR("AskRinking", (int)type).OnResult = (obj) =>
             {
+                if (seq != mRequestSeq)
+                    return;
                 mRankingDatas = obj as List<PlayerRanking>;
                 if (mRankingDatas == null)
                     return;
@@ -40,6 +44,8 @@ namespace Game.UI
             // This reply updates my_ranking without depending on the list reply.
             Player.Me.SendR("GetPlayerRanking", type).OnResult = (obj) =>
             {
+                if (seq != mRequestSeq)
+                    return;
                 PlayerRanking res = obj as PlayerRanking;
                 if (res == null)
                     return;
@@ -109,6 +115,7 @@ namespace Game.UI
                     OnSmallBtnClick((int)RankingType.NumberRanking);
                     break;
                 default:
+                    mRequestSeq++;
                     ClearContent();
                     no_ranking.SetActive(true);
                     break;
