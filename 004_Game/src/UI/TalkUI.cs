@@ -116,7 +116,6 @@ namespace Game.UI
                         if (_event == MessgeBoxRequest.eEvent.eEventOK)
                         {
                             Player.Me.ChangeModel(1);
-                            return;
                         }
                         else if (_event == MessgeBoxRequest.eEvent.eEventCancel)
                         {
