@@ -20,7 +20,7 @@ public class testTexture : MonoBehaviour
     byte[] color_buff;
 	void Start () 
     {
-        tex2D = Texture2D.CreateExternalTexture(100, 100, TextureFormat.RGBA32, false, false, IntPtr.Zero);
+        tex2D = new Texture2D(100, 100, TextureFormat.RGBA32, false);
         // 100 * 100 = 10000, one Color32 per texel.
         colors = new Color32[10000];
 
@@ -30,6 +30,7 @@ public class testTexture : MonoBehaviour
         }
 
         tex2D.SetPixels32(colors);
+        tex2D.Apply();
         img.texture = tex2D;
         // 100 * 100 * 4 = 40000 bytes, one byte per RGBA channel of every pixel.
         color_buff = new byte[tex2D.width * tex2D.height * 4];
