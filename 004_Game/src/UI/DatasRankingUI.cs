@@ -94,24 +94,24 @@ namespace Game.UI
                 // WrDama counts as 0. For example, 3 over 10 minus 4 gives 3/6, which shows "50%".
                 // Either of the first two counts missing, or a denominator of 0, gives "0%".
                 case BattleDataType.WrDamaPaiZhongLv:
-                    int iii0;
-                    if (!mBattleDatas.TryGetValue((int)BattleDataType.WrDamaZhong, out iii0))
+                    int wrDamaZhong;
+                    if (!mBattleDatas.TryGetValue((int)BattleDataType.WrDamaZhong, out wrDamaZhong))
                     {
                         return "0%";
                     }
-                    int iii;
-                    if (!mBattleDatas.TryGetValue((int)BattleDataType.WrPaiZhongCiShu, out iii))
+                    int wrPaiZhongCiShu;
+                    if (!mBattleDatas.TryGetValue((int)BattleDataType.WrPaiZhongCiShu, out wrPaiZhongCiShu))
                     {
                         return "0%";
                     }
-                    int jjj;
-                    if (!mBattleDatas.TryGetValue((int)BattleDataType.WrDama, out jjj))
+                    int wrDama;
+                    if (!mBattleDatas.TryGetValue((int)BattleDataType.WrDama, out wrDama))
                     {
-                        jjj = 0;
+                        wrDama = 0;
                     }
-                    if (iii != 0 && iii != jjj)
+                    if (wrPaiZhongCiShu != 0 && wrPaiZhongCiShu != wrDama)
                     {
-                        float rate = (((float)iii0 / ((float)(iii -jjj))) * 100f);
+                        float rate = (((float)wrDamaZhong / (wrPaiZhongCiShu - wrDama)) * 100f);
                         if (rate - (int)rate > 0)
                         {
                             return rate.ToString("f1") + "%";
@@ -127,24 +127,24 @@ namespace Game.UI
                 // Follows the same pattern as the WrDamaPaiZhongLv case: JkJiXuanZhongPaiJiSu over
                 // JkJiXuanCiShu minus JkJiXuanDama, with a missing JkJiXuanDama counting as 0.
                 case BattleDataType.JkPaiZhongQuanRate:
-                    int k;
-                    if (!mBattleDatas.TryGetValue((int)BattleDataType.JkJiXuanZhongPaiJiSu, out k))
+                    int jkJiXuanZhongPaiJiSu;
+                    if (!mBattleDatas.TryGetValue((int)BattleDataType.JkJiXuanZhongPaiJiSu, out jkJiXuanZhongPaiJiSu))
                     {
                         return "0%";
                     }
-                    int kk;
-                    if (!mBattleDatas.TryGetValue((int)BattleDataType.JkJiXuanCiShu, out kk))
+                    int jkJiXuanCiShu;
+                    if (!mBattleDatas.TryGetValue((int)BattleDataType.JkJiXuanCiShu, out jkJiXuanCiShu))
                     {
                         return "0%";
                     }
-                    int kkk;
-                    if (!mBattleDatas.TryGetValue((int)BattleDataType.JkJiXuanDama, out kkk))
+                    int jkDama;
+                    if (!mBattleDatas.TryGetValue((int)BattleDataType.JkJiXuanDama, out jkDama))
                     {
-                        kkk = 0;
+                        jkDama = 0;
                     }
-                    if (kk != 0 && kk != kkk)
+                    if (jkJiXuanCiShu != 0 && jkJiXuanCiShu != jkDama)
                     {
-                        float rate = (((float)k / ((float)(kk - kkk))) * 100f);
+                        float rate = (((float)jkJiXuanZhongPaiJiSu / (jkJiXuanCiShu - jkDama)) * 100f);
                         if (rate - (int)rate > 0)
                         {
                             return rate.ToString("f1") + "%";
