@@ -22,8 +22,8 @@ namespace Game.UI
         private string faceUID = String.Empty;
         private string iconPath = "Image/FaceU/";
 
-        private string todo_language_1 = "限时试用";
-        private string todo_language_2 = "使用中";
+        private string trialText = "限时试用";
+        private string inUseText = "使用中";
 
         void Start()
         {
@@ -49,7 +49,7 @@ namespace Game.UI
             if (FaceUCore.curChoiceFaceU != null && FaceUCore.curChoiceFaceU == faceUID)
             {
                 selectImage.SetActive(true);
-                showName.text = todo_language_2;             
+                showName.text = inUseText;             
                 FaceUCore.tempFaceUText = showName;
                 FaceUCore.tempFaceSelect = selectImage;
 
@@ -57,7 +57,7 @@ namespace Game.UI
             else 
             {
                 selectImage.SetActive(false);
-                showName.text = todo_language_1;
+                showName.text = trialText;
             }
         }
         public void SetIcon()
@@ -89,7 +89,7 @@ namespace Game.UI
                 FaceUCore.tempFaceSelect = null;
                 FaceUCore.tempFaceUText = null;
                 FaceUCore.curChoiceFaceU = null;
-                showName.text = todo_language_1;
+                showName.text = trialText;
                 selectImage.SetActive(false);
                 FaceUCore.FaceUStop();
             }
@@ -98,11 +98,11 @@ namespace Game.UI
                
                 FaceUCore.curChoiceFaceU = faceUID;
                 string faceUPath = ResourceFaceU.faceuPathWithFaceID(faceUID, OnFaceUDownloadOK);
-                showName.text = todo_language_2;
+                showName.text = inUseText;
                 selectImage.SetActive(true);
 
                 if (FaceUCore.tempFaceUText != null)
-                    FaceUCore.tempFaceUText.text = todo_language_1;
+                    FaceUCore.tempFaceUText.text = trialText;
 
                 if (FaceUCore.tempFaceSelect != null)
                     FaceUCore.tempFaceSelect.SetActive(false);
