@@ -872,14 +872,6 @@ namespace Game.UI
                         Singleton<SceneMgr>.singleton.curScene.player.SendR("UseSkill", skill_id, opt_pos);
                     mBattleIcons.ResetIcon();
                 };
-                choose_ui.OnLeftBtnClick += () =>
-                {
-                    if (skill_id >= 0 && Singleton<SceneMgr>.singleton.curScene != null)
-                    {
-                        Singleton<SceneMgr>.singleton.curScene.player.SendR("UseSkill", skill_id, -1);
-                    }
-                    mBattleIcons.ResetIcon();
-                };
                 bSkillRightBtn = true;
             }
             if (skill_id >= 0)
@@ -894,7 +886,6 @@ namespace Game.UI
                     mBattleIcons.ResetIcon();
                 };
 
-                if (!bSkillRightBtn)
                 choose_ui.OnLeftBtnClick += () =>
                 {
                     if (skill_id >= 0 && Singleton<SceneMgr>.singleton.curScene != null)
