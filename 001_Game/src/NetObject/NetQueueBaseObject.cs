@@ -295,8 +295,9 @@ namespace Game.NetObject
         }
 
         /// <summary>
-        /// Returns true when the message was kept (handed to a handler or parked); false tells the
-        /// caller it may destroy it. Once receiving is shut down every message is dropped here.
+        /// Returns true when the message was kept (parked, or kept by the next sink); false tells
+        /// the caller it may destroy it, as it may once the queue has run it, because the queue
+        /// keeps no message it receives. Once receiving is shut down every message is dropped here.
         /// </summary>
         public bool ProcessReciveMessageUnSafe(IMessage msg)
         {
