@@ -239,6 +239,14 @@ namespace Game
                 return mStartTime;
             }
 
+            // The stored day and time in the given month; a month shorter than the stored day uses
+            // its last day.
+            DateTime OccurrenceIn(int year, int month)
+            {
+                return new DateTime(year, month, Math.Min(mStartTime.Day, DateTime.DaysInMonth(year, month)),
+                    mStartTime.Hour, mStartTime.Minute, mStartTime.Second);
+            }
+
             public long GetCycleCount(TimeInfo _tNow, TimeInfo _tLast)
             {
                 return GetCycleCount(_tNow) - GetCycleCount(_tLast);
@@ -249,10 +257,7 @@ namespace Game
                 // Example: origin 2020-01, now 2020-03 gives diff 2, plus 1 once the day and time
                 // in March have been reached.
                 int diff = (_tNow.now.Year - mStartTime.Year) * 12 + (_tNow.now.Month - mStartTime.Month);
-                // In a month shorter than the stored day, that month's last day is used.
-                DateTime now = new DateTime(_tNow.now.Year, _tNow.now.Month,
-                    Math.Min(mStartTime.Day, DateTime.DaysInMonth(_tNow.now.Year, _tNow.now.Month)),
-                    mStartTime.Hour, mStartTime.Minute, mStartTime.Second);
+                DateTime now = OccurrenceIn(_tNow.now.Year, _tNow.now.Month);
                 if (_tNow.now >= now)
                     return diff + 1;
                 return diff;
@@ -267,17 +272,14 @@ namespace Game
                 month--;
                 int diff = year * 12 + month;
                 diff += iNexCycleCount;
-                DateTime now = new DateTime(_tNow.now.Year, _tNow.now.Month,
-                    Math.Min(mStartTime.Day, DateTime.DaysInMonth(_tNow.now.Year, _tNow.now.Month)),
-                    mStartTime.Hour, mStartTime.Minute, mStartTime.Second);
+                DateTime now = OccurrenceIn(_tNow.now.Year, _tNow.now.Month);
                 // Before this month's occurrence, the current cycle started in the previous month.
                 if (_tNow.now < now)
                     diff--;
                 year = diff / 12;
                 month = diff % 12;
                 month++;
-                return new TimeInfo(new DateTime(year, month, Math.Min(mStartTime.Day, DateTime.DaysInMonth(year, month)),
-                    mStartTime.Hour, mStartTime.Minute, mStartTime.Second));
+                return new TimeInfo(OccurrenceIn(year, month));
 
             }
         }
