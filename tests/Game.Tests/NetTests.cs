@@ -205,8 +205,16 @@ namespace Game.Tests
         public void RelayPairsTwoSocketsByGuidAndPassesBytesBothWays()
         {
             int port = ServerProcess.FreePort();
-            var relay = new ExchangeServer(4, 1024);
+            var relay = new ExchangeServer(2, 1024);
             relay.Start(port);
+            // Bytes sent before a pairing are dropped, and the relay still sees their sender leave,
+            // which frees its place for b.
+            var c = new TcpClient("127.0.0.1", port) { NoDelay = true };
+            c.Client.Send(Guid.NewGuid().ToByteArray());
+            Thread.Sleep(100);
+            c.Client.Send(new byte[20]);
+            Thread.Sleep(100);
+            c.Close();
             Guid ga = Guid.NewGuid(), gb = Guid.NewGuid();
             var a = new TcpClient("127.0.0.1", port) { ReceiveTimeout = 5000 };
             var b = new TcpClient("127.0.0.1", port) { ReceiveTimeout = 5000 };

@@ -154,29 +154,32 @@ namespace Game.Net
         public bool EstateP2PExchange(Guid guidPlayer1, Guid guidPlayer2)
         {
             Log.Invoke("p2p:estate p2p exchange {0}, {1}", guidPlayer1, guidPlayer2);
-            ExchangeClient client1 = null;
-            if (!mPlayers.TryGetValue(guidPlayer1, out client1))
+            lock (mPlayers)
             {
-                Log.Invoke("p2p:estate p2p exchange can not find {0}", guidPlayer1);
-                return false;
-            }
+                ExchangeClient client1 = null;
+                if (!mPlayers.TryGetValue(guidPlayer1, out client1))
+                {
+                    Log.Invoke("p2p:estate p2p exchange can not find {0}", guidPlayer1);
+                    return false;
+                }
             
-            ExchangeClient client2 = null;
-            if (!mPlayers.TryGetValue(guidPlayer2, out client2))
-            {
-                Log.Invoke("p2p:estate p2p exchange can not find {0}", guidPlayer2);
-                return false;
-            }
+                ExchangeClient client2 = null;
+                if (!mPlayers.TryGetValue(guidPlayer2, out client2))
+                {
+                    Log.Invoke("p2p:estate p2p exchange can not find {0}", guidPlayer2);
+                    return false;
+                }
 
-            if(client1.OtherClient != null || client2.OtherClient != null)
-            {
-                Log.Invoke("exchange client already bind to other");
-                return false;
-            }
+                if(client1.OtherClient != null || client2.OtherClient != null)
+                {
+                    Log.Invoke("exchange client already bind to other");
+                    return false;
+                }
 
-            client1.OtherClient = client2;
-            client2.OtherClient = client1;
-            return true;
+                client1.OtherClient = client2;
+                client2.OtherClient = client1;
+                return true;
+            }
         }
 
         // Begins an operation to accept a connection request from the client 
@@ -300,13 +303,18 @@ namespace Game.Net
                     else
                     {
                         byte[] tmpBuff = new byte[ExchangeClient.GUID_LEN];
-                        Array.Copy(e.Buffer, e.Offset, tmpBuff, 0, e.BytesTransferred);
+                        Array.Copy(e.Buffer, e.Offset, tmpBuff, 0, Math.Min(e.BytesTransferred, ExchangeClient.GUID_LEN));
                         Log.Invoke("p2p:exchange pack lost num = {0}, guid {1}", e.BytesTransferred, new Guid(tmpBuff));
+                        if (!client.Socket.ReceiveAsync(e))
+                        {
+                            ProcessReceive(e);
+                        }
                     }
                 }
                 catch(Exception ex)
                 {
                     Log.Invoke("p2p:recieve error {0}", ex);
+                    CloseClientSocket(e);
                 }
             }
             else
@@ -385,9 +393,9 @@ namespace Game.Net
                 Log.Invoke("p2p:close exchange socket error {0}", ex);
             }
 
-            mMaxNumberAcceptedClients.Release();
-
             mReadWritePool.Push(e);
+
+            mMaxNumberAcceptedClients.Release();
 
             lock(mPlayers)
             {
