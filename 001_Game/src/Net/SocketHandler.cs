@@ -411,9 +411,13 @@ namespace Game.Net
 				if (_dataCount == 0)
 				{
                     mReciveArgs.SetBuffer(0, this._dataBuffer.Length);
-					if (!this.NetSocket.ReceiveAsync(mReciveArgs))
+					SocketAsyncEventArgs _reciveArgs = mReciveArgs;
+					if (!this.NetSocket.ReceiveAsync(_reciveArgs))
 				    {
-                        BeginReadMessageCallback(mReciveArgs);
+			            ThreadPool.QueueUserWorkItem(obj=>
+			                {
+			                    BeginReadMessageCallback(_reciveArgs);
+			                });
 				    }
 				}
 			}
@@ -444,7 +448,10 @@ namespace Game.Net
 				}
                 else
                 {
-				    mChannelSink.OnRecive(this);
+				    lock (mReciveLock)
+				    {
+				        mChannelSink.OnRecive(this);
+				    }
 			   
 				    // 계속 읽기.
                     BeginReadMessage();
@@ -459,6 +466,8 @@ namespace Game.Net
 		}
 
         protected object mSendLock = new object();
+        // Held while received data is read, so that Close returns the buffer to the pool only after.
+        protected object mReciveLock = new object();
 		public void Send(SendHandle _SendHandle)
 		{
 		    lock (mSendLock)
@@ -724,7 +733,10 @@ namespace Game.Net
             }
             finally
             {
-                ReturnBufferToPool();
+                lock (mReciveLock)
+                {
+                    ReturnBufferToPool();
+                }
                 mServer = null;
                 mChannelSink = null;
             }
