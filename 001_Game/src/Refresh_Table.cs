@@ -340,10 +340,9 @@ namespace Game
                 long now_loop_count = Refresh_Table.ann_time_cycle_count(_tNow.begin_second,
                 m_BeginTime, m_LoopTime);
                 now_loop_count += iNexCycleCount;
-                // The +1 moves to the start of the cycle after the target one, so an offset of 0
-                // gives the next boundary. Example: begin 0, loop 60, now 130 gives count 2 and
-                // returns 180.
-                return new TimeInfo(Refresh_Table.ann_get_start_time_by_cycle_count(now_loop_count + 1, m_BeginTime, m_LoopTime));
+                // As for month and day schedules, an offset of 0 gives the start of the current
+                // cycle. Example: begin 0, loop 60, now 130 gives count 2 and returns 120.
+                return new TimeInfo(Refresh_Table.ann_get_start_time_by_cycle_count(now_loop_count, m_BeginTime, m_LoopTime));
             }
         }
 

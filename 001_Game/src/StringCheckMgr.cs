@@ -24,7 +24,7 @@ namespace Game
             this.mChildren = new Dictionary<char, StringCheckBlockNode>();
         }
         /// <summary>
-        /// Adds c as a one-character word when no child for c exists yet.
+        /// Adds c as a one-character word, also when longer words already start with c.
         /// </summary>
         public void addChar(char c)
         {
@@ -33,8 +33,8 @@ namespace Game
             {
                 node = new StringCheckBlockNode();
                 this.mChildren.Add(c, node);
-                node.mIsEndChar = true;
             }
+            node.mIsEndChar = true;
         }
         public void addStr(string strValue)
         {

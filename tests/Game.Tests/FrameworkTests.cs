@@ -197,11 +197,13 @@ namespace Game.Tests
             check.addBlackStr("ass");
             check.addBlackStr("狼人杀");
             check.addWhiteStr("class");
+            check.addBlackStr("110");
             check.AddBlackChars('0', '9');
 
             Assert.True(check.is_black("bad ass"));
             Assert.True(check.is_black("我是狼人杀高手"));
             Assert.True(check.is_black("call 110"));
+            Assert.True(check.is_black("room 1"));
             Assert.False(check.is_black("classy"));
             Assert.False(check.is_black("狼人 good"));
 

@@ -63,7 +63,7 @@ namespace Game.Tests
             Func<int, int, int, Refresh_Table.TimeInfo> at = (d, h, m) => new Refresh_Table.TimeInfo(new DateTime(2024, 5, d, h, m, 0));
             Assert.True(daily.IsSameCycle(at(2, 3, 0), at(1, 5, 0)));
             Assert.False(daily.IsSameCycle(at(2, 4, 0), at(2, 3, 59)));
-            Assert.Equal(new DateTime(2024, 5, 3, 4, 0, 0), daily.GetStartTime(at(2, 10, 0), 0).now);
+            Assert.Equal(new DateTime(2024, 5, 2, 4, 0, 0), daily.GetStartTime(at(2, 10, 0), 0).now);
 
             var yearly = refresh.LoopItemMap(27);
             Assert.Equal(1, yearly.GetCycleCount(at(2, 0, 0), new Refresh_Table.TimeInfo(new DateTime(2023, 12, 1))));
