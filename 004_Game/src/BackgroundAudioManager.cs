@@ -12,6 +12,7 @@ public class BackgroundAudioManager : Singleton<BackgroundAudioManager>
     AudioClip m_PlayClip;
     int m_CurAudioID = -1;
     float m_CurVolume = 1;
+    ResourceSet.ResourceInfo resInfo;
     public BackgroundAudioManager()
     {
         GameMain.singleton.AddChangeVolumeEvent((float old, float _new) =>
@@ -54,6 +55,9 @@ public class BackgroundAudioManager : Singleton<BackgroundAudioManager>
                 {
                     if (loadInfo == null)
                         return;
+                    if (resInfo != null)
+                        ResourceMgr.singleton.DeleteResource(resInfo);
+                    resInfo = loadInfo;
                     m_PlayClip = loadInfo.GetResObject() as AudioClip;
                     if (m_PlayClip != null)
                     {

@@ -225,6 +225,9 @@ namespace Game
         public void InitEnd()
         {
             LoadBundleFileList();
+            // A changed big version has gone back to the login scene, which starts a new GameMain.
+            if (singleton == null)
+                return;
 
             IEnumerable<TableBaseMgr.TableLoader> lstAllTableLoaders = TableMgr.singleton.CollectClientTables(new List<TableBaseMgr.TableLoader>());
             TableMgr.singleton.LoadTables(lstAllTableLoaders);
@@ -681,9 +684,8 @@ namespace Game
         {
             SoundItem item = TableMgr.singleton._Sound.GetItemByID(id);
             if (item == null) return;
-            GameObject soundPrefab = ResourceMgr.singleton.AddGameInstance(item.sound);
-            if (soundPrefab == null) return;
-            AudioClip audioClip = soundPrefab.GetComponent<AudioClip>();
+            AudioClip audioClip = ResourceMgr.singleton.AddResource(item.sound) as AudioClip;
+            if (audioClip == null) return;
             audio_source.PlayOneShot(audioClip);
         }
         /// <summary>
@@ -735,7 +737,7 @@ namespace Game
             if (openLoadFlg == null)
                 openLoadFlg = LoadingUIMgr.singleton.Open();
             string url = string.Format("{0}api/Login_V2?arg={1}", GameConfig.singleton.config.LoginUrl,
-                Uri.EscapeUriString(jsstr));
+                Uri.EscapeDataString(jsstr));
 
             MyLog.Log.Invoke("Login:{0}api/Login_V2", GameConfig.singleton.config.LoginUrl);
             ConnectLogin(url);

@@ -2,8 +2,8 @@
  * Stands in for the game's servers: the login service, an HttpListener. GET
  * /api/Login_V2?arg=<GameToLoginDataV2 as JSON> logs the account in (World.Login) and answers a
  * LoginData_V1 as JSON, which leads the client to the game server; a player of a DrabeVia platform
- * gets a check only with the passport's uid and token. The client escapes arg with
- * Uri.EscapeUriString, so it is read from the raw address, all that follows "arg=". The passport
+ * gets a check only with the passport's uid and token. arg is read from the raw address, all that
+ * follows "arg=", and unescaped (the client escapes it with Uri.EscapeDataString). The passport
  * answers under passport/user/ (Passport.cs). res/ serves the resource updates of
  * Settings.updates: each version's bundles, and its AllFileList.xml made from them (the versions up
  * to it, and the newest copy of each bundle among them). faceu/<face ID>.zip is the pack folder of

@@ -22,6 +22,8 @@ namespace Game.Tests
                 try
                 {
                     ClientHarness.Start(ClientHarness.PcConfig(server));
+                    // An account holding characters that an address gives a meaning to.
+                    PlayerPrefs.SetString("account", "wolf&1+2=3#4");
                     var login = ClientHarness.WaitScreen<LoginUI>("LoginUI");
                     Assert.False(((GameObject)ClientHarness.Field(login, "downObj")).activeSelf);
                     ClientHarness.Until(() => GameMain.singleton.loginData != null);
@@ -40,6 +42,7 @@ namespace Game.Tests
                     register.OnOkClick();
                     var main = ClientHarness.WaitScreen<MainUI>("MainUI");
                     Assert.Equal("Tester", Player.Me.baseInfo.name);
+                    Assert.Equal("wolf&1+2=3#4", Player.Me.baseInfo.account);
                     Assert.Equal("Tester", ((Text)ClientHarness.Field(main, "txtName")).text);
 
                     Debug.LogError("broken screen");

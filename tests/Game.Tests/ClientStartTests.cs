@@ -2,6 +2,7 @@
  * The client's start as the host runs it: config and tables, the first screen, a relogin, the
  * message box and tips, and the audio switch.
  */
+using System.Collections.Generic;
 using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,6 +29,15 @@ namespace Game.Tests
                 ClientHarness.Until(() => GameMain.singleton != null && GameMain.singleton != first);
                 ClientHarness.WaitScreen<SelectSdkUI>("SelectSdk");
                 Assert.False(first);
+
+                // Started again under another big version, it goes back to the login scene at once.
+                ClientHarness.Stop();
+                var exceptions = new List<string>();
+                ClientHarness.Start("<Config><BigVersionName>beta</BigVersionName></Config>", true);
+                Application.logMessageReceivedThreaded += (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text); };
+                ClientHarness.WaitScreen<SelectSdkUI>("SelectSdk");
+                Assert.Equal("beta", GameMain.singleton.personalData.BigVersionName);
+                Assert.Empty(exceptions);
             }
             finally
             {

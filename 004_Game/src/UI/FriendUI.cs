@@ -238,10 +238,9 @@ namespace Game.UI
 
                 item.SetFriendInfo(cur_type, list[i]);
 
-                item.SetMsgCount(Player.Me.GetUnreadMsgCount(list[i].mFriend.guid));
-                
                 if (list[i].mFriend != null)
                 {
+                    item.SetMsgCount(Player.Me.GetUnreadMsgCount(list[i].mFriend.guid));
                     myFriendDic[list[i].mFriend.guid] = item;
                 }
             }
