@@ -335,7 +335,8 @@ namespace Game.Net
                 bool isRcvAsync = client.Socket.ReceiveAsync(e);
                 if (!isRcvAsync)
                 {
-                    ProcessReceive(e);
+                    // On the thread pool, so that steady data doesn't nest receives and sends without bound.
+                    ThreadPool.QueueUserWorkItem(obj => ProcessReceive(e));
                 }
             }
             else
